@@ -1,0 +1,21 @@
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+
+namespace BLL.ViewModel
+{
+    public class UserDefaultViewModel
+    {
+        [Key]
+        [DisplayName("UserDefaultID")]
+        public int UserDefaultID { get; set; }
+
+        [DisplayName("LatLong")]
+        public bool LatLong { get; set; }
+
+        [DisplayName("AutoSpellCheck")]
+        public bool AutoSpellCheck { get; set; }
+
+        [DisplayName("UseDefaults")]
+        public bool UseDefaults { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BLL.ViewModel
+{
+    public class DataToolsViewModel
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using DAL.Services;
+using System;
+
+namespace BLL.Service
+{
+    public class LatLonViewService
+    {
+
+        private PropertyService _structureService;
+
+        public LatLonViewService()
+        {
+            _structureService = new PropertyService();
+        }
+
+        public void UpdateLatLong(Guid PropertyID, decimal Latittude, decimal Longitude)
+        {
+            _structureService.UpdateLatLon(PropertyID, Latittude, Longitude);
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using BLL;
+using BLL.Interface;
+using BLL.Service;
+using garvoBex.Reports.InvenDB;
+using DevExpress.Xpf.Grid;
+
+
+using BLL.ViewModel;
+
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+
+namespace garvoBex.ImportExport
+{
+    /// <summary>
+    /// Interaction logic for UserSettings.xaml
+    /// </summary>
+    public partial class UserSettings : Window
+    {
+    }
+}
