@@ -24,14 +24,14 @@ namespace CalculationEngine
         {
             if(_Lookups == null)
             {
-                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON\Lookup.json"))
+                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON/Lookup.json"))
                 {
                     _Lookups = JsonConvert.DeserializeObject<List<Lookups>>(file.ReadToEnd());
                 }
             }
             if (_CommercialElementLookup == null)
             {
-                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON\Commercial.json"))
+                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON/Commercial.json"))
                 {
                     _CommercialElementLookup = JsonConvert.DeserializeObject<List<CommercialElementLookup>>(file.ReadToEnd());
                     _CommercialElementLookup = _CommercialElementLookup.Where(x => x.Element != "").ToList();
@@ -39,7 +39,7 @@ namespace CalculationEngine
             }
             if (_ResedentialElementLookup == null)
             {
-                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON\REsidential.json"))
+                using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON/REsidential.json"))
                 {
                     _ResedentialElementLookup = JsonConvert.DeserializeObject<List<ResedentialElementLookup>>(file.ReadToEnd());
                     _ResedentialElementLookup = _ResedentialElementLookup.Where(x => x.Element != "").ToList();
