@@ -8,7 +8,7 @@ namespace BLL.Service
 {
     public class ImportExportViewService
     {
-        private PropertyService _structureService;
+        private DAL.Services.PropertyService _structureService;
         private InspectionService _inspectionService;
         private AttachmentService _attachmentService;
         private CustomFieldResultService _CustomFieldService;
@@ -30,7 +30,7 @@ namespace BLL.Service
 
         public ImportExportViewService()
         {
-            _structureService = new PropertyService();
+            _structureService = new DAL.Services.PropertyService();
             _inspectionService = new InspectionService();
             _attachmentService = new AttachmentService();
             _CustomFieldService = new CustomFieldResultService();

@@ -6,11 +6,11 @@ namespace BLL.Service
     public class LatLonViewService
     {
 
-        private PropertyService _structureService;
+        private DAL.Services.PropertyService _structureService;
 
         public LatLonViewService()
         {
-            _structureService = new PropertyService();
+            _structureService = new DAL.Services.PropertyService();
         }
 
         public void UpdateLatLong(Guid PropertyID, decimal Latittude, decimal Longitude)

@@ -328,7 +328,7 @@ INSERT INTO State (StateID, StateAbb, State) VALUES
 
 INSERT INTO LatLongValidation (StateID, LatMin, LatMax, LongMin, LongMax) VALUES
 (1, 30.14, 35.01, -84.89, -88.47),
-(2, 51.21, 71.39, -179.15, 172.44),
+(2, 51.21, 71.39, -179.99, 179.78),
 (3, 31.33, 37.0, -109.04, -114.82),
 (4, 33.0, 36.5, -89.64, -94.62),
 (5, 32.53, 42.01, -114.13, -124.48),

@@ -11,7 +11,7 @@ namespace BLL.Service
     public class AssessmentService
     {
 
-        PropertyService _structureService;
+        DAL.Services.PropertyService _structureService;
         InspectionService _inspectionService;
         AttachmentService _attachmentService;
         CustomFieldViewService _CustomFieldViewService;
@@ -22,7 +22,7 @@ namespace BLL.Service
 
         public AssessmentService()
         {
-            _structureService = new PropertyService();
+            _structureService = new DAL.Services.PropertyService();
             _inspectionService = new InspectionService();
             _attachmentService = new AttachmentService();
             _CustomFieldViewService = new CustomFieldViewService();
@@ -196,7 +196,7 @@ namespace BLL.Service
                     row["CostAdjustmentUnit" + i] = assessmentCostAdjustment.Units;
                     row["CostAdjustmentUnitCost" + i] = (assessmentCostAdjustment.UnitCost == 0.00M ? (decimal?)null : assessmentCostAdjustment.UnitCost);
                     row["CostAdjustmentItemCost" + i] = (assessmentCostAdjustment.TotalCost == 0.00M ? (decimal?)null : assessmentCostAdjustment.TotalCost);
-                    totalDamages = totalDamages + (assessmentCostAdjustment.TotalCost == 0.00M ? 0.00M : (decimal)assessmentCostAdjustment.TotalCost);
+                    totalDamages = totalDamages + (assessmentCostAdjustment.TotalCost ?? 0.00M);
 
                     i++;
                 }

@@ -29,7 +29,7 @@ namespace BLL.Service
                 }
                 item.ValueDetermination = item.ValueOfBuildingID > 0 ? LookupViewService.GetSingleLookup(Convert.ToInt32(item.ValueOfBuildingID)).LookupFieldName : "";
                 item.CostDetermination = item.CostOfRepairsID > 0 ? LookupViewService.GetSingleLookup(Convert.ToInt32(item.CostOfRepairsID)).LookupFieldName : "";
-                item.Longitude = Math.Abs(Convert.ToDecimal(item.Longitude));
+                item.Longitude = item.Longitude == null ? item.Longitude : Math.Abs(Convert.ToDecimal(item.Longitude));
 
                 item.Appliances = GetElementPercentageDamageValue(item.AssessmentID, "appliances", elements);
                 item.CabinetsAndCountertops = GetElementPercentageDamageValue(item.AssessmentID, "cabinets and countertops", elements);
@@ -78,7 +78,7 @@ namespace BLL.Service
             structureModel.FIRMPanelDate = model.FIRMPanelDate;
             structureModel.FirstFloorElevation = model.FirstFloorElevation;
             structureModel.Latitude = model.Latitude;
-            structureModel.Longitude = model.Longitude;
+            structureModel.Longitude = model.Longitude == null ? model.Longitude : -Math.Abs(Convert.ToDecimal(model.Longitude));
 
             structureModel.LotNumber = model.LotNumber;
             structureModel.NFIPCID = model.NFIPCID;

@@ -127,7 +127,7 @@ namespace BLL.Service
         }
         public PropertyViewModel SaveProperty(PropertyViewModel property)
         {
-            PropertyModel propertyM = new PropertyModel();
+            PropertyModel propertyM = property.PropertyID == System.Guid.Empty ? new PropertyModel() : _StructureService.GetStructure(property.PropertyID);
             propertyM.OwnerFirstName = property.OwnerFirstName;
             propertyM.OwnerLastName = property.OwnerLastName;
             propertyM.StreetNumber = property.StreetNumber;

@@ -150,7 +150,7 @@ namespace BLL.Service
                         sort = "ORDER BY Property.StructureTypeID " + sortOrder;
                         break;
                     case "135":///NFIP COMMUNITY NO.
-                        sort = "ORDER BY Property.NFIPCommunityID " + sortOrder;
+                        sort = "ORDER BY Property.NFIPCID " + sortOrder;
                         break;
                     case "136":///FIRM PANEL No.
                         sort = "ORDER BY Property.FIRMPanelNumber " + sortOrder;
@@ -165,7 +165,7 @@ namespace BLL.Service
                         sort = "ORDER BY Property.City " + sortOrder;
                         break;
                     case "140":///COUNTY
-                        sort = "ORDER BY Property.County " + sortOrder;
+                        sort = "ORDER BY Property.CountyID " + sortOrder;
                         break;
                     case "141":///ZIP
                         sort = "ORDER BY Property.ZipCode " + sortOrder;

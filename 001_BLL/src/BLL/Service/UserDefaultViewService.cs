@@ -14,7 +14,8 @@ namespace BLL.Service
             {
                 UserDefaultID = defaults.UserDefaultID,
                 AutoSpellCheck = defaults.AutoSpellCheck,
-                LatLong = defaults.LatLong
+                LatLong = defaults.LatLong,
+                UseDefaults = defaults.UseDefaults
             };
         }
         public void ActivateSpellCheck(bool active)

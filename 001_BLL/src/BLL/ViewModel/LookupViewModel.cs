@@ -25,5 +25,13 @@ namespace BLL.ViewModel
         public int? zOrder { get; set; }
 
         public int? OldID { get; set; }
+
+        /// <summary>Lookup types (LookupTypeID) that the services name.</summary>
+        public enum Lkp
+        {
+            SearchSort = 17,
+            SearchSelect = 18,
+            StreetSuffix = 20
+        }
     }
 }

@@ -62,7 +62,7 @@ namespace DAL.Services
         {
 
             string sql = "SELECT Assessment.*, Property.*, State.State, County.County, State_1.State AS MailingState, County_1.County AS MailingCounty,  Property.Conveyance as ConveyanceID, Property.SprinklerSystem as SprinklerSystemID, FirmZone.LookupFieldName AS FirmZoneName ";
-            sql += "FROM (County RIGHT JOIN (State AS State_1 RIGHT JOIN (((State RIGHT JOIN Property ON State.StateID = Property.StateID) LEFT JOIN Lookup AS FirmZone ON Property.FIRMZone = FirmZone.LookupID) LEFT JOIN County AS County_1 ON Property.MailingCountyID = County_1.CountyID) ON State_1.StateID = Property.MailingStateID) ON County.CountyID = Property.CountyID) INNER JOIN Assessment ON Property.PropertyID = Assessment.PropertyID;";
+            sql += "FROM (County RIGHT JOIN (State AS State_1 RIGHT JOIN (((State RIGHT JOIN Property ON State.StateID = Property.StateID) LEFT JOIN Lookup AS FirmZone ON Property.FIRMZone = FirmZone.LookupID) LEFT JOIN County AS County_1 ON Property.MailingCountyID = County_1.CountyID) ON State_1.StateID = Property.MailingStateID) ON County.CountyID = Property.CountyID) INNER JOIN Assessment ON Property.PropertyID = Assessment.PropertyID WHERE Assessment.Active = True;";
             DataTable data = GetDataTable(sql);
             return data;
         }
@@ -152,7 +152,7 @@ namespace DAL.Services
             }
             OleDbConnectionStringBuilder connBuilder = new OleDbConnectionStringBuilder(_ConnectionString);
             FileInfo fi = new FileInfo(connBuilder.DataSource);
-            string photoPath = Directory.GetParent(fi.DirectoryName) + "\\attachments\\";
+            string photoPath = Directory.GetParent(fi.DirectoryName) + "/attachments/";
             if (!Directory.Exists(photoPath))
             {
                 Directory.CreateDirectory(photoPath);
@@ -333,7 +333,7 @@ namespace DAL.Services
                     assessmentSql += "Assessment.ComputedActualCashValue =  " + CheckIFNUll(calc.ComputedActualCashValue) + ", Assessment.ComputedDamages =  " + CheckIFNUll(calc.ComputedDamages) + ", Assessment.TotalEstimatedDamages =  " + CheckIFNUll(calc.ComputedDamages);
                     assessmentSql += ", Assessment.PercentDamage =  " + CheckIFNUll(calc.PercentDamaged) + ", Assessment.BaseCost = " + CheckIFNUll(calc.BaseCostPerSqFt);
                     assessmentSql += ", Assessment.TaxAssessedValue =  " + CheckIFNUll(calc.TaxAssessedValue) + ", Assessment.RepairReconstructPercent =  " + CheckIFNUll(calc.RepairReconPercentage);
-                    assessmentSql += ", Assessment.DamageMessage = ' " + EscapeSqlText(calc.FinalAssessment) + "', Assessment.DepreciationValue = " + CheckIFNUll(calc.DepreciationPercentage);
+                    assessmentSql += ", Assessment.DamageMessage = '" + EscapeSqlText(calc.FinalAssessment) + "', Assessment.DepreciationValue = " + CheckIFNUll(calc.DepreciationPercentage);
                     assessmentSql += " WHERE(Assessment.AssessmentID ={" + calc.AssessmentID.ToString() + "})";
                     var assessmentcmd = conn.Execute(assessmentSql.ToString());
 

@@ -12,11 +12,11 @@ namespace BLL.Service
 {
     public class EnterpriseImportService
     {
-        private PropertyService _propertyService;
+        private DAL.Services.PropertyService _propertyService;
 
         public EnterpriseImportService()
         {
-            _propertyService = new PropertyService();
+            _propertyService = new DAL.Services.PropertyService();
         }
 
         public int ImportDataUsingSettings(ExcelDataSource data, EnterpriseImportSettingsViewModel settings, string res, string nonRes)
