@@ -36,38 +36,6 @@ namespace garvoBex
         private void Button_Click(object sender, RoutedEventArgs e)
         {
         }       
-        List<Employee> employees;
-        List<Employee> Employees
-        {
-            get
-            {
-                if (employees == null)
-                {
-                    PopulateEmployees();
-                }
-                return employees;
-            }
-        }
-        void PopulateEmployees()
-        {
-            employees = new List<Employee>();
-            employees.Add(new Employee("Martin", "Ostrander", "Sales Manager",
-                "Education includes a BA in psychology from Colorado State University in 1970.  " +
-                "He also completed 'The Art of the Cold Call.'  Martin is a member of Toastmasters International.")
-            );
-            employees[0].Orders.Add(new Order("Suppliers Inc.", DateTime.Now, "TV", 20));
-            employees[0].Orders.Add(new Order("Suppliers Inc.", DateTime.Now.AddDays(3), "Projector", 15));
-            employees.Add(new Employee("Renata", "Voss", "Vice President of Sales",
-                "Renata received her BTS commercial in 1974 and a Ph.D. in international marketing " +
-                "from the University of Dallas in 1981.  She is fluent in French and Italian and " +
-                "reads German.  She joined the company as a sales representative, was promoted to " +
-                "sales manager in January 1992 and to vice president of sales in March 1993.  Renata " +
-                "is a member of the Sales Management Roundtable, the Seattle Chamber of Commerce, " +
-                "and the Pacific Rim Importers Association."));
-            employees[1].Orders.Add(new Order("Suppliers Inc.", DateTime.Now.AddDays(1), "Blu-Ray Player", 10));
-
-        }
-
         private void buttonCheckAll_Click(object sender, RoutedEventArgs e)
         {
             var Col1 = gridControl1.Columns.Where(c => c.FieldName == "SelectProperty")

@@ -3,6 +3,8 @@ using System.Windows;
 using BLL.Service;
 using BLL.ViewModel;
 using garvoBex.VisualTools;
+using BLL.Util;
+using LookUp = BLL.Util.LookupType;
 
 namespace garvoBex.DatabaseTools
 {

@@ -10,5 +10,16 @@ namespace garvoBex.ImportExport
         {
             return source ?? Enumerable.Empty<T>();
         }
+
+        // the import reads percentages such as "45.5": a decimal counts as numeric
+        public static bool IsNumeric(this string value)
+        {
+            return VisualTools.Utilities.IsDecimal(value);
+        }
+
+        public static bool IsDecimal(this string value)
+        {
+            return VisualTools.Utilities.IsDecimal(value);
+        }
     }
 }

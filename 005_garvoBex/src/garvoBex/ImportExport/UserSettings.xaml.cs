@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using BLL;
-using BLL.Interface;
 using BLL.Service;
-using garvoBex.Reports.InvenDB;
 using DevExpress.Xpf.Grid;
 
 

@@ -10,7 +10,6 @@ using System.Linq.Expressions;
 using Microsoft.Win32;
 using BLL.Service;
 using DAL;
-using DevExpress.Data;
 using DevExpress.Xpf.Grid;
 using DevExpress.DataAccess;
 using DevExpress.DataAccess.Excel;

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using BLL;
+using BLL.Util;
 
 using System.Threading.Tasks;
 using System.Threading;

@@ -1,5 +1,4 @@
 using BLL;
-using BLL.Helpers;
 using BLL.ViewModel;
 using System;
 using System.Collections.Generic;

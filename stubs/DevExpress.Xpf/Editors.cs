@@ -1,0 +1,284 @@
+// Stand-in for DevExpress WPF Editors (DevExpress.Xpf.Editors): the editors derive from the nearest WPF control and keep
+// what the program relies on: EditValue and Text in step, EditValueChanged raised on a change only, Validate, the
+// ComboBoxEdit's DisplayMember/ValueMember/EditValue, SelectedIndexChanged on every change of the selected item.
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors")]
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors.Settings")]
+
+namespace DevExpress.Xpf.Editors
+{
+    public enum MaskType { None, Numeric, DateTime, RegEx, Simple }
+
+    public delegate void EditValueChangedEventHandler(object sender, EditValueChangedEventArgs e);
+
+    public class EditValueChangedEventArgs : RoutedEventArgs
+    {
+        public EditValueChangedEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public object OldValue { get; }
+        public object NewValue { get; }
+    }
+
+    public delegate void ValidateEventHandler(object sender, ValidationEventArgs e);
+
+    public class ValidationEventArgs : RoutedEventArgs
+    {
+        public ValidationEventArgs(object value)
+        {
+            Value = value;
+        }
+
+        public object Value { get; }
+        public object ErrorContent { get; set; }
+        public bool IsValid { get; set; } = true;
+    }
+
+    /// <summary>Shows a failed validation on an editor as DevExpress does: a red border and the error as its tool tip.</summary>
+    internal static class ValidationDisplay
+    {
+        public static bool Run(Control editor, ValidateEventHandler handler, object value)
+        {
+            if (handler == null) return true;
+            var args = new ValidationEventArgs(value);
+            handler(editor, args);
+            editor.ClearValue(Control.BorderBrushProperty);
+            editor.ToolTip = null;
+            if (!args.IsValid)
+            {
+                editor.BorderBrush = Brushes.Red;
+                editor.ToolTip = args.ErrorContent;
+            }
+            return args.IsValid;
+        }
+    }
+
+    public class TextEdit : TextBox
+    {
+        private bool _syncing;
+        private object _editValue;
+
+        public TextEdit()
+        {
+            TextChanged += (s, e) =>
+            {
+                if (_syncing) return;
+                SetEditValue(ParseText(Text), false);
+            };
+        }
+
+        public event EditValueChangedEventHandler EditValueChanged;
+        public event ValidateEventHandler Validate;
+
+        public MaskType MaskType { get; set; }
+
+        /// <summary>The inner text box the spell checker works on: the editor itself.</summary>
+        public TextBox EditCore => this;
+
+        public object EditValue
+        {
+            get { return _editValue; }
+            set { SetEditValue(value, true); }
+        }
+
+        private object ParseText(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return null;
+            decimal number;
+            if (MaskType == MaskType.Numeric && decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out number)) return number;
+            return text;
+        }
+
+        private void SetEditValue(object value, bool updateText)
+        {
+            object old = _editValue;
+            _editValue = value is string && (string)value == "" ? null : value;
+            if (updateText)
+            {
+                _syncing = true;
+                Text = value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
+                _syncing = false;
+            }
+            if (!Equals(old, _editValue)) EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, _editValue));
+        }
+
+        protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
+        {
+            base.OnLostKeyboardFocus(e);
+            ValidationDisplay.Run(this, Validate, EditValue);
+        }
+    }
+
+    public class ComboBoxEdit : ComboBox
+    {
+        private int _lastIndex = -1;
+
+        public ComboBoxEdit()
+        {
+            Items = new ListItemCollection(this);
+        }
+
+        public event RoutedEventHandler SelectedIndexChanged;
+        public event EditValueChangedEventHandler EditValueChanged;
+
+        public new ListItemCollection Items { get; }
+
+        public string DisplayMember
+        {
+            get { return DisplayMemberPath; }
+            set { DisplayMemberPath = value; }
+        }
+
+        public string ValueMember
+        {
+            get { return SelectedValuePath; }
+            set { SelectedValuePath = value; }
+        }
+
+        public bool IsTextEditable
+        {
+            get { return IsEditable; }
+            set { IsEditable = value; }
+        }
+
+        public object SelectedItemValue => SelectedItem;
+
+        /// <summary>The ValueMember value of the selected item (the item itself without a ValueMember); setting it selects that item.</summary>
+        public object EditValue
+        {
+            get { return string.IsNullOrEmpty(ValueMember) ? SelectedItem : SelectedValue; }
+            set
+            {
+                if (string.IsNullOrEmpty(ValueMember)) SelectedItem = value;
+                else SelectedValue = value;
+            }
+        }
+
+        /// <summary>The display text of the selected item; setting it selects the item with that text.</summary>
+        public new string Text
+        {
+            get { return SelectedItem == null ? "" : DisplayText(SelectedItem); }
+            set
+            {
+                int index = -1;
+                for (int i = 0; i < base.Items.Count; i++)
+                {
+                    if (DisplayText(base.Items[i]) == value) { index = i; break; }
+                }
+                SelectedIndex = index;
+            }
+        }
+
+        private string DisplayText(object item)
+        {
+            if (item == null) return "";
+            if (string.IsNullOrEmpty(DisplayMemberPath)) return item.ToString();
+            var property = item.GetType().GetProperty(DisplayMemberPath);
+            return Convert.ToString(property == null ? item : property.GetValue(item, null));
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (SelectedIndex == _lastIndex && e.AddedItems.Count == 0) return;
+            object old = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+            _lastIndex = SelectedIndex;
+            if (SelectedItem == null) return;
+            SelectedIndexChanged?.Invoke(this, new RoutedEventArgs(SelectionChangedEvent, this));
+            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, EditValue));
+        }
+
+        /// <summary>The ComboBoxEdit's item list: strings (or any items) added in code.</summary>
+        public class ListItemCollection
+        {
+            private readonly ComboBoxEdit _owner;
+
+            internal ListItemCollection(ComboBoxEdit owner)
+            {
+                _owner = owner;
+            }
+
+            public int Count => ((ComboBox)_owner).Items.Count;
+            public object this[int index] => ((ComboBox)_owner).Items[index];
+
+            public void Clear()
+            {
+                _owner.ItemsSource = null;
+                ((ComboBox)_owner).Items.Clear();
+            }
+
+            public void Add(object item)
+            {
+                _owner.ItemsSource = null;
+                ((ComboBox)_owner).Items.Add(item);
+            }
+
+            public void AddRange(IEnumerable items)
+            {
+                foreach (object item in items) Add(item);
+            }
+        }
+    }
+
+    public class CheckEdit : CheckBox
+    {
+    }
+
+    public class ListBoxRadioButton : RadioButton
+    {
+    }
+
+    public class DateEdit : DatePicker
+    {
+        public event EditValueChangedEventHandler EditValueChanged;
+
+        public DateEdit()
+        {
+            SelectedDateChanged += (s, e) =>
+            {
+                object old = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+                EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, SelectedDate));
+            };
+        }
+
+        public DateTime DateTime
+        {
+            get { return SelectedDate ?? DateTime.MinValue; }
+            set { SelectedDate = value == DateTime.MinValue ? (DateTime?)null : value; }
+        }
+
+        /// <summary>The selected date (null when none); a date or a date's text selects it.</summary>
+        public object EditValue
+        {
+            get { return SelectedDate; }
+            set
+            {
+                DateTime date;
+                if (value is DateTime) SelectedDate = (DateTime)value;
+                else if (value != null && DateTime.TryParse(value.ToString(), CultureInfo.CurrentCulture, DateTimeStyles.None, out date)) SelectedDate = date;
+                else SelectedDate = null;
+            }
+        }
+
+        public string SelectedText => "";
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    /// <summary>Makes a grid column show and edit its value with a check box.</summary>
+    public class CheckEditSettings
+    {
+    }
+}
