@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace DevExpress.DataAccess.Excel
 
     public class ExcelDataSource : IListSource
     {
-        private DataView _view = new DataView(new List<ViewColumn>(), new List<ViewRow>());
+        private readonly DataView _view = new DataView();
 
         public string FileName { get; set; }
         public ExcelSourceOptions SourceOptions { get; set; }
@@ -80,8 +81,8 @@ namespace DevExpress.DataAccess.Excel
                 }
                 var rows = cells.Skip(header ? 1 : 0)
                     .Where(r => r.Any(v => v != null && v.ToString() != ""))
-                    .Select(r => new ViewRow(r)).ToList();
-                _view = new DataView(columns, rows);
+                    .Select(r => new ViewRow(r, columns)).ToList();
+                _view.Load(columns, rows);
             }
         }
     }
@@ -89,14 +90,28 @@ namespace DevExpress.DataAccess.Excel
 
 namespace DevExpress.DataAccess.Native.Excel
 {
-    public class ViewRow
+    /// <summary>A sheet row; its properties are the sheet's columns.</summary>
+    public class ViewRow : CustomTypeDescriptor
     {
-        internal ViewRow(object[] values)
+        private readonly List<ViewColumn> _columns;
+
+        internal ViewRow(object[] values, List<ViewColumn> columns)
         {
             Values = values;
+            _columns = columns;
         }
 
         internal object[] Values { get; }
+
+        public override PropertyDescriptorCollection GetProperties()
+        {
+            return new PropertyDescriptorCollection(_columns.Cast<PropertyDescriptor>().ToArray());
+        }
+
+        public override PropertyDescriptorCollection GetProperties(Attribute[] attributes)
+        {
+            return GetProperties();
+        }
     }
 
     public class ViewColumn : PropertyDescriptor
@@ -124,17 +139,21 @@ namespace DevExpress.DataAccess.Native.Excel
         public override bool ShouldSerializeValue(object component) { return false; }
     }
 
-    public class DataView : IList, ITypedList
+    public class DataView : IList, ITypedList, INotifyCollectionChanged
     {
-        private readonly List<ViewRow> _rows;
+        private List<ViewColumn> _columns = new List<ViewColumn>();
+        private List<ViewRow> _rows = new List<ViewRow>();
 
-        internal DataView(List<ViewColumn> columns, List<ViewRow> rows)
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        internal void Load(List<ViewColumn> columns, List<ViewRow> rows)
         {
-            Columns = columns;
+            _columns = columns;
             _rows = rows;
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
-        public IEnumerable<ViewColumn> Columns { get; }
+        public IEnumerable<ViewColumn> Columns => _columns;
         public int Count => _rows.Count;
         public object this[int index] { get { return _rows[index]; } set { throw new NotSupportedException(); } }
         public bool IsFixedSize => true;
