@@ -232,18 +232,23 @@ namespace DevExpress.Xpf.Grid
             set { _grid.SelectionMode = value == MultiSelectMode.None ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended; }
         }
 
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(GridControl),
+            new PropertyMetadata(null, (d, e) => ((GridControl)d).OnItemsSourceChanged(e.NewValue)));
+
         public object ItemsSource
         {
-            get { return _itemsSource; }
-            set
-            {
-                if (_itemsSource is IListSource && ((IListSource)_itemsSource).GetList() is INotifyCollectionChanged)
-                    ((INotifyCollectionChanged)((IListSource)_itemsSource).GetList()).CollectionChanged -= OnSourceReset;
-                _itemsSource = value;
-                if (value is IListSource && ((IListSource)value).GetList() is INotifyCollectionChanged)
-                    ((INotifyCollectionChanged)((IListSource)value).GetList()).CollectionChanged += OnSourceReset;
-                Bind();
-            }
+            get { return GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        private void OnItemsSourceChanged(object value)
+        {
+            if (_itemsSource is IListSource && ((IListSource)_itemsSource).GetList() is INotifyCollectionChanged)
+                ((INotifyCollectionChanged)((IListSource)_itemsSource).GetList()).CollectionChanged -= OnSourceReset;
+            _itemsSource = value;
+            if (value is IListSource && ((IListSource)value).GetList() is INotifyCollectionChanged)
+                ((INotifyCollectionChanged)((IListSource)value).GetList()).CollectionChanged += OnSourceReset;
+            Bind();
         }
 
         public object SelectedItem

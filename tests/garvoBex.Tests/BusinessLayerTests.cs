@@ -48,11 +48,13 @@ namespace garvoBex.Tests
 
             var edited = new PropertyService().GetProperty(property.PropertyID);
             edited.City = "Coral Gables";
+            edited.PanelSuffix = "A";
             new PropertyService().SaveProperty(edited);
 
             var read = new PropertyService().GetProperty(property.PropertyID);
             Assert.Equal("Coral Gables", read.City);
             Assert.Equal("Adams", read.OwnerLastName);
+            Assert.Equal("A", read.PanelSuffix);
             Assert.Equal(1200m, new DAL.Services.PropertyService().GetStructure(property.PropertyID).SquareFootage);
             Assert.Equal("P-17", new PropertyService().GetCustomFieldResults(property.PropertyID.ToString()).Single().Result);
             Assert.Equal("Permit", field.CustomField);
@@ -75,6 +77,7 @@ namespace garvoBex.Tests
             Assert.Equal(18.75m, assessment.Inspection.PercentDamage);
             var stored = new DAL.Services.InspectionService().GetInspection(assessment.Inspection.AssessmentID);
             Assert.Equal(136000m, stored.ComputedActualCashValue);
+            Assert.Equal(25500m, stored.ComputedDamages);
             Assert.Equal("Not Substantially Damaged", stored.DamageMessage);
         }
 
@@ -249,12 +252,108 @@ namespace garvoBex.Tests
             Assert.Equal("Computed Actual Cash Value", row.ValueDetermination);
             row.City = "Hialeah";
             row.Superstructure = 50;
+            row.DateofInspection = new DateTime(2024, 11, 2);
+            row.NFIPCID = "120636";
+            row.TaxAssessedValue = 150000;
+            row.DepreciationRatingID = 72;
+            row.DepreciationValue = 35;
             service.SaveBulkData(row);
 
             var property = new DAL.Services.PropertyService().GetStructure(assessment.Structure.PropertyID);
             Assert.Equal("Hialeah", property.City);
             Assert.Equal(-80.19m, property.Longitude);
+            Assert.Equal("120636", property.NFIPCID);
+            var inspection = new DAL.Services.InspectionService().GetInspection(assessment.Inspection.AssessmentID);
+            Assert.Equal(new DateTime(2024, 11, 2), inspection.DateofInspection);
+            Assert.Equal(150000m, inspection.TaxAssessedValue);
+            Assert.Equal(72, inspection.DepreciationRatingID);
+            Assert.Equal(35m, inspection.DepreciationValue);
             Assert.Equal(50m, new AssessmentService().GetElementPercentages(assessment.Inspection.AssessmentID.ToString()).Single(x => x.CalcID == 5).UserDamage);
+        }
+
+        [Fact]
+        public void OpenedAssessmentsAreListedMostRecentFirst()
+        {
+            var first = Screens.FilledAssessment("Nolan", DateTime.Today, 10);
+            var second = Screens.FilledAssessment("Norris", DateTime.Today, 10);
+            var recent = new LastFiveAssessmentsService();
+            Action<AssessmentViewModel> open = a => recent.UpdateTopFive(new LastFiveAssessmentsViewModel
+            {
+                AssessmentID = a.Inspection.AssessmentID, PropertyID = a.Structure.PropertyID, StreetAddress = "12 " + a.Structure.OwnerLastName + " Bay", StructureType = "Residential"
+            });
+
+            open(first);
+            System.Threading.Thread.Sleep(1100);
+            open(second);
+            System.Threading.Thread.Sleep(1100);
+            open(first);
+
+            var list = recent.GetTopFive();
+            Assert.True(list.Count <= 5);
+            Assert.Equal("12 Nolan Bay", list[0].StreetAddress);
+            Assert.Equal("12 Norris Bay", list[1].StreetAddress);
+            new PropertyCardService().DeleteAssessment(first.Inspection.AssessmentID.ToString());
+            Assert.DoesNotContain(recent.GetTopFive(), x => x.AssessmentID == first.Inspection.AssessmentID);
+        }
+
+        [Fact]
+        public void PhotosAreAddedDescribedMadeDefaultAndDeleted()
+        {
+            var assessment = Screens.FilledAssessment("Ortiz", DateTime.Today, 10);
+            Guid id = assessment.Inspection.AssessmentID;
+            var service = new AssessmentService();
+            int front = service.AddAttachment(new AttachmentViewModel { FileName = "front.jpg", InspectionID = id });
+            int back = service.AddAttachment(new AttachmentViewModel { FileName = "back.jpg", InspectionID = id });
+
+            var photo = service.GetAttachment(front);
+            photo.Description = "Front, water line at 3 ft";
+            service.UpdateAttachment(photo);
+            service.SetDefault(back, id.ToString());
+            service.SetDefault(front, id.ToString());
+            service.DeleteAttachment(back);
+
+            Assert.Equal("Front, water line at 3 ft", service.GetAttachment(front).Description);
+            Assert.Equal("front.jpg", service.GetDefaultAttachment(id).FileName);
+            Assert.Equal(front, service.GetAssessment(id.ToString()).Attachments.Single().AttachmentID);
+            Assert.False(service.GetAttachment(back).DefaultImage);
+        }
+
+        [Fact]
+        public void ShapesGiveThePropertysSquareFootage()
+        {
+            var property = Screens.NewProperty("Pace");
+            var shapes = new BLL.Services.ShapeViewService();
+            string id = property.PropertyID.ToString();
+            shapes.SaveShape(new ShapeViewModel { PropertyID = property.PropertyID, ShapeType = "r", WidthA = 20, LengthA = 30, StoriesA = 2, TotalSqFt = 1200 });
+            shapes.SaveShape(new ShapeViewModel { PropertyID = property.PropertyID, ShapeType = "l", TotalSqFt = 500 });
+
+            var rectangle = shapes.GetAllShapes(id).Single(x => x.ShapeType == "r");
+            rectangle.StoriesA = 1;
+            rectangle.TotalSqFt = 600;
+            shapes.SaveShape(rectangle);
+            shapes.DeleteShape(shapes.GetAllShapes(id).Single(x => x.ShapeType == "l").ShapeID.ToString());
+            shapes.UpdateTotalSquareFootage(id, (decimal)shapes.getTotalSquareFootage(id));
+
+            Assert.Equal(600d, shapes.getTotalSquareFootage(id));
+            Assert.Equal(1, shapes.GetAllShapes(id).Single().StoriesA);
+            Assert.Equal(600m, new DAL.Services.PropertyService().GetStructure(property.PropertyID).SquareFootage);
+            shapes.DeleteAllShapesShape(id);
+            Assert.Empty(shapes.GetAllShapes(id));
+        }
+
+        [Fact]
+        public void LegacySdeXmlIsReadAndItsLookupsMapped()
+        {
+            string xml = "<NewDataSet><tblProperty><PropertyID>7f1c2e0a-0d5b-4b8e-9a63-1c2f4d5e6a7b</PropertyID><ResidenceTypeID>2</ResidenceTypeID>"
+                + "<YearOfConstruction>1965</YearOfConstruction><IsOverWritable>true</IsOverWritable></tblProperty>"
+                + "<tblAdjustments><FoundationID>2</FoundationID><StoryID>1</StoryID></tblAdjustments></NewDataSet>";
+
+            var data = (XMLPropertyData.NewDataSet)new System.Xml.Serialization.XmlSerializer(typeof(XMLPropertyData.NewDataSet)).Deserialize(new StringReader(xml));
+
+            Assert.Equal("1965", data.tblProperty.YearOfConstruction);
+            Assert.Equal(94, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblProperty.ResidenceTypeID), 11).LookupID);
+            Assert.Equal(34, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblAdjustments.FoundationID), 7).LookupID);
+            Assert.Equal(44, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblAdjustments.StoryID), 14).LookupID);
         }
 
         [Fact]

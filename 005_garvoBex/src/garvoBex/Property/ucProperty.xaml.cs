@@ -367,7 +367,7 @@ namespace garvoBex.Property
                 }
 
                 op.FIRMPanelDate = this.comboBoxDateOfFirmPanel.DateTime;
-                op.PanelSuffix = comboBoxFIRMSuffix.SelectedIndex > 0 ? comboBoxFIRMSuffix.EditValue.ToString() : "";
+                op.PanelSuffix = comboBoxFIRMSuffix.SelectedIndex > 0 ? ((BLL.ViewModel.LookupViewModel)comboBoxFIRMSuffix.SelectedItem).LookupFieldName : "";
                 op.BFE = !String.IsNullOrEmpty(textBoxBaseFloodElevation.Text) ? Convert.ToDecimal(textBoxBaseFloodElevation.Text) : (decimal?)null;
                 op.RegulatoryFloodway = comboBoxRegulatoryFloodway.SelectedIndex <= 0 ? (int?)null : Convert.ToInt32(comboBoxRegulatoryFloodway.EditValue);
                 op.Active = true;

@@ -148,7 +148,7 @@ namespace garvoBex.Assessment
 
 
             _Assessment.Inspection.TotalReplacementCost = String.IsNullOrEmpty(labelTotalCost.Content.ToString()) ? 0 : Convert.ToDecimal(labelTotalCost.Content.ToString().Replace("$", ""));
-            _Assessment.Inspection.ComputedDamages = String.IsNullOrEmpty(labelTotalCost.Content.ToString()) ? 0 : Convert.ToDecimal(labelTotalCost.Content.ToString().Replace("$", ""));
+            _Assessment.Inspection.ComputedDamages = String.IsNullOrEmpty(labelTotalDamages.Content.ToString()) ? 0 : Convert.ToDecimal(labelTotalDamages.Content.ToString().Replace("$", ""));
             _Assessment.Inspection.TotalEstimatedDamages = String.IsNullOrEmpty(labelTotalDamages.Content.ToString()) ? 0 : Convert.ToDecimal(labelTotalDamages.Content.ToString().Replace("$", ""));
 
 

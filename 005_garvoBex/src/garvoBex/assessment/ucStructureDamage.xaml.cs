@@ -878,8 +878,10 @@ namespace garvoBex.Assessment
                 }
                 else
                 {
+                    _bLoad = true;
                     comboBoxStructureType.SelectedIndex =
                         comboBoxStructureType.SelectedIndex == 1 ? 0 : 1;
+                    _bLoad = false;
                 }
             }
         } //#switch

@@ -343,7 +343,7 @@ namespace garvoBex.Tools.DefaultValues
 
                 _DefaultValues.CauseOfDamage = comboBoxDamageCause.SelectedIndex < 1 ? null : (comboBoxDamageCause.SelectedItem as LookupViewModel).LookupID.ToString();
                 _DefaultValues.DurationOfFloodUnit = comboBoxFloodDuration.SelectedIndex < 1 ? string.Empty : (comboBoxFloodDuration.SelectedItem as LookupViewModel).LookupID.ToString();
-                _DefaultValues.Suffix = comboBoxSuffix.SelectedIndex < 1 ? "" : (comboBoxSuffix.SelectedItem as LookupViewModel).LookupID.ToString();
+                _DefaultValues.Suffix = comboBoxSuffix.SelectedIndex < 1 ? "" : (comboBoxSuffix.SelectedItem as LookupViewModel).LookupFieldName;
 
                 _DefaultValues.FirmZone = comboBoxFIRMzone.SelectedIndex >= 1 ? (int?)(comboBoxFIRMzone.SelectedItem as LookupViewModel).LookupID : null;
                 _DefaultValues.RegulatoryFloodway = comboBoxRegFloodway.SelectedIndex >= 1 ? (int?)(comboBoxRegFloodway.SelectedItem as LookupViewModel).LookupID : null;
