@@ -82,6 +82,21 @@ namespace garvoBex.Tests
         }
 
         [Fact]
+        public void ANewNonResidentialAssessmentIsFilledTabByTabAndCalculated()
+        {
+            var assessment = Screens.FilledAssessment("Bishop", new DateTime(2024, 10, 9), 100, 2);
+
+            var stored = new DAL.Services.InspectionService().GetInspection(assessment.Inspection.AssessmentID);
+            Assert.Equal(2, assessment.Structure.StructureTypeID);
+            Assert.Equal(101, assessment.Structure.StoryTypeID);
+            Assert.Equal(new[] { 67, 68 }, assessment.CostAdjustments.Select(x => x.CostAdjustmentLookupID));
+            Assert.Equal(25m, assessment.Inspection.DepreciationValue);                // Average for a low rise
+            Assert.Equal(170000m * 0.25m, stored.ComputedDamages);                      // the superstructure is 25 % of a low rise office
+            Assert.Equal(170000m * 0.75m, stored.ComputedActualCashValue);
+            Assert.Equal(33.3m, Math.Round(stored.PercentDamage.Value, 1));
+        }
+
+        [Fact]
         public void ANewNonResidentialAssessmentTakesTheDefaultValues()
         {
             new DefaultValueService().SaveDefaultValues(new DefaultViewModel { InspectedBy = "Dora", CauseOfDamage = "21", DateOfInspection = "10/01/2024", LocalMultiplier = "1.05", BaseCost = 120m, Datum = "NAVD88" });

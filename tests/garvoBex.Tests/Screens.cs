@@ -22,17 +22,19 @@ namespace garvoBex.Tests
             return new PropertyService().SaveProperty(property);
         }
 
-        /// <summary>A residential assessment with every tab filled and saved, the calculation run as the assessment screen runs it.</summary>
-        public static AssessmentViewModel FilledAssessment(string lastName, DateTime inspected, decimal superstructureDamage)
+        /// <summary>An assessment with every tab filled and saved, the calculation run as the assessment screen runs it.</summary>
+        public static AssessmentViewModel FilledAssessment(string lastName, DateTime inspected, decimal superstructureDamage, int structureTypeId = 1)
         {
-            var property = NewProperty(lastName);
+            var property = NewProperty(lastName, structureTypeId);
+            int adjustmentId = structureTypeId == 1 ? 63 : 67;
             Guid id = new PropertyService().CreateNewInspection(property.PropertyID, false);
             var service = new AssessmentService();
             var vm = service.GetAssessment(id.ToString());
 
             // Structure/Damage
             vm.Structure.ResidenceTypeID = 93; vm.Structure.FoundationTypeID = 33; vm.Structure.SuperStructureTypeID = 48;
-            vm.Structure.RoofCoveringTypeID = 40; vm.Structure.ExteriorFinishTypeID = 25; vm.Structure.HVACTypeID = 35; vm.Structure.StoryTypeID = 44;
+            vm.Structure.RoofCoveringTypeID = 40; vm.Structure.ExteriorFinishTypeID = 25; vm.Structure.HVACTypeID = 35; vm.Structure.StoryTypeID = structureTypeId == 1 ? 44 : 101;
+            vm.Structure.StructureUseID = 46; vm.Structure.SprinklerSystem = 43; vm.Structure.Conveyance = 1;
             vm.Structure.YearOfConstruction = 1978;
             vm.Inspection.DateofInspection = inspected; vm.Inspection.DateDamageOccurred = inspected.AddDays(-3);
             vm.Inspection.InspectorName = "Ines"; vm.Inspection.CauseofDamageID = 20; vm.Inspection.PhysicalDamage = false;
@@ -43,18 +45,18 @@ namespace garvoBex.Tests
             var shapes = new BLL.Services.ShapeViewService();
             shapes.UpdateTotalSquareFootage(property.PropertyID.ToString(), (decimal)shapes.getTotalSquareFootage(property.PropertyID.ToString()));
             vm.Inspection.BaseCost = 100m; vm.Inspection.GeographicAdjustment = 1.1m; vm.Inspection.DepreciationRatingID = 71;
-            vm.Inspection.DepreciationValue = LookupViewService.GetDepreciationValue(44, 0, 1, 71);
-            vm.CostAdjustments = service.GetCostAdjustments(93, 1, id.ToString());
-            vm.CostAdjustments.Single(x => x.CostAdjustmentLookupID == 63).Quantity = 100;
-            vm.CostAdjustments.Single(x => x.CostAdjustmentLookupID == 63).UnitCost = 20;
+            vm.Inspection.DepreciationValue = LookupViewService.GetDepreciationValue(Convert.ToInt32(vm.Structure.StoryTypeID), 46, structureTypeId, 71);
+            vm.CostAdjustments = service.GetCostAdjustments(93, structureTypeId, id.ToString());
+            vm.CostAdjustments.Single(x => x.CostAdjustmentLookupID == adjustmentId).Quantity = 100;
+            vm.CostAdjustments.Single(x => x.CostAdjustmentLookupID == adjustmentId).UnitCost = 20;
             vm.AdditionalAdjustments = new List<AdditionalAdjustmentViewModel> { new AdditionalAdjustmentViewModel { AdjustmentName = "Deck", Quantity = 1, UnitCost = 3000, zOrder = 1 } };
 
             var calc = new CalculationEngine.Calculations().RunCalulations(new DataInputOutputModel
             {
-                StructureTypeID = 1, BaseCostPerSqFt = vm.Inspection.BaseCost, SquareFeet = 1500, GeographicAdjustment = vm.Inspection.GeographicAdjustment,
+                StructureTypeID = structureTypeId, BaseCostPerSqFt = vm.Inspection.BaseCost, SquareFeet = 1500, GeographicAdjustment = vm.Inspection.GeographicAdjustment,
                 DepreciationPercentage = vm.Inspection.DepreciationValue, ValueOfBuildingID = 390, CostOfRepairsID = 393,
                 ResidentialData = new ResidentialData { ResidenceID = 93, FoundationID = 33, SuperstructureID = 48, RoofCoveringID = 40, ExteriorFinishID = 25, HvacID = 35, StoryID = 44 },
-                CommercialData = new CommercialData(),
+                CommercialData = new CommercialData { StoryID = 101, StructureUseID = 46, SprinklerID = 43, ConveyanceID = 1 },
                 CostAdjustments = vm.CostAdjustments.Select(x => new CostAdjustment { CostAdjustmentLookupID = x.CostAdjustmentLookupID, Quantity = x.Quantity, UnitCost = x.UnitCost }).ToList(),
                 AdditionalAdjustments = vm.AdditionalAdjustments.Select(x => new AdditionalAdjustment { AdjustmentName = x.AdjustmentName, Quantity = x.Quantity, UnitCost = x.UnitCost }).ToList(),
                 ElementPercentages = new List<ElementPercentage> { new ElementPercentage { ElementName = "Superstructure", PercentDamaged = superstructureDamage } }
