@@ -122,15 +122,12 @@ namespace DevExpress.Xpf.Editors
 
     public class ComboBoxEdit : ComboBox
     {
-        private int _lastIndex = -1;
-
         public ComboBoxEdit()
         {
             Items = new ListItemCollection(this);
         }
 
         public event RoutedEventHandler SelectedIndexChanged;
-        public event EditValueChangedEventHandler EditValueChanged;
 
         public new ListItemCollection Items { get; }
 
@@ -191,12 +188,8 @@ namespace DevExpress.Xpf.Editors
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            if (SelectedIndex == _lastIndex && e.AddedItems.Count == 0) return;
-            object old = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
-            _lastIndex = SelectedIndex;
             if (SelectedItem == null) return;
             SelectedIndexChanged?.Invoke(this, new RoutedEventArgs(SelectionChangedEvent, this));
-            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, EditValue));
         }
 
         /// <summary>The ComboBoxEdit's item list: strings (or any items) added in code.</summary>
@@ -209,24 +202,16 @@ namespace DevExpress.Xpf.Editors
                 _owner = owner;
             }
 
-            public int Count => ((ComboBox)_owner).Items.Count;
-            public object this[int index] => ((ComboBox)_owner).Items[index];
-
             public void Clear()
             {
                 _owner.ItemsSource = null;
                 ((ComboBox)_owner).Items.Clear();
             }
 
-            public void Add(object item)
-            {
-                _owner.ItemsSource = null;
-                ((ComboBox)_owner).Items.Add(item);
-            }
-
             public void AddRange(IEnumerable items)
             {
-                foreach (object item in items) Add(item);
+                _owner.ItemsSource = null;
+                foreach (object item in items) ((ComboBox)_owner).Items.Add(item);
             }
         }
     }

@@ -146,8 +146,8 @@ namespace DevExpress.Xpf.Grid
                     {
                         object value = grid.GetCellValue(r, columns[c]);
                         if (value == null || value is DBNull) continue;
-                        sheet.Cell(r + 2, c + 1).Value = options != null && options.TextExportMode == TextExportMode.Text
-                            ? Convert.ToString(value, CultureInfo.CurrentCulture) : XLCellValue.FromObject(value);
+                        bool asText = (options != null && options.TextExportMode == TextExportMode.Text) || !(value is IConvertible) || value is string;
+                        sheet.Cell(r + 2, c + 1).Value = asText ? Convert.ToString(value, CultureInfo.CurrentCulture) : XLCellValue.FromObject(value);
                     }
                 }
                 book.SaveAs(filePath);
