@@ -182,7 +182,6 @@ namespace DevExpress.Xpf.Grid
     {
         private readonly DataGrid _grid = new DataGrid();
         private readonly Dictionary<object, GridControl> _details = new Dictionary<object, GridControl>();
-        private object _itemsSource;
         private TableView _view;
 
         public GridControl()
@@ -233,7 +232,7 @@ namespace DevExpress.Xpf.Grid
         }
 
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(GridControl),
-            new PropertyMetadata(null, (d, e) => ((GridControl)d).OnItemsSourceChanged(e.NewValue)));
+            new PropertyMetadata(null, (d, e) => ((GridControl)d).OnItemsSourceChanged(e.OldValue, e.NewValue)));
 
         public object ItemsSource
         {
@@ -241,13 +240,12 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(ItemsSourceProperty, value); }
         }
 
-        private void OnItemsSourceChanged(object value)
+        private void OnItemsSourceChanged(object oldValue, object newValue)
         {
-            if (_itemsSource is IListSource && ((IListSource)_itemsSource).GetList() is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)((IListSource)_itemsSource).GetList()).CollectionChanged -= OnSourceReset;
-            _itemsSource = value;
-            if (value is IListSource && ((IListSource)value).GetList() is INotifyCollectionChanged)
-                ((INotifyCollectionChanged)((IListSource)value).GetList()).CollectionChanged += OnSourceReset;
+            var oldList = (oldValue as IListSource)?.GetList() as INotifyCollectionChanged;
+            if (oldList != null) oldList.CollectionChanged -= OnSourceReset;
+            var newList = (newValue as IListSource)?.GetList() as INotifyCollectionChanged;
+            if (newList != null) newList.CollectionChanged += OnSourceReset;
             Bind();
         }
 
@@ -321,7 +319,7 @@ namespace DevExpress.Xpf.Grid
 
         private IEnumerable Items()
         {
-            object source = _itemsSource is IListSource ? ((IListSource)_itemsSource).GetList() : _itemsSource;
+            object source = ItemsSource is IListSource ? ((IListSource)ItemsSource).GetList() : ItemsSource;
             return source as IEnumerable;
         }
 
