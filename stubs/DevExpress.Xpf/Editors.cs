@@ -45,25 +45,6 @@ namespace DevExpress.Xpf.Editors
         public bool IsValid { get; set; } = true;
     }
 
-    /// <summary>Shows a failed validation on an editor as DevExpress does: a red border and the error as its tool tip.</summary>
-    internal static class ValidationDisplay
-    {
-        public static bool Run(Control editor, ValidateEventHandler handler, object value)
-        {
-            if (handler == null) return true;
-            var args = new ValidationEventArgs(value);
-            handler(editor, args);
-            editor.ClearValue(Control.BorderBrushProperty);
-            editor.ToolTip = null;
-            if (!args.IsValid)
-            {
-                editor.BorderBrush = Brushes.Red;
-                editor.ToolTip = args.ErrorContent;
-            }
-            return args.IsValid;
-        }
-    }
-
     public class TextEdit : TextBox
     {
         private bool _syncing;
@@ -116,7 +97,17 @@ namespace DevExpress.Xpf.Editors
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
         {
             base.OnLostKeyboardFocus(e);
-            ValidationDisplay.Run(this, Validate, EditValue);
+            if (Validate == null) return;
+            // A failed validation shows as DevExpress does: a red border and the error as the tool tip.
+            var args = new ValidationEventArgs(EditValue);
+            Validate(this, args);
+            ClearValue(BorderBrushProperty);
+            ToolTip = null;
+            if (!args.IsValid)
+            {
+                BorderBrush = Brushes.Red;
+                ToolTip = args.ErrorContent;
+            }
         }
     }
 
