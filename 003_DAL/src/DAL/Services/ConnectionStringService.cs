@@ -6,10 +6,24 @@ namespace DAL.Services
 {
     public static class ConnectionStringService
     {
+        private static string _ConnectionString;
+
         /// <summary>
         /// The database the program works on: the one the user mapped (Tools > Reset Database Location), else the default.
+        /// Read once, and again after the mapping is saved (see <see cref="Reset"/>).
         /// </summary>
         public static string GetConnectionString()
+        {
+            return _ConnectionString ?? (_ConnectionString = ReadConnectionString());
+        }
+
+        /// <summary>Forgets the database read before, so the next service works on the mapping saved since.</summary>
+        public static void Reset()
+        {
+            _ConnectionString = null;
+        }
+
+        private static string ReadConnectionString()
         {
             string connectionString = GetDefaultConnectionString();
             DatabaseInfoModel local = DataBaseInfoService.GetDatabaseInfo(connectionString);

@@ -58,6 +58,7 @@ namespace DAL.Services
                 string sql = SQLFactory.BuildSQLInsertQuery(Model, "DatabaseInfo");
                 cnn.Execute(sql);
             }
+            ConnectionStringService.Reset();
         }
 
         public bool IsDatabaseValid(string path)
