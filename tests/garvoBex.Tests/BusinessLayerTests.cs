@@ -97,6 +97,19 @@ namespace garvoBex.Tests
         }
 
         [Fact]
+        public void TheStructureTabKeepsTheOtherCauseOfDamage()
+        {
+            var assessment = Screens.FilledAssessment("Quinn", DateTime.Today, 10);
+            assessment.Inspection.CauseofDamageID = 24;
+            assessment.Inspection.CauseOfDamageDescription = "Mudslide";
+            new AssessmentService().SaveStructureTab(assessment);
+
+            var read = new AssessmentService().GetAssessment(assessment.Inspection.AssessmentID.ToString());
+            Assert.Equal("Mudslide", read.Inspection.CauseOfDamageDescription);
+            Assert.DoesNotContain(new DataValidationViewService().RunValidationCheck(read, false), x => x.ControlName == "CauseOfDamageDescription");
+        }
+
+        [Fact]
         public void ANewNonResidentialAssessmentTakesTheDefaultValues()
         {
             new DefaultValueService().SaveDefaultValues(new DefaultViewModel { InspectedBy = "Dora", CauseOfDamage = "21", DateOfInspection = "10/01/2024", LocalMultiplier = "1.05", BaseCost = 120m, Datum = "NAVD88" });
@@ -141,6 +154,7 @@ namespace garvoBex.Tests
             new CustomFieldViewService().SaveCustomFields(new List<CustomFieldViewModel> { new CustomFieldViewModel { zOrder = 2, CustomField = "Tag" } });
             var tag = new CustomFieldViewService().GetCustomFields().Single(x => x.zOrder == 2);
             new AssessmentService().SaveCustomFields(new List<CustomFieldResultsViewModel> { new CustomFieldResultsViewModel { CustomFieldID = tag.CustomFieldID, ObjectIdentifier = second.Inspection.AssessmentID, Result = "blue roof", zOrder = 2 } }, second.Inspection.AssessmentID);
+            new AssessmentService().SaveCustomFields(new List<CustomFieldResultsViewModel> { new CustomFieldResultsViewModel { CustomFieldID = tag.CustomFieldID, ObjectIdentifier = first.Inspection.AssessmentID, Result = "", zOrder = 2 } }, first.Inspection.AssessmentID);
             var search = new SearchViewService();
 
             var byName = search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "1", SelectField = "143", SearchFor = "Ann Da", SortValue = "137", SortOrder = "DESC", FromDate = "02/01/2024", ToDate = "12/31/2024" });
@@ -259,7 +273,9 @@ namespace garvoBex.Tests
         public void BulkEditorRowsAreReadAndSaved()
         {
             var assessment = Screens.FilledAssessment("Irwin", DateTime.Today, 100);
+            new PropertyCardService().DeleteAssessment(new PropertyService().CreateNewInspection(assessment.Structure.PropertyID, false).ToString());
             var service = new BulkEditorViewService();
+            Assert.Single(service.GetBulkData(), x => x.PropertyID == assessment.Structure.PropertyID);
 
             var row = service.GetBulkData().Single(x => x.AssessmentID == assessment.Inspection.AssessmentID);
             Assert.Equal(80.19m, row.Longitude);

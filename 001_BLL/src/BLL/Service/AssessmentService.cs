@@ -345,6 +345,7 @@ namespace BLL.Service
             assessmentVM.Inspection.InspectorPhoneNumber = inspection.InspectorPhoneNumber;
             assessmentVM.Inspection.DateDamageOccurred = inspection.DateDamageOccurred;
             assessmentVM.Inspection.CauseofDamageID = inspection.CauseofDamageID;
+            assessmentVM.Inspection.CauseOfDamageDescription = inspection.CauseOfDamageDescription;
             assessmentVM.Inspection.PhysicalDamage = inspection.PhysicalDamage;
             assessmentVM.Inspection.DurationOfFlood = inspection.DurationOfFlood;
             assessmentVM.Inspection.DurationOfFloodUnitsID = inspection.DurationOfFloodUnitsID;
@@ -632,6 +633,7 @@ namespace BLL.Service
 
             inspection.DateDamageOccurred = assessment.Inspection.DateDamageOccurred;
             inspection.CauseofDamageID = assessment.Inspection.CauseofDamageID;
+            inspection.CauseOfDamageDescription = assessment.Inspection.CauseOfDamageDescription;
             inspection.UndeterminedDamageTypeID = assessment.Inspection.UndeterminedDamageTypeID;
             inspection.PhysicalDamage = assessment.Inspection.PhysicalDamage;
             inspection.DurationOfFlood = assessment.Inspection.DurationOfFlood;

@@ -182,7 +182,7 @@ namespace BLL.Service
             if (Guid.TryParse(criteria.CustomField, out cusomFieldCheck) && new Guid(criteria.CustomField) != Guid.Empty)
             {
                 List<PropertyCardViewModel> customCards = new List<PropertyCardViewModel>();
-                List<CustomFieldResultModel> customFields = _CustomFieldResultService.GetAllCustomFieldResults().Where(x => x.Result.ToLower().Contains(criteria.SearchFor.ToLower()) && x.CustomFieldID.ToString() == criteria.CustomField).ToList()
+                List<CustomFieldResultModel> customFields = _CustomFieldResultService.GetAllCustomFieldResults().Where(x => (x.Result ?? "").ToLower().Contains(criteria.SearchFor.ToLower()) && x.CustomFieldID.ToString() == criteria.CustomField).ToList()
                     .GroupBy(x => x.ObjectIdentifier).Select(x => x.First()).ToList();
                 foreach (CustomFieldResultModel item in customFields)
                 {

@@ -38,6 +38,7 @@ namespace garvoBex.DatabaseTools
                     DeleteAllFiles();
                     this.Close();
                     main.LoadCounts();
+                    main.LoadLastFive();
                     MessageBox.Show("All data has been deleted successfully.", "Database Delete", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
@@ -65,6 +66,7 @@ namespace garvoBex.DatabaseTools
 
 
                 main.LoadCounts();
+                main.LoadLastFive();
                 main.LoadControl("");
                 this.Close();
 

@@ -381,7 +381,13 @@ namespace garvoBex.ImportExport
                 {
                     p.NewPropertyID = Guid.NewGuid();
                 }
-                if (propRow.SelectProperty == true || propRow.OverwriteProperty == true)
+                //a property has a row for each of its assessments: it is listed once
+                ImportListViewModel listed = _ImportList.Where(x => x.IsProperty == true && x.PropertyID == p.PropertyID).FirstOrDefault();
+                if (listed != null)
+                {
+                    p = listed;
+                }
+                else if (propRow.SelectProperty == true || propRow.OverwriteProperty == true)
                 {
                     _ImportList.Add(p);
                 }

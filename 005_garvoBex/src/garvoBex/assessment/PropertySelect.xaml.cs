@@ -85,7 +85,7 @@ namespace garvoBex.Assessment
                 UsedDefaid = true;
                 DefaultViewModel _DefaultViewModel = new DefaultValueService().GetDefaultValues();
                 _Property.City = _DefaultViewModel.City;
-                _Property.ZipCode = _DefaultViewModel.Zip.Replace(".","");
+                _Property.ZipCode = String.IsNullOrEmpty(_DefaultViewModel.Zip) ? "" : _DefaultViewModel.Zip.Replace(".","");
                 _Property.YearOfConstruction = (!string.IsNullOrEmpty(_DefaultViewModel.YearOfConstruction)) ? Convert.ToInt32(_DefaultViewModel.YearOfConstruction) : (int?)null;
                 _Property.NFIPCommunityName = _DefaultViewModel.NFIPCommunityName;
                 _Property.NFIPCID = (string.IsNullOrEmpty(_DefaultViewModel.NFIPCommunityID)) ? "" : _DefaultViewModel.NFIPCommunityID;

@@ -54,8 +54,6 @@ namespace garvoBex.Assessment
             ucFilePhoto._Assessment = _Assessment;
             ucFilePhoto.LoadData();
 
-            LoadSideBar();
-
             new LastFiveAssessmentsService().UpdateTopFive(new LastFiveAssessmentsViewModel
             {
                 AssessmentID = _Assessment.Inspection.AssessmentID,
@@ -113,11 +111,14 @@ namespace garvoBex.Assessment
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // every tab shows the results of one calculation, also the tabs not opened yet
-            ucStructureDamage.RunCalcs();
+            // every tab shows the results of one calculation, also the tabs not opened yet;
+            // the Structure/Damage tab's own load runs its calculation and, now that this screen stands in the main window,
+            // disables the tabs that an undetermined damage leaves out
+            ucStructureDamage.RaiseEvent(new RoutedEventArgs(LoadedEvent));
             ucCost.RunCalcs(false);
             ucElementPercentages.RunCalcs();
             ucOutputSummary.RunCalcs();
+            LoadSideBar();
         }
 
         public void RunCalculations()
@@ -141,11 +142,6 @@ namespace garvoBex.Assessment
 
             LoadSideBar();
             ((MainWindow)Application.Current.MainWindow).LoadCounts();
-
-            if (showMessage)
-            {
-                MessageBox.Show("The assessment was saved.", "Save Assessment", MessageBoxButton.OK, MessageBoxImage.Information);
-            }
         }
 
         /// <summary>Shows the default photo, the address and the verdict of the assessment.</summary>
@@ -167,18 +163,6 @@ namespace garvoBex.Assessment
         public void ReloadCustomFieldLabels()
         {
             ucAddress.GetCustomFieldResults();
-        }
-
-        private void buttonSave_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                SaveData(true);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show("There was an error while trying to save. Error: " + ex.Message, "Save Assessment", MessageBoxButton.OK, MessageBoxImage.Error);
-            }
         }
     }
 }

@@ -240,8 +240,11 @@ namespace garvoBex.Assessment
             imgHelpConveyance.Visibility = vCommercial;
 
             //Clearing things
-            comboBoxSprinklerSystem.SelectedIndex = 0;
-            comboBoxConveyance.SelectedIndex = 0;
+            if (!_bLoad)
+            {
+                comboBoxSprinklerSystem.SelectedIndex = 0;
+                comboBoxConveyance.SelectedIndex = 0;
+            }
 
             //res visibility
             labelResidenceType.Visibility = vResidential;

@@ -179,6 +179,7 @@ namespace garvoBex.ViewSearch
                     //refresh counts
                     MainWindow mainWindow = (MainWindow)Window.GetWindow(this.Owner);
                     mainWindow.LoadCounts();
+                    mainWindow.LoadLastFive();
                     //refresh view search
                     mainWindow.LoadControl("viewsearch", this._propertyCard.InspectionID.ToString(), "", "");
                 }
@@ -206,6 +207,7 @@ namespace garvoBex.ViewSearch
                     //refresh counts
                     MainWindow mainWindow = (MainWindow)Window.GetWindow(this.Owner);
                     mainWindow.LoadCounts();
+                    mainWindow.LoadLastFive();
                     //refresh view search
                     mainWindow.LoadControl("viewsearch", "", "", "");
                 }

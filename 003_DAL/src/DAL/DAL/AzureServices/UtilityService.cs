@@ -75,7 +75,7 @@ namespace DAL.Services
             {
                 conn.Open();
                 string sql = "SELECT Assessment.*, Property.*,  Property.PropertyID as PropertyID, State.State, County.County, State_1.State AS MailingState, County_1.County AS MailingCounty,  Property.Conveyance as ConveyanceID, Property.SprinklerSystem as SprinklerSystemID ";
-                sql += "FROM (County RIGHT JOIN (State AS State_1 RIGHT JOIN ((State RIGHT JOIN Property ON State.StateID = Property.StateID) LEFT JOIN County AS County_1 ON Property.MailingCountyID = County_1.CountyID) ON State_1.StateID = Property.MailingStateID) ON County.CountyID = Property.CountyID) INNER JOIN Assessment ON Property.PropertyID = Assessment.PropertyID;";
+                sql += "FROM (County RIGHT JOIN (State AS State_1 RIGHT JOIN ((State RIGHT JOIN Property ON State.StateID = Property.StateID) LEFT JOIN County AS County_1 ON Property.MailingCountyID = County_1.CountyID) ON State_1.StateID = Property.MailingStateID) ON County.CountyID = Property.CountyID) INNER JOIN Assessment ON Property.PropertyID = Assessment.PropertyID WHERE Assessment.Active = True;";
                 var result = conn.Query<BulkEditorModel>(sql);
                 return result;
             }
