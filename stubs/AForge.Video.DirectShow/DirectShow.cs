@@ -1,7 +1,9 @@
-// Stand-in for AForge.NET's DirectShow video capture (AForge.Video.DirectShow), a camera device: it finds no camera.
+// Stand-in for AForge.NET's DirectShow video capture (AForge.Video.DirectShow), a camera device: one camera that, while it
+// runs, sends a plain grey frame ten times a second.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading;
 
 namespace AForge.Video
 {
@@ -27,7 +29,7 @@ namespace AForge.Video.DirectShow
 
     public class FilterInfo
     {
-        public FilterInfo(string monikerString)
+        internal FilterInfo(string monikerString)
         {
             MonikerString = monikerString;
             Name = monikerString;
@@ -37,22 +39,23 @@ namespace AForge.Video.DirectShow
         public string MonikerString { get; }
     }
 
-    /// <summary>The devices of a category: this machine has no capture device.</summary>
+    /// <summary>The devices of a category: the one stand-in camera.</summary>
     public class FilterInfoCollection : List<FilterInfo>
     {
         public FilterInfoCollection(Guid category)
         {
+            if (category == FilterCategory.VideoInputDevice) Add(new FilterInfo("Camera"));
         }
     }
 
     public class VideoCaptureDevice
     {
+        private Timer _timer;
+
         public VideoCaptureDevice(string deviceMoniker)
         {
-            Source = deviceMoniker;
         }
 
-        public string Source { get; }
         public bool IsRunning { get; private set; }
 
         public event AForge.Video.NewFrameEventHandler NewFrame;
@@ -60,16 +63,22 @@ namespace AForge.Video.DirectShow
         public void Start()
         {
             IsRunning = true;
+            _timer = new Timer(state => SendFrame(), null, 0, 100);
         }
 
         public void SignalToStop()
         {
             IsRunning = false;
+            _timer?.Dispose();
         }
 
-        public void WaitForStop()
+        private void SendFrame()
         {
-            IsRunning = false;
+            using (var frame = new Bitmap(640, 480))
+            {
+                using (Graphics graphics = Graphics.FromImage(frame)) graphics.Clear(Color.Gray);
+                NewFrame?.Invoke(this, new NewFrameEventArgs(frame));
+            }
         }
     }
 }

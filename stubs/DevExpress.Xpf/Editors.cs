@@ -1,6 +1,7 @@
 // Stand-in for DevExpress WPF Editors (DevExpress.Xpf.Editors): the editors derive from the nearest WPF control and keep
-// what the program relies on: EditValue and Text in step, EditValueChanged raised on a change only, Validate, the
-// ComboBoxEdit's DisplayMember/ValueMember/EditValue, SelectedIndexChanged on every change of the selected item.
+// what the program relies on: EditValue and Text in step, EditValueChanged raised on a change only, a numeric mask that
+// takes numbers only, Validate, the ComboBoxEdit's DisplayMember/ValueMember/EditValue/SelectedItem, SelectedIndexChanged
+// on every change of the selected item.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -49,13 +50,24 @@ namespace DevExpress.Xpf.Editors
     {
         private bool _syncing;
         private object _editValue;
+        private string _text = "";
 
         public TextEdit()
         {
             TextChanged += (s, e) =>
             {
                 if (_syncing) return;
-                SetEditValue(ParseText(Text), false);
+                object value = ParseText(Text);
+                if (MaskType == MaskType.Numeric && value is string)
+                {
+                    // a numeric mask takes no text that is not a number: the text before stands again, the caret where it was
+                    int caret = CaretIndex - (Text.Length - _text.Length);
+                    ShowText(_text);
+                    CaretIndex = Math.Max(0, Math.Min(caret, Text.Length));
+                    return;
+                }
+                _text = Text;
+                SetEditValue(value, false);
             };
         }
 
@@ -85,13 +97,29 @@ namespace DevExpress.Xpf.Editors
         {
             object old = _editValue;
             _editValue = value is string && (string)value == "" ? null : value;
-            if (updateText)
+            string text = value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
+            if (updateText && !Says(text, value))
             {
-                _syncing = true;
-                Text = value == null ? "" : Convert.ToString(value, CultureInfo.CurrentCulture);
-                _syncing = false;
+                ShowText(text);
+                CaretIndex = Text.Length;
             }
             if (!Equals(old, _editValue)) EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, _editValue));
+        }
+
+        /// <summary>Whether the text already says the value: its text, or, for a value that is not text, the same number.</summary>
+        private bool Says(string text, object value)
+        {
+            decimal typed, number;
+            return text == Text || (!(value is string) && decimal.TryParse(Text, NumberStyles.Any, CultureInfo.CurrentCulture, out typed)
+                && decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out number) && typed == number);
+        }
+
+        private void ShowText(string text)
+        {
+            _syncing = true;
+            Text = text;
+            _text = text;
+            _syncing = false;
         }
 
         protected override void OnLostKeyboardFocus(KeyboardFocusChangedEventArgs e)
@@ -141,6 +169,17 @@ namespace DevExpress.Xpf.Editors
         }
 
         public object SelectedItemValue => SelectedItem;
+
+        /// <summary>The selected item; with a ValueMember, an item given selects the list's item of the same value.</summary>
+        public new object SelectedItem
+        {
+            get { return base.SelectedItem; }
+            set
+            {
+                if (string.IsNullOrEmpty(ValueMember) || value == null) base.SelectedItem = value;
+                else SelectedValue = value.GetType().GetProperty(ValueMember)?.GetValue(value, null);
+            }
+        }
 
         /// <summary>The ValueMember value of the selected item (the item itself without a ValueMember); setting it selects that item.</summary>
         public object EditValue
@@ -247,7 +286,8 @@ namespace DevExpress.Xpf.Editors
             }
         }
 
-        public string SelectedText => "";
+        /// <summary>The text selected in the editor's text box.</summary>
+        public string SelectedText => (GetTemplateChild("PART_TextBox") as TextBox)?.SelectedText ?? "";
     }
 }
 

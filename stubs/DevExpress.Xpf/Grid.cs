@@ -150,7 +150,8 @@ namespace DevExpress.Xpf.Grid
                         sheet.Cell(r + 2, c + 1).Value = asText ? Convert.ToString(value, CultureInfo.CurrentCulture) : XLCellValue.FromObject(value);
                     }
                 }
-                book.SaveAs(filePath);
+                // written whatever the name ends in (the program offers .xls)
+                using (var stream = System.IO.File.Create(filePath)) book.SaveAs(stream);
             }
         }
     }
@@ -183,6 +184,7 @@ namespace DevExpress.Xpf.Grid
         private readonly DataGrid _grid = new DataGrid();
         private readonly Dictionary<object, GridControl> _details = new Dictionary<object, GridControl>();
         private TableView _view;
+        private bool _refreshAfterEdit;
 
         public GridControl()
         {
@@ -200,7 +202,12 @@ namespace DevExpress.Xpf.Grid
             {
                 if (e.EditAction != DataGridEditAction.Commit) return;
                 object row = e.Row.Item;
-                Dispatcher.BeginInvoke(new Action(() => View.RaiseRowUpdated(row, _grid.Items.IndexOf(row))));
+                Dispatcher.BeginInvoke(new Action(() =>
+                {
+                    if (_refreshAfterEdit) _grid.Items.Refresh();
+                    _refreshAfterEdit = false;
+                    View.RaiseRowUpdated(row, _grid.Items.IndexOf(row));
+                }));
             };
             _grid.LoadingRowDetails += (s, e) => ((ContentControl)e.DetailsElement).Content = GetDetailForItem(e.Row.Item);
             _grid.UnloadingRowDetails += (s, e) => ((ContentControl)e.DetailsElement).Content = null;
@@ -275,7 +282,10 @@ namespace DevExpress.Xpf.Grid
             if (row == null || property == null) return;
             Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
             property.SetValue(row, value == null || value is DBNull || type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type, CultureInfo.CurrentCulture));
-            _grid.Items.Refresh();
+            // a row being edited shows the value once its edit is committed: the rows cannot be refreshed during an edit
+            var view = (IEditableCollectionView)_grid.Items;
+            if (view.IsEditingItem || view.IsAddingNew) _refreshAfterEdit = true;
+            else _grid.Items.Refresh();
         }
 
         /// <summary>The detail grid of a master row: the descriptor's grid, with the row's child list.</summary>
@@ -383,6 +393,7 @@ namespace DevExpress.Xpf.Grid
                     gridColumn = new DataGridTextColumn { Binding = binding };
                 }
                 gridColumn.Header = column.Header ?? column.FieldName;
+                gridColumn.SortMemberPath = column.FieldName;
                 gridColumn.IsReadOnly = readOnly;
                 if (!double.IsNaN(column.Width)) gridColumn.Width = column.Width;
                 _grid.Columns.Add(gridColumn);
@@ -423,6 +434,7 @@ namespace DevExpress.Xpf.Grid
             if (column == null || editor == null) return;
             PropertyDescriptor property = Property(e.Row.Item, column.FieldName);
             object value = editor.Text;
+            bool converted = true;
             if (property != null)
             {
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
@@ -432,11 +444,18 @@ namespace DevExpress.Xpf.Grid
                 }
                 catch (Exception)
                 {
-                    value = editor.Text;
+                    converted = false;
                 }
             }
             var args = new GridCellValidationEventArgs(value, e.Row.Item, _grid.Items.IndexOf(e.Row.Item), column);
-            if (!column.RaiseValidate(args))
+            // a text that is not a value of the column's type is invalid before any handler sees it
+            if (converted) column.RaiseValidate(args);
+            else
+            {
+                args.IsValid = false;
+                args.ErrorContent = "The value is not valid.";
+            }
+            if (!args.IsValid)
             {
                 e.Cancel = true;
                 editor.ToolTip = args.ErrorContent;
