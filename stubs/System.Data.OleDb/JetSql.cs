@@ -28,7 +28,7 @@ namespace System.Data.OleDb
             List<Token> tokens = Tokenize(sql);
             ConvertDateValues(tokens, tableColumns);
             UnqualifySetColumns(tokens);
-            ExpandStars(tokens, tableColumns);
+            NameColumns(tokens, tableColumns);
 
             var sb = new StringBuilder();
             string limit = null;
@@ -42,7 +42,8 @@ namespace System.Data.OleDb
                         sb.Append('\'').Append(GuidPattern.Match(t.Text).Value.ToLowerInvariant()).Append('\'');
                         break;
                     case Kind.Date:
-                        sb.Append('\'').Append(ToIsoDate(t.Text.Trim('#')) ?? t.Text.Trim('#')).Append('\'');
+                        // Jet reads a #date# month/day/year in every locale
+                        sb.Append('\'').Append(ToIsoDate(t.Text.Trim('#'), CultureInfo.InvariantCulture, CultureInfo.CurrentCulture) ?? t.Text.Trim('#')).Append('\'');
                         break;
                     case Kind.Param:
                         sb.Append("$p").Append(parameterCount++);
@@ -84,13 +85,13 @@ namespace System.Data.OleDb
             return result;
         }
 
-        public static string ToIsoDate(string text)
+        /// <summary>The date of a text, read in the first of the cultures that reads it, as text that sorts as a date.</summary>
+        private static string ToIsoDate(string text, params CultureInfo[] cultures)
         {
             DateTime date;
-            if (DateTime.TryParse(text, CultureInfo.CurrentCulture, DateTimeStyles.None, out date)
-                || DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            foreach (CultureInfo culture in cultures)
             {
-                return date.ToString(DateFormat, CultureInfo.InvariantCulture);
+                if (DateTime.TryParse(text, culture, DateTimeStyles.None, out date)) return date.ToString(DateFormat, CultureInfo.InvariantCulture);
             }
             return null;
         }
@@ -251,48 +252,70 @@ namespace System.Data.OleDb
 
         private static void ConvertDate(Token literal)
         {
-            string iso = ToIsoDate(literal.Text.Substring(1, literal.Text.Length - 2).Replace("''", "'"));
+            string iso = ToIsoDate(literal.Text.Substring(1, literal.Text.Length - 2).Replace("''", "'"), CultureInfo.CurrentCulture, CultureInfo.InvariantCulture);
             if (iso != null) literal.Text = "'" + iso + "'";
         }
 
-        /// <summary>Jet names a column that two tables of a join bring under one name "Table.Column"; SQLite would repeat the bare name.</summary>
-        private static void ExpandStars(List<Token> tokens, Func<string, IList<KeyValuePair<string, string>>> tableColumns)
+        /// <summary>Jet names each column of the select list by its own name, and a name that two columns bring "Table.Column";
+        /// SQLite would repeat the bare name, or number it over nested joins ("State:1"): every column is named as Jet names it.</summary>
+        private static void NameColumns(List<Token> tokens, Func<string, IList<KeyValuePair<string, string>>> tableColumns)
         {
             int select = tokens.FindIndex(t => t.Text.ToUpperInvariant() == "SELECT");
             int from = tokens.FindIndex(t => t.Text.ToUpperInvariant() == "FROM");
             if (select < 0 || from < select) return;
-            var stars = new List<int>();
-            for (int k = select + 2; k < from; k++)
-            {
-                if (tokens[k].Text == "*" && tokens[k - 1].Text == "." && tokens[k - 2].Kind == Kind.Ident) stars.Add(k - 2);
-            }
-            if (stars.Count == 0) return;
 
-            // names of the other items of the select list
-            var names = new List<string>();
-            var item = new List<Token>();
+            // the items of the select list: "Table.*", "Table.Column", or any other with the name it gets
+            var items = new List<SelectItem>();
+            int begin = select + 1, depth = 0;
             for (int k = select + 1; k <= from; k++)
             {
-                if (k == from || tokens[k].Text == ",")
+                if (k < from && tokens[k].Text == "(") depth++;
+                else if (k < from && tokens[k].Text == ")") depth--;
+                else if (k == from || (tokens[k].Text == "," && depth == 0))
                 {
-                    var words = item.Where(t => t.Kind != Kind.Space).ToList();
-                    if (words.Count > 0 && words.Last().Text != "*") names.Add(Unbracket(words.Last().Text));
-                    item.Clear();
+                    var words = tokens.Skip(begin).Take(k - begin).Where(t => t.Kind != Kind.Space).ToList();
+                    if (words.Count > 0) items.Add(new SelectItem(words, tableColumns));
+                    begin = k + 1;
                 }
-                else item.Add(tokens[k]);
             }
-            var expansions = stars.Select(s => new { Index = s, Table = Unbracket(tokens[s].Text), Columns = tableColumns(Unbracket(tokens[s].Text)).Select(c => c.Key).ToList() }).ToList();
-            foreach (var e in expansions.Where(x => x.Columns.Count > 0))
+            var names = items.SelectMany(x => x.Names).ToList();
+            Func<string, bool> clash = name => names.Count(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) > 1;
+            foreach (SelectItem item in items.Where(x => x.Table != null))
             {
-                var parts = e.Columns.Select(c =>
+                item.Last.Text = string.Join(", ", item.Columns.Select(c => item.Table + ".[" + c + "] AS [" + (clash(c) ? item.Table + "." + c : c) + "]"));
+                item.Dot.Text = "";
+                item.First.Text = "";
+            }
+        }
+
+        private sealed class SelectItem
+        {
+            public Token First, Dot, Last;
+            public string Table;
+            public List<string> Columns;
+            public List<string> Names = new List<string>();
+
+            public SelectItem(List<Token> words, Func<string, IList<KeyValuePair<string, string>>> tableColumns)
+            {
+                int n = words.Count;
+                bool qualified = n >= 3 && words[n - 2].Text == "." && words[n - 3].Kind == Kind.Ident;
+                if (qualified && words[n - 1].Text == "*")
                 {
-                    bool clash = names.Contains(c, StringComparer.OrdinalIgnoreCase)
-                        || expansions.Any(o => o != e && o.Columns.Contains(c, StringComparer.OrdinalIgnoreCase));
-                    return e.Table + ".[" + c + "]" + (clash ? " AS [" + e.Table + "." + c + "]" : "");
-                });
-                tokens[e.Index] = new Token(Kind.Space, string.Join(", ", parts));
-                tokens[e.Index + 1] = new Token(Kind.Space, "");
-                tokens[e.Index + 2] = new Token(Kind.Space, "");
+                    Columns = tableColumns(Unbracket(words[n - 3].Text)).Select(c => c.Key).ToList();
+                }
+                else if (qualified && words[n - 1].Kind == Kind.Ident)
+                {
+                    Columns = new List<string> { Unbracket(words[n - 1].Text) };
+                }
+                if (Columns != null && Columns.Count > 0)
+                {
+                    First = words[n - 3];
+                    Dot = words[n - 2];
+                    Last = words[n - 1];
+                    Table = Unbracket(First.Text);
+                    Names.AddRange(Columns);
+                }
+                else if (words[n - 1].Kind == Kind.Ident) Names.Add(Unbracket(words[n - 1].Text));
             }
         }
     }

@@ -91,6 +91,7 @@ namespace System.Data.OleDb
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
+            if (Connection?.Sheets != null) return Workbook.Select(Connection.Sheets, CommandText);
             var command = Build();
             return new OleDbDataReader(command, command.ExecuteReader());
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Jet/ACE OLE DB provider's OleDbConnection: the Access database named by "Data Source" is a SQLite
 // file (Microsoft.Data.Sqlite does the work). Where it does not exist yet and a .sql script of the same name stands
-// beside it, the database is made from that script.
+// beside it, the database is made from that script. A workbook (.xls, .xlsx, .xlsm) as Data Source is read by Workbook.
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -16,6 +16,7 @@ namespace System.Data.OleDb
             new ConcurrentDictionary<string, IList<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
         private string _connectionString;
         internal SqliteConnection Inner { get; private set; }
+        internal DataSet Sheets { get; private set; }
 
         public OleDbConnection() { }
 
@@ -33,7 +34,7 @@ namespace System.Data.OleDb
         public override string Database => "";
         public override string DataSource => new OleDbConnectionStringBuilder(_connectionString).DataSource;
         public override string ServerVersion => "04.00.0000";
-        public override ConnectionState State => Inner == null ? ConnectionState.Closed : ConnectionState.Open;
+        public override ConnectionState State => Inner == null && Sheets == null ? ConnectionState.Closed : ConnectionState.Open;
 
         internal static string FilePath(string dataSource)
         {
@@ -42,8 +43,13 @@ namespace System.Data.OleDb
 
         public override void Open()
         {
-            if (Inner != null) return;
+            if (State == ConnectionState.Open) return;
             string path = FilePath(DataSource);
+            if (Workbook.IsWorkbook(path))
+            {
+                Sheets = Workbook.Read(path);
+                return;
+            }
             if (!File.Exists(path)) CreateFromScript(path);
             var builder = new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadWrite };
             var connection = new SqliteConnection(builder.ToString());
@@ -75,6 +81,7 @@ namespace System.Data.OleDb
 
         public override void Close()
         {
+            Sheets = null;
             if (Inner == null) return;
             Inner.Dispose();
             Inner = null;
@@ -99,6 +106,12 @@ namespace System.Data.OleDb
         protected override DbCommand CreateDbCommand()
         {
             return new OleDbCommand { Connection = this };
+        }
+
+        /// <summary>The tables of the workbook the connection reads (the one schema the program asks for).</summary>
+        public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
+        {
+            return Workbook.Tables(Sheets);
         }
 
         /// <summary>Name and declared type of each column of a table, as the database declares them.</summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.OleDb;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using BLL.Service;
@@ -216,6 +218,18 @@ namespace garvoBex.Tests
             Assert.Equal("Deck", detail["AddAdj1Name"]);
             Assert.Equal("Single Family", detail["ResidenceType"]);
             Assert.Equal("Computed Damages", single["BasisCost"]);
+
+            // the inspection date filter, typed as the British write 4 July 2024
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                Assert.Single(reports.GetCommunityReports(new ReportsSearchCriteriaViewModel { StructureType = "0", SelectField = "143", SearchFor = "Foster", InspectionDate = "04/07/2024", UseInspectionDate = true }).Tables[0].Rows);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -262,6 +276,7 @@ namespace garvoBex.Tests
             var row = rows.Single();
             Assert.Equal("Residential", row["StructureType"]);
             Assert.Equal("Street", row["StreetSuffix"]);
+            Assert.Equal("Florida", row["State"]);
             Assert.Equal("Flood", row["CauseOfDamage"]);
             Assert.Equal("Porch", row["CostAdjustmentName1"]);
             Assert.Equal("Deck", row["AdditionalCostAdjustmentsName11"]);
@@ -292,6 +307,7 @@ namespace garvoBex.Tests
 
             var property = new DAL.Services.PropertyService().GetStructure(assessment.Structure.PropertyID);
             Assert.Equal("Hialeah", property.City);
+            Assert.Equal(10, property.StateID);
             Assert.Equal(-80.19m, property.Longitude);
             Assert.Equal("120636", property.NFIPCID);
             var inspection = new DAL.Services.InspectionService().GetInspection(assessment.Inspection.AssessmentID);
@@ -501,11 +517,27 @@ namespace garvoBex.Tests
         }
 
         [Fact]
-        public void LatitudeAndLongitudeAreUpdated()
+        public void LatitudeAndLongitudeAreImportedFromAnEditedExport()
         {
             var property = Screens.NewProperty("Moore");
+            string path = RuleTests.Sheet(new object[] { "PropertyID", "Address", "Latitude", "Longitude" },
+                                          new object[] { property.PropertyID.ToString(), "12 Moore Bay", 29.95, -90.07 });
 
-            new LatLonViewService().UpdateLatLong(property.PropertyID, 29.95m, -90.07m);
+            // as Tools > Lat/Long > Import reads the workbook through the Access engine, then updates each row
+            var data = new DataSet();
+            var builder = new OleDbConnectionStringBuilder { Provider = "Microsoft.ACE.OLEDB.12.0", DataSource = path };
+            builder["Extended Properties"] = "Excel 12.0";
+            using (var connection = new OleDbConnection(builder.ConnectionString))
+            {
+                connection.Open();
+                string sheet = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" }).Rows[0].Field<string>("TABLE_NAME");
+                new OleDbDataAdapter("select * from [" + sheet + "]", connection).Fill(data);
+            }
+            Assert.Equal("Longitude", data.Tables[0].Columns[3].ColumnName);
+            foreach (DataRow row in data.Tables[0].Rows)
+            {
+                new LatLonViewService().UpdateLatLong(new Guid(row[0].ToString()), Convert.ToDecimal(row[2]), Convert.ToDecimal(row[3]));
+            }
 
             var read = new DAL.Services.PropertyService().GetStructure(property.PropertyID);
             Assert.Equal(29.95m, read.Latitude);

@@ -93,7 +93,7 @@ namespace garvoBex.Tests
             Assert.Empty(search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "2", SortValue = "0", SelectField = "143", SearchFor = "Price" }));
         }
 
-        private static string Sheet(params object[][] rows)
+        internal static string Sheet(params object[][] rows)
         {
             string path = Path.Combine(Path.GetTempPath(), "garvoBex-" + Guid.NewGuid() + ".xlsx");
             using (var book = new XLWorkbook())

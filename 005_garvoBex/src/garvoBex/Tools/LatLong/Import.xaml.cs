@@ -1,10 +1,11 @@
+extern alias AccessEngine;
 using System;
 using System.Collections;
 using System.Data;
 using System.IO;
 using System.Windows;
 using Microsoft.Win32;
-using System.Data.OleDb;
+using AccessEngine::System.Data.OleDb;
 using System.ComponentModel;
 using System.Threading;
 using BLL.Service;
