@@ -5,21 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Threading;
 using DevExpress.XtraSpellChecker.Parser;
 
 namespace DevExpress.Xpf.SpellChecker.Native
 {
     interface IEditControlAdapter
     {
-        Dispatcher Dispatcher { get; }
         string Text { get; }
-        bool IsReadOnly { get; set; }
-        int SelectionStart { get; }
-        int SelectionLength { get; }
-        string GetOriginalText();
-        int ConvertToInnerPosition(TextPosition position);
-        bool IsTextStartPosition(int position);
+        bool IsReadOnly { get; }
         Position GetFirstVisibleCharacterPosition();
         Position GetLastVisibleCharacterPosition();
         int GetPrevLineStartIndexFromCharacterIndex(int index);

@@ -20,20 +20,14 @@ namespace DevExpress.XtraSpellChecker
 {
     public enum SpellCheckMode { OnDemand, AsYouType }
 
-    public enum SpellingFormType { Outlook, Word, Modal }
+    public enum SpellingFormType { Outlook, Modal }
 
-    public enum StopCheckingReason { Default, User, Editor }
+    public enum StopCheckingReason { Default }
 
     public delegate void AfterCheckEventHandler(object sender, AfterCheckEventArgs e);
 
     public class AfterCheckEventArgs : EventArgs
     {
-        public AfterCheckEventArgs(StopCheckingReason reason)
-        {
-            Reason = reason;
-        }
-
-        public StopCheckingReason Reason { get; }
     }
 
     public abstract class SpellCheckerDictionaryBase
@@ -89,10 +83,7 @@ namespace DevExpress.XtraSpellChecker.Parser
     {
         public IntPosition(int position)
         {
-            ActualPosition = position;
         }
-
-        public int ActualPosition { get; }
     }
 }
 
@@ -126,7 +117,7 @@ namespace DevExpress.Xpf.SpellChecker
             }
             MessageBox.Show(found.Count == 0 ? "The spelling check is complete." : "Words not found in the dictionary:\n\n" + string.Join("\n", found),
                 "Spelling", MessageBoxButton.OK, MessageBoxImage.Information);
-            AfterCheck?.Invoke(this, new AfterCheckEventArgs(StopCheckingReason.Default));
+            AfterCheck?.Invoke(this, new AfterCheckEventArgs());
         }
 
         private static IEnumerable<TextBox> TextControls(DependencyObject parent)

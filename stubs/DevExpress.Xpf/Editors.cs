@@ -16,20 +16,12 @@ using System.Windows.Media;
 
 namespace DevExpress.Xpf.Editors
 {
-    public enum MaskType { None, Numeric, DateTime, RegEx, Simple }
+    public enum MaskType { None, Numeric }
 
     public delegate void EditValueChangedEventHandler(object sender, EditValueChangedEventArgs e);
 
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
-        public EditValueChangedEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; }
-        public object NewValue { get; }
     }
 
     public delegate void ValidateEventHandler(object sender, ValidationEventArgs e);
@@ -103,7 +95,7 @@ namespace DevExpress.Xpf.Editors
                 ShowText(text);
                 CaretIndex = Text.Length;
             }
-            if (!Equals(old, _editValue)) EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, _editValue));
+            if (!Equals(old, _editValue)) EditValueChanged?.Invoke(this, new EditValueChangedEventArgs());
         }
 
         /// <summary>Whether the text already says the value: its text, or, for a value that is not text, the same number.</summary>
@@ -260,11 +252,7 @@ namespace DevExpress.Xpf.Editors
 
         public DateEdit()
         {
-            SelectedDateChanged += (s, e) =>
-            {
-                object old = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
-                EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(old, SelectedDate));
-            };
+            SelectedDateChanged += (s, e) => EditValueChanged?.Invoke(this, new EditValueChangedEventArgs());
         }
 
         public DateTime DateTime

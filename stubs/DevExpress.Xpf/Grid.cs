@@ -22,9 +22,9 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.Xpf.Grid
 {
-    public enum AutoGenerateColumnsMode { None, AddNew, KeepOld, RemoveOld }
+    public enum AutoGenerateColumnsMode { None, AddNew }
 
-    public enum MultiSelectMode { None, Row, Cell, MultipleRow }
+    public enum MultiSelectMode { None, Row }
 
     public class GridColumn : FrameworkContentElement
     {
@@ -53,18 +53,16 @@ namespace DevExpress.Xpf.Grid
 
     public class GridCellValidationEventArgs : RoutedEventArgs
     {
-        public GridCellValidationEventArgs(object value, object row, int rowHandle, GridColumn column)
+        public GridCellValidationEventArgs(object value, object row, int rowHandle)
         {
             Value = value;
             Row = row;
             RowHandle = rowHandle;
-            Column = column;
         }
 
         public object Value { get; }
         public object Row { get; }
         public int RowHandle { get; }
-        public GridColumn Column { get; }
         public bool IsValid { get; set; } = true;
         public object ErrorContent { get; set; }
     }
@@ -73,30 +71,18 @@ namespace DevExpress.Xpf.Grid
 
     public class RowEventArgs : RoutedEventArgs
     {
-        public RowEventArgs(object row, int rowHandle)
+        public RowEventArgs(object row)
         {
             Row = row;
-            RowHandle = rowHandle;
         }
 
         public object Row { get; }
-        public int RowHandle { get; }
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
     public class CellValueChangedEventArgs : RoutedEventArgs
     {
-        public CellValueChangedEventArgs(object row, GridColumn column, object value)
-        {
-            Row = row;
-            Column = column;
-            Value = value;
-        }
-
-        public object Row { get; }
-        public GridColumn Column { get; }
-        public object Value { get; }
     }
 
     public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
@@ -122,7 +108,7 @@ namespace DevExpress.Xpf.Grid
         public event CellValueChangedEventHandler CellValueChanging;
         public event ShowingEditorEventHandler ShowingEditor;
 
-        internal void RaiseRowUpdated(object row, int handle) { RowUpdated?.Invoke(this, new RowEventArgs(row, handle)); }
+        internal void RaiseRowUpdated(object row) { RowUpdated?.Invoke(this, new RowEventArgs(row)); }
         internal void RaiseCellValueChanging(CellValueChangedEventArgs args) { CellValueChanging?.Invoke(this, args); }
         internal bool RaiseShowingEditor()
         {
@@ -206,7 +192,7 @@ namespace DevExpress.Xpf.Grid
                 {
                     if (_refreshAfterEdit) _grid.Items.Refresh();
                     _refreshAfterEdit = false;
-                    View.RaiseRowUpdated(row, _grid.Items.IndexOf(row));
+                    View.RaiseRowUpdated(row);
                 }));
             };
             _grid.LoadingRowDetails += (s, e) => ((ContentControl)e.DetailsElement).Content = GetDetailForItem(e.Row.Item);
@@ -234,7 +220,6 @@ namespace DevExpress.Xpf.Grid
 
         public MultiSelectMode SelectionMode
         {
-            get { return _grid.SelectionMode == DataGridSelectionMode.Single ? MultiSelectMode.None : MultiSelectMode.Row; }
             set { _grid.SelectionMode = value == MultiSelectMode.None ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended; }
         }
 
@@ -413,8 +398,7 @@ namespace DevExpress.Xpf.Grid
                 factory.SetValue(FrameworkElement.HorizontalAlignmentProperty, HorizontalAlignment.Center);
                 factory.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler((s, e) =>
                 {
-                    var box = (CheckBox)s;
-                    View.RaiseCellValueChanging(new CellValueChangedEventArgs(box.DataContext, column, box.IsChecked));
+                    View.RaiseCellValueChanging(new CellValueChangedEventArgs());
                 }));
             }
             else
@@ -447,7 +431,7 @@ namespace DevExpress.Xpf.Grid
                     converted = false;
                 }
             }
-            var args = new GridCellValidationEventArgs(value, e.Row.Item, _grid.Items.IndexOf(e.Row.Item), column);
+            var args = new GridCellValidationEventArgs(value, e.Row.Item, _grid.Items.IndexOf(e.Row.Item));
             // a text that is not a value of the column's type is invalid before any handler sees it
             if (converted) column.RaiseValidate(args);
             else

@@ -10,7 +10,7 @@ using System.Windows.Markup;
 
 namespace DevExpress.Xpf.LayoutControl
 {
-    public enum TileSize { ExtraSmall, Small, Large, ExtraLarge }
+    public enum TileSize { Small, Large }
 
     public class TileLayoutControl : WrapPanel
     {

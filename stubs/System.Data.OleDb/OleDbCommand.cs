@@ -15,11 +15,6 @@ namespace System.Data.OleDb
 
         public OleDbCommand() { }
 
-        public OleDbCommand(string cmdText)
-        {
-            CommandText = cmdText;
-        }
-
         public OleDbCommand(string cmdText, OleDbConnection connection)
         {
             CommandText = cmdText;
@@ -32,7 +27,6 @@ namespace System.Data.OleDb
         public override bool DesignTimeVisible { get; set; }
         public override UpdateRowSource UpdatedRowSource { get; set; }
         public new OleDbConnection Connection { get; set; }
-        public new OleDbParameterCollection Parameters => _parameters;
 
         protected override DbConnection DbConnection
         {
@@ -99,14 +93,6 @@ namespace System.Data.OleDb
 
     public sealed class OleDbParameter : DbParameter
     {
-        public OleDbParameter() { }
-
-        public OleDbParameter(string name, object value)
-        {
-            ParameterName = name;
-            Value = value;
-        }
-
         public override DbType DbType { get; set; }
         public override ParameterDirection Direction { get; set; } = ParameterDirection.Input;
         public override bool IsNullable { get; set; }
@@ -126,13 +112,6 @@ namespace System.Data.OleDb
         public override object SyncRoot => _items;
 
         public new OleDbParameter this[int index] => _items[index];
-
-        public OleDbParameter AddWithValue(string name, object value)
-        {
-            var parameter = new OleDbParameter(name, value);
-            _items.Add(parameter);
-            return parameter;
-        }
 
         public override int Add(object value)
         {

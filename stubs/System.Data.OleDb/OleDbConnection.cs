@@ -18,8 +18,6 @@ namespace System.Data.OleDb
         internal SqliteConnection Inner { get; private set; }
         internal DataSet Sheets { get; private set; }
 
-        public OleDbConnection() { }
-
         public OleDbConnection(string connectionString)
         {
             _connectionString = connectionString;
@@ -137,6 +135,5 @@ namespace System.Data.OleDb
     public sealed class OleDbException : DbException
     {
         public OleDbException(string message) : base(message) { }
-        public OleDbException(string message, Exception inner) : base(message, inner) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the OLE DB provider's OleDbDataReader: reads SQLite rows and hands on the types that Jet would, by the
-// column types that the database declares (GUID, DATETIME, YESNO, CURRENCY/DECIMAL, DOUBLE, INTEGER, TEXT).
+// column types that the database declares (GUID, DATETIME, YESNO, DECIMAL, DOUBLE, INTEGER, TEXT).
 using System.Collections;
 using System.Data.Common;
 using System.Globalization;
@@ -50,12 +50,12 @@ namespace System.Data.OleDb
         {
             string type = (_reader.GetDataTypeName(ordinal) ?? "").ToUpperInvariant();
             if (type.Contains("GUID")) return typeof(Guid);
-            if (type.Contains("DATE") || type.Contains("TIME")) return typeof(DateTime);
-            if (type.Contains("YESNO") || type.Contains("BIT") || type.Contains("BOOL")) return typeof(bool);
-            if (type.Contains("CURRENCY") || type.Contains("DECIMAL") || type.Contains("NUMERIC")) return typeof(decimal);
-            if (type.Contains("DOUBLE") || type.Contains("REAL") || type.Contains("FLOAT")) return typeof(double);
-            if (type.Contains("INT") || type.Contains("LONG") || type.Contains("COUNTER")) return typeof(int);
-            if (type.Contains("TEXT") || type.Contains("CHAR") || type.Contains("MEMO")) return typeof(string);
+            if (type.Contains("DATE")) return typeof(DateTime);
+            if (type.Contains("YESNO")) return typeof(bool);
+            if (type.Contains("DECIMAL")) return typeof(decimal);
+            if (type.Contains("DOUBLE")) return typeof(double);
+            if (type.Contains("INT")) return typeof(int);
+            if (type.Contains("TEXT")) return typeof(string);
             return _reader.GetFieldType(ordinal);
         }
 
@@ -122,8 +122,6 @@ namespace System.Data.OleDb
 
     public sealed class OleDbDataAdapter : DbDataAdapter
     {
-        public OleDbDataAdapter() { }
-
         public OleDbDataAdapter(OleDbCommand selectCommand)
         {
             SelectCommand = selectCommand;

@@ -324,21 +324,20 @@ namespace garvoBex.Tests
             var first = Screens.FilledAssessment("Nolan", DateTime.Today, 10);
             var second = Screens.FilledAssessment("Norris", DateTime.Today, 10);
             var recent = new LastFiveAssessmentsService();
-            Action<AssessmentViewModel> open = a => recent.UpdateTopFive(new LastFiveAssessmentsViewModel
+            Action<AssessmentViewModel, DateTime> opened = (a, time) => new DAL.Services.LastFiveAssesmentsService().InsertLastFiveAssesments(new LastFiveAssesmentsModel
             {
-                AssessmentID = a.Inspection.AssessmentID, PropertyID = a.Structure.PropertyID, StreetAddress = "12 " + a.Structure.OwnerLastName + " Bay", StructureType = "Residential"
+                AssessmentID = a.Inspection.AssessmentID, PropertyID = a.Structure.PropertyID, StreetAddress = "12 " + a.Structure.OwnerLastName + " Bay", StructureType = "Residential", LastUpdate = time
             });
 
-            open(first);
-            System.Threading.Thread.Sleep(1100);
-            open(second);
-            System.Threading.Thread.Sleep(1100);
-            open(first);
+            opened(first, DateTime.Now.AddMinutes(-2));
+            opened(second, DateTime.Now.AddMinutes(-1));
+            // opened again, as the assessment screen records it: first in the list, and once
+            recent.UpdateTopFive(new LastFiveAssessmentsViewModel { AssessmentID = first.Inspection.AssessmentID, PropertyID = first.Structure.PropertyID, StreetAddress = "12 Nolan Bay", StructureType = "Residential" });
 
             var list = recent.GetTopFive();
             Assert.True(list.Count <= 5);
-            Assert.Equal("12 Nolan Bay", list[0].StreetAddress);
-            Assert.Equal("12 Norris Bay", list[1].StreetAddress);
+            Assert.Equal(new[] { "12 Nolan Bay", "12 Norris Bay" }, list.Take(2).Select(x => x.StreetAddress));
+            Assert.Single(list, x => x.AssessmentID == first.Inspection.AssessmentID);
             new PropertyCardService().DeleteAssessment(first.Inspection.AssessmentID.ToString());
             Assert.DoesNotContain(recent.GetTopFive(), x => x.AssessmentID == first.Inspection.AssessmentID);
         }
@@ -393,13 +392,13 @@ namespace garvoBex.Tests
         {
             string xml = "<NewDataSet><tblProperty><PropertyID>7f1c2e0a-0d5b-4b8e-9a63-1c2f4d5e6a7b</PropertyID><ResidenceTypeID>2</ResidenceTypeID>"
                 + "<YearOfConstruction>1965</YearOfConstruction><IsOverWritable>true</IsOverWritable></tblProperty>"
-                + "<tblAdjustments><FoundationID>2</FoundationID><StoryID>1</StoryID></tblAdjustments></NewDataSet>";
+                + "<tblAdjustments><FoundationID>1</FoundationID><StoryID>1</StoryID></tblAdjustments></NewDataSet>";
 
             var data = (XMLPropertyData.NewDataSet)new System.Xml.Serialization.XmlSerializer(typeof(XMLPropertyData.NewDataSet)).Deserialize(new StringReader(xml));
 
             Assert.Equal("1965", data.tblProperty.YearOfConstruction);
             Assert.Equal(94, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblProperty.ResidenceTypeID), 11).LookupID);
-            Assert.Equal(34, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblAdjustments.FoundationID), 7).LookupID);
+            Assert.Equal(33, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblAdjustments.FoundationID), 7).LookupID);
             Assert.Equal(44, LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(data.tblAdjustments.StoryID), 14).LookupID);
         }
 

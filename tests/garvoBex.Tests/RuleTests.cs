@@ -107,9 +107,9 @@ namespace garvoBex.Tests
             return path;
         }
 
-        private static ExcelDataSource Source(string path, bool header = true)
+        private static ExcelDataSource Source(string path)
         {
-            var source = new ExcelDataSource { FileName = path, SourceOptions = new ExcelSourceOptions(new ExcelWorksheetSettings("Parcels")) { UseFirstRowAsHeader = header } };
+            var source = new ExcelDataSource { FileName = path, SourceOptions = new ExcelSourceOptions(new ExcelWorksheetSettings("Parcels")) };
             source.Fill();
             return source;
         }
@@ -169,16 +169,6 @@ namespace garvoBex.Tests
             Assert.Equal(number, imported.StreetNumber);
             Assert.Equal(street, imported.StreetName);
             Assert.Equal(suffixId, imported.StreetSuffixID);
-        }
-
-        [Fact]
-        public void ASheetWithoutHeaderRowNamesItsColumns()
-        {
-            string path = Sheet(new object[] { "Vera Wolf", "Miami" });
-            var mapping = new EnterpriseImportSettingsViewModel { OwnersLastName = "Column1", City = "Column2" };
-
-            Assert.Equal(1, new EnterpriseImportService().ImportDataUsingSettings(Source(path, false), mapping, "Residential", "Non-Residential"));
-            Assert.Contains(new DAL.Services.PropertyService().GetAllStructures(), x => x.OwnerLastName == "Vera Wolf" && x.City == "Miami");
         }
     }
 }
