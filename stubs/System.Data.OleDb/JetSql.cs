@@ -256,8 +256,8 @@ namespace System.Data.OleDb
             if (iso != null) literal.Text = "'" + iso + "'";
         }
 
-        /// <summary>Jet names each column of the select list by its own name, and a name that two columns bring "Table.Column";
-        /// SQLite would repeat the bare name, or number it over nested joins ("State:1"): every column is named as Jet names it.</summary>
+        /// <summary>Jet names each column of the select list by its own name, and a column of "Table.*" whose name another column
+        /// brings too "Table.Column"; SQLite would repeat the bare name, or number it over nested joins ("State:1").</summary>
         private static void NameColumns(List<Token> tokens, Func<string, IList<KeyValuePair<string, string>>> tableColumns)
         {
             int select = tokens.FindIndex(t => t.Text.ToUpperInvariant() == "SELECT");
@@ -282,7 +282,7 @@ namespace System.Data.OleDb
             Func<string, bool> clash = name => names.Count(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) > 1;
             foreach (SelectItem item in items.Where(x => x.Table != null))
             {
-                item.Last.Text = string.Join(", ", item.Columns.Select(c => item.Table + ".[" + c + "] AS [" + (clash(c) ? item.Table + "." + c : c) + "]"));
+                item.Last.Text = string.Join(", ", item.Columns.Select(c => item.Table + ".[" + c + "] AS [" + (item.Star && clash(c) ? item.Table + "." + c : c) + "]"));
                 item.Dot.Text = "";
                 item.First.Text = "";
             }
@@ -292,6 +292,7 @@ namespace System.Data.OleDb
         {
             public Token First, Dot, Last;
             public string Table;
+            public bool Star;
             public List<string> Columns;
             public List<string> Names = new List<string>();
 
@@ -299,7 +300,8 @@ namespace System.Data.OleDb
             {
                 int n = words.Count;
                 bool qualified = n >= 3 && words[n - 2].Text == "." && words[n - 3].Kind == Kind.Ident;
-                if (qualified && words[n - 1].Text == "*")
+                Star = qualified && words[n - 1].Text == "*";
+                if (Star)
                 {
                     Columns = tableColumns(Unbracket(words[n - 3].Text)).Select(c => c.Key).ToList();
                 }

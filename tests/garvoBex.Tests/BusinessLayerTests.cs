@@ -219,6 +219,13 @@ namespace garvoBex.Tests
             Assert.Equal("Single Family", detail["ResidenceType"]);
             Assert.Equal("Computed Damages", single["BasisCost"]);
 
+            // the value of the building from the tax assessed value and its factor
+            assessment.Inspection.ValueOfBuildingID = 392;
+            assessment.Inspection.TaxAssessedValue = 100000m;
+            assessment.Inspection.FactorAdjustment = 1.5m;
+            new AssessmentService().SaveOutputSummaryTab(assessment);
+            Assert.Equal(150000d.ToString("C2"), reports.GetCommunityReports(criteria).Tables[0].Rows[0]["ValueOfBuilding"]);
+
             // the inspection date filter, typed as the British write 4 July 2024
             CultureInfo culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("en-GB");
