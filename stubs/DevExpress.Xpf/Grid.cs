@@ -38,10 +38,9 @@ namespace DevExpress.Xpf.Grid
 
         public event GridCellValidationEventHandler Validate;
 
-        internal bool RaiseValidate(GridCellValidationEventArgs args)
+        internal void RaiseValidate(GridCellValidationEventArgs args)
         {
             Validate?.Invoke(this, args);
-            return args.IsValid;
         }
     }
 
