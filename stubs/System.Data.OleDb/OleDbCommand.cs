@@ -52,6 +52,7 @@ namespace System.Data.OleDb
             var command = Connection.Inner.CreateCommand();
             command.CommandText = JetSql.Translate(CommandText, Connection.TableColumns, out count);
             command.CommandTimeout = CommandTimeout;
+            command.Transaction = (Transaction as OleDbTransaction)?.Inner;
             if (count > _parameters.Count) throw new OleDbException("No value given for one or more required parameters.");
             for (int i = 0; i < count; i++)
             {

@@ -96,9 +96,14 @@ namespace System.Data.OleDb
             throw new NotSupportedException();
         }
 
+        public new OleDbTransaction BeginTransaction()
+        {
+            return (OleDbTransaction)BeginDbTransaction(IsolationLevel.Unspecified);
+        }
+
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
-            throw new NotSupportedException();
+            return new OleDbTransaction(this, Inner.BeginTransaction());
         }
 
         protected override DbCommand CreateDbCommand()
@@ -129,6 +134,30 @@ namespace System.Data.OleDb
             }
             if (list.Count > 0) Columns[key] = list;
             return list;
+        }
+    }
+
+    /// <summary>A transaction of the database, which each command run in it names, as OLE DB asks.</summary>
+    public sealed class OleDbTransaction : DbTransaction
+    {
+        private readonly OleDbConnection _connection;
+
+        internal OleDbTransaction(OleDbConnection connection, SqliteTransaction inner)
+        {
+            _connection = connection;
+            Inner = inner;
+        }
+
+        internal SqliteTransaction Inner { get; }
+        protected override DbConnection DbConnection => _connection;
+        public override IsolationLevel IsolationLevel => Inner.IsolationLevel;
+        public override void Commit() { Inner.Commit(); }
+        public override void Rollback() { Inner.Rollback(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Inner.Dispose();
+            base.Dispose(disposing);
         }
     }
 

@@ -253,6 +253,7 @@ namespace garvoBex.Tests
             model.Properties = model.Properties.Where(x => x.PropertyID == assessment.Structure.PropertyID).ToList();
             model.Assessments = model.Assessments.Where(x => x.AssessmentID == id).ToList();
             new DAL.Services.UtilityService().BulkInsert(model);
+            new DAL.Services.UtilityService().BulkUpdate(model);
 
             var calc = new CalculationEngine.Calculations().RunCalulations(new CalculationEngine.Models.DataInputOutputModel
             {
@@ -392,6 +393,8 @@ namespace garvoBex.Tests
             Assert.Equal(600m, new DAL.Services.PropertyService().GetStructure(property.PropertyID).SquareFootage);
             shapes.DeleteAllShapesShape(id);
             Assert.Empty(shapes.GetAllShapes(id));
+            // a T whose middle width is the total width less the side widths: 10 x 20 + 30 x (20 + 10) + 10 x 20
+            Assert.Equal(1300d, new DAL.SFCalculator.TShapeModel(10, 20, 0, 50, 10, 0, 0, 10, 1, 1, 1, "", "", "").CalcArea());
         }
 
         [Fact]

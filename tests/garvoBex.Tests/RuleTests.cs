@@ -142,8 +142,10 @@ namespace garvoBex.Tests
             Assert.Equal(1985, rhodes.YearOfConstruction);
             Assert.Equal(1, rhodes.StructureTypeID);
             Assert.Equal(2, new DAL.Services.PropertyService().GetAllStructures().Single(x => x.OwnerLastName == "Stein").StructureTypeID);
+            // the mapping named by its id is updated, whatever id the model carries
+            Assert.Equal("renamed parcels", new DAL.Services.EnterpriseImportSettings().UpdateEnterpriseImportSettings(new DAL.Models.EnterpriseImportSettingsModel { EISName = "renamed parcels" }, mapping.EIS_ID).EISName);
             settings.DeleteSetting(mapping);
-            Assert.DoesNotContain(settings.GetAllSettings(), x => x.EISName == "county parcels");
+            Assert.DoesNotContain(settings.GetAllSettings(), x => x.EIS_ID == mapping.EIS_ID);
         }
 
         [Theory]

@@ -62,9 +62,9 @@ namespace DAL.Services
             {
 
                 Connection.Open();
-                string sqlString = SQLFactory.BuildSQLUpdateQuery<EnterpriseImportSettingsModel>(Model, "EnterpriseImportSettings", Model.EIS_ID.ToString());
+                string sqlString = SQLFactory.BuildSQLUpdateQuery<EnterpriseImportSettingsModel>(Model, "EnterpriseImportSettings", EIS_ID.ToString());
                 Connection.Execute(sqlString);
-                return GetEnterpriseImportSettings(Model.EIS_ID);
+                return GetEnterpriseImportSettings(EIS_ID);
             }
 
 

@@ -65,7 +65,8 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = "UPDATE Assessment SET Assessment.Active = False WHERE (((Assessment.AssessmentID)={" + AssessmentID + "}));";
-                return cnn.Query<AssessmentModel>(sql).FirstOrDefault();
+                cnn.Execute(sql);
+                return GetInspection(AssessmentID);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using Dapper;
 using DAL.Models;
 
@@ -168,7 +169,7 @@ namespace DAL.Services
             using (OleDbConnection cnn = new OleDbConnection(_ConnectionString))
             {
                 cnn.Open();
-                string sql = "UPDATE Property SET Property.Latitude = "+Latittude+", Property.Longitude =  "+Longitude+" ";
+                string sql = "UPDATE Property SET Property.Latitude = "+Latittude.ToString(CultureInfo.InvariantCulture)+", Property.Longitude =  "+Longitude.ToString(CultureInfo.InvariantCulture)+" ";
                 sql = sql + "WHERE (((Property.PropertyID)={"+PropertyID.ToString()+"}));";
                 var result = cnn.Execute(sql);
             }

@@ -22,17 +22,19 @@ namespace DAL.Services
         private DataSet GetDataSetForQuery(string query)
         {
             DataSet series = new DataSet();
-            OleDbConnection conn = new OleDbConnection(_ConnectionString);
-            conn.Open();
-            using (OleDbCommand cmd = new OleDbCommand(query, conn))
+            using (OleDbConnection conn = new OleDbConnection(_ConnectionString))
             {
-                using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                conn.Open();
+                using (OleDbCommand cmd = new OleDbCommand(query, conn))
                 {
-                    adp.Fill(series);
+                    using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                    {
+                        adp.Fill(series);
+                    }
                 }
+
+                conn.Close();
             }
-            
-            conn.Close();
             return series;
         }
 
@@ -40,24 +42,26 @@ namespace DAL.Services
         {
             DataSet series = new DataSet();
             DataSet series2 = new DataSet();
-            OleDbConnection conn = new OleDbConnection(_ConnectionString);
-            conn.Open();
-            using (OleDbCommand cmd = new OleDbCommand(firstQuery, conn))
+            using (OleDbConnection conn = new OleDbConnection(_ConnectionString))
             {
-                using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                conn.Open();
+                using (OleDbCommand cmd = new OleDbCommand(firstQuery, conn))
                 {
-                    adp.Fill(series);
+                    using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                    {
+                        adp.Fill(series);
+                    }
                 }
-            }
-            using (OleDbCommand cmd = new OleDbCommand(secondQuery, conn))
-            {
-                using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                using (OleDbCommand cmd = new OleDbCommand(secondQuery, conn))
                 {
-                    adp.Fill(series2);
+                    using (OleDbDataAdapter adp = new OleDbDataAdapter(cmd))
+                    {
+                        adp.Fill(series2);
+                    }
                 }
-            }
 
-            conn.Close();
+                conn.Close();
+            }
             series.Merge(series2);
             return series;
         }

@@ -148,6 +148,11 @@ namespace DAL.Services
             {
                 primaryKey = "{"+ primaryKey + "}";
             }
+            else if (!long.TryParse(primaryKey, out _))
+            {
+                //any other key is written as a text value, as the SET values are
+                primaryKey = "'" + primaryKey.Replace("'", "''") + "'";
+            }
 
             //abuse to sql may result if we don't cleanse the string before we send it
             string sql = "UPDATE " + tableName + " SET ";

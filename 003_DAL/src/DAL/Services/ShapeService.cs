@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using DAL.Models;
 using System;
 using System.Data.OleDb;
+using System.Globalization;
 using System.Linq;
 using Dapper;
 
@@ -96,9 +97,10 @@ namespace DAL.Services
             using (OleDbConnection cnn = new OleDbConnection(_ConnectionString))
             {
                 cnn.Open();
-                string sql = "UPDATE Property SET Property.SquareFootage ='" + SqFt + "' ";
+                string sql = "UPDATE Property SET Property.SquareFootage =" + SqFt.ToString(CultureInfo.InvariantCulture) + " ";
                 sql = sql + "WHERE Property.PropertyID = @PropertyID;";
-                var result = Convert.ToDouble(cnn.ExecuteScalar(sql, new { PropertyID = Guid.Parse(PropertyID) }));
+                cnn.Execute(sql, new { PropertyID = Guid.Parse(PropertyID) });
+                var result = Convert.ToDouble(cnn.ExecuteScalar("SELECT Property.SquareFootage FROM Property WHERE Property.PropertyID = @PropertyID;", new { PropertyID = Guid.Parse(PropertyID) }));
                 return result;
             }
 

@@ -305,7 +305,7 @@ namespace DAL.SFCalculator
 		{
 			var m1Width = this._widthA == 0.0 ? this._lengthB - this._widthB - this._widthC : this._widthA;
 			var m1Length = this._lengthA == 0.0 ? this.lengthC : this._lengthA;
-			var m2Width = this._widthB == 0.0 ? this._lengthB - this._widthB - this._widthC : this._widthB;
+			var m2Width = this._widthB == 0.0 ? this._lengthB - this._widthA - this._widthC : this._widthB;
 			var m2Length = this._lengthA == 0.0 ? this._lengthC + this._lengthD : this._lengthA + this._lengthD;
 			var m3Width = this._widthC == 0.0 ? this._lengthB - this._widthA - this._widthB : this._widthC;
 			var m3Length = this._lengthC == 0.0 ? this._lengthA : this._lengthC;

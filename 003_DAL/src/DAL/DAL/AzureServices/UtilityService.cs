@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -241,25 +242,26 @@ namespace DAL.Services
             using (OleDbConnection conn = new OleDbConnection(_ConnectionString))
             {
                 conn.Open();
+                OleDbTransaction transaction = conn.BeginTransaction();
                 foreach (var property in model.Properties.OrEmptyIfNull())
                 {
 
                     var propertySql = SQLFactory.BuildSQLUpdateQuery(property, "Property", property.PropertyID.ToString());
-                    var propertycmd = conn.Execute(propertySql.ToString());
-                    var deleteShapes = conn.Execute("Delete * From Shapes Where PropertyID = {" + property.PropertyID.ToString() + "}");
-                    var deletePropertyCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + property.PropertyID.ToString() + "}");
+                    var propertycmd = conn.Execute(propertySql.ToString(), transaction: transaction);
+                    var deleteShapes = conn.Execute("Delete * From Shapes Where PropertyID = {" + property.PropertyID.ToString() + "}", transaction: transaction);
+                    var deletePropertyCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + property.PropertyID.ToString() + "}", transaction: transaction);
                 }
 
                 foreach (var assessment in model.Assessments.OrEmptyIfNull())
                 {
                     var assessmentSql = SQLFactory.BuildSQLUpdateQuery(assessment, "Assessment", assessment.AssessmentID.ToString());
-                    var assessmentcmd = conn.Execute(assessmentSql.ToString());
+                    var assessmentcmd = conn.Execute(assessmentSql.ToString(), transaction: transaction);
 
-                    var deleteattachments = conn.Execute("Delete * From Attachment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}");
-                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}");
-                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}");
-                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}");
-                    var deleteAssessmentCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + assessment.AssessmentID.ToString() + "}");
+                    var deleteattachments = conn.Execute("Delete * From Attachment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deleteAssessmentCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
 
                 }
 
@@ -270,14 +272,14 @@ namespace DAL.Services
                     attachmentSql += "( AssessmentID, AttachmentType, FileName, Description, DefaultImage, Active )";
                     attachmentSql += " VALUES ({" + attachment.AssessmentID + "}, '" + EscapeSqlText(attachment.AttachmentType) + "', '" + EscapeSqlText(attachment.FileName) + "', '" + EscapeSqlText(attachment.Description) + "', " + attachment.DefaultImage.ToString() + ",  True)";
                     attachmentSql += ";";
-                    var cmdattachment = conn.Execute(attachmentSql.ToString());
+                    var cmdattachment = conn.Execute(attachmentSql.ToString(), transaction: transaction);
                 }
 
                 var assessmentCalculations = model.CostAdjustments.OrEmptyIfNull();
                 foreach (var assessmentCalculation in assessmentCalculations)
                 {
                     var costCalculationSql = SQLFactory.BuildSQLInsertQuery(assessmentCalculation, "CostAdjustmentResult");
-                    var cmdCostCalculation = conn.Execute(costCalculationSql.ToString());
+                    var cmdCostCalculation = conn.Execute(costCalculationSql.ToString(), transaction: transaction);
                 }
 
                 int addDcount = 1;
@@ -288,7 +290,7 @@ namespace DAL.Services
                     AdditionalSql += " ( AssessmentID, AdjustmentName, Quantity, UnitCost, TotalCost, zOrder )";
                     AdditionalSql += " VALUES ({" + additional.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + addDcount + " )";
                     AdditionalSql += ";";
-                    var cmdAdditional = conn.Execute(AdditionalSql.ToString());
+                    var cmdAdditional = conn.Execute(AdditionalSql.ToString(), transaction: transaction);
                     addDcount++;
                 }
 
@@ -296,14 +298,14 @@ namespace DAL.Services
                 foreach (var percentageCalculation in percentCalculations)
                 {
                     var percentageCalculationSql = SQLFactory.BuildSQLInsertQuery(percentageCalculation, "ElementPercentage");
-                    var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString());
+                    var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString(), transaction: transaction);
                 }
 
                 var customFieldsResults = model.CustomFieldsResults.OrEmptyIfNull();
                 foreach (var customFieldsResult in customFieldsResults)
                 {
                     var customFieldsResultSql = SQLFactory.BuildSQLInsertQuery(customFieldsResult, "CustomField_Results");
-                    var cmdcustomFieldsResult = conn.Execute(customFieldsResultSql.ToString());
+                    var cmdcustomFieldsResult = conn.Execute(customFieldsResultSql.ToString(), transaction: transaction);
                 }
 
                 var shapes = model.Shapes.OrEmptyIfNull();
@@ -311,11 +313,12 @@ namespace DAL.Services
                 {
                     string shapeSql = "INSERT INTO Shapes(ShapeType, PropertyID, DescriptionA, DescriptionB, DescriptionC, LengthA, LengthB, LengthC, LengthD, StoriesA, StoriesB, StoriesC, TotalSqFt, WidthA, WidthB, WidthC, WidthD) ";
                     shapeSql += "VALUES ('" + EscapeSqlText(shape.ShapeType) + "', {" + shape.PropertyID + "}, '" + EscapeSqlText(shape.DescriptionA) + "', '" + EscapeSqlText(shape.DescriptionB) + "', '" + EscapeSqlText(shape.DescriptionC) + "', " + CheckIFNUll(shape.LengthA) + ", " + CheckIFNUll(shape.LengthB) + ", " + CheckIFNUll(shape.LengthC) + ", " + CheckIFNUll(shape.LengthD) + ", " + CheckIFNUll(shape.StoriesA) + ", " + CheckIFNUll(shape.StoriesB) + ", " + CheckIFNUll(shape.StoriesC) + ", " + CheckIFNUll(shape.TotalSqFt) + ", " + CheckIFNUll(shape.WidthA) + ", " + CheckIFNUll(shape.WidthB) + ", " + CheckIFNUll(shape.WidthC) + ", " + CheckIFNUll(shape.WidthD) + ") ;";
-                    var cmdshape = conn.Execute(shapeSql.ToString());
+                    var cmdshape = conn.Execute(shapeSql.ToString(), transaction: transaction);
                 }
 
 
 
+                transaction.Commit();
             }
         }
 
@@ -324,6 +327,7 @@ namespace DAL.Services
             using (OleDbConnection conn = new OleDbConnection(_ConnectionString))
             {
                 conn.Open();
+                OleDbTransaction transaction = conn.BeginTransaction();
                 foreach (var calc in model)
                 {
 
@@ -335,19 +339,19 @@ namespace DAL.Services
                     assessmentSql += ", Assessment.TaxAssessedValue =  " + CheckIFNUll(calc.TaxAssessedValue) + ", Assessment.RepairReconstructPercent =  " + CheckIFNUll(calc.RepairReconPercentage);
                     assessmentSql += ", Assessment.DamageMessage = '" + EscapeSqlText(calc.FinalAssessment) + "', Assessment.DepreciationValue = " + CheckIFNUll(calc.DepreciationPercentage);
                     assessmentSql += " WHERE(Assessment.AssessmentID ={" + calc.AssessmentID.ToString() + "})";
-                    var assessmentcmd = conn.Execute(assessmentSql.ToString());
+                    var assessmentcmd = conn.Execute(assessmentSql.ToString(), transaction: transaction);
 
 
-                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + calc.AssessmentID.ToString() + "}");
-                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + calc.AssessmentID.ToString() + "}");
-                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + calc.AssessmentID.ToString() + "}");
+                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
+                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
 
                     var assessmentCalculations = calc.CostAdjustments.OrEmptyIfNull();
                     foreach (var assessmentCalculation in assessmentCalculations)
                     {
                         var costCalculationSql = "INSERT INTO CostAdjustmentResult ( CostAdjustmentLookupID, AssessmentID, Quantity, UnitCost, TotalCost ) ";
                         costCalculationSql += "VALUES( " + assessmentCalculation.CostAdjustmentLookupID + ", {" + calc.AssessmentID + "}, " + CheckIFNUll(assessmentCalculation.Quantity) + ", " + CheckIFNUll(assessmentCalculation.UnitCost) + "," + CheckIFNUll(assessmentCalculation.TotalCost) + ") ";
-                        var cmdCostCalculation = conn.Execute(costCalculationSql.ToString());
+                        var cmdCostCalculation = conn.Execute(costCalculationSql.ToString(), transaction: transaction);
                     }
 
                     int addDcount = 1;
@@ -358,7 +362,7 @@ namespace DAL.Services
                         AdditionalSql += " ( AssessmentID, AdjustmentName, Quantity, UnitCost, TotalCost, zOrder )";
                         AdditionalSql += " VALUES ({" + calc.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + addDcount + " )";
                         AdditionalSql += ";";
-                        var cmdAdditional = conn.Execute(AdditionalSql.ToString());
+                        var cmdAdditional = conn.Execute(AdditionalSql.ToString(), transaction: transaction);
                         addDcount++;
                     }
 
@@ -370,19 +374,20 @@ namespace DAL.Services
                         percentageCalculationSql += " (ElementID, AssessmentID, CalcID, ElementName, UserDamage, ElementPercentage, ItemCost, DamageValues )";
                         percentageCalculationSql += " VALUES ( {" + Guid.NewGuid().ToString() + "}, {" +  calc.AssessmentID + "}, " + CheckIFNUll(percentageCalculation.CalcID) + ", '" + EscapeSqlText(percentageCalculation.ElementName) + "', " + CheckIFNUll(percentageCalculation.PercentDamaged) + ", " + CheckIFNUll(percentageCalculation.Percentage) + ", " + CheckIFNUll(percentageCalculation.ItemCost) + ", " + CheckIFNUll(percentageCalculation.DamagedValue) + " )";
                         percentageCalculationSql += ";";
-                        var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString());
+                        var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString(), transaction: transaction);
                     }
                 }
 
 
 
+                transaction.Commit();
             }
         }
 
         private string CheckIFNUll(object value)
         {
             if (value == null) return "NULL";
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         private string EscapeSqlText(object value)
