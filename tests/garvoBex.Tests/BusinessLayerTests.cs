@@ -51,12 +51,14 @@ namespace garvoBex.Tests
             var edited = new PropertyService().GetProperty(property.PropertyID);
             edited.City = "Coral Gables";
             edited.PanelSuffix = "A";
+            edited.Subdivision = "Riviera";
             new PropertyService().SaveProperty(edited);
 
             var read = new PropertyService().GetProperty(property.PropertyID);
             Assert.Equal("Coral Gables", read.City);
             Assert.Equal("Adams", read.OwnerLastName);
             Assert.Equal("A", read.PanelSuffix);
+            Assert.Equal("Riviera", read.Subdivision);
             Assert.Equal(1200m, new DAL.Services.PropertyService().GetStructure(property.PropertyID).SquareFootage);
             Assert.Equal("P-17", new PropertyService().GetCustomFieldResults(property.PropertyID.ToString()).Single().Result);
             Assert.Equal("Permit", field.CustomField);
@@ -114,7 +116,7 @@ namespace garvoBex.Tests
         [Fact]
         public void ANewNonResidentialAssessmentTakesTheDefaultValues()
         {
-            new DefaultValueService().SaveDefaultValues(new DefaultViewModel { InspectedBy = "Dora", CauseOfDamage = "21", DateOfInspection = "10/01/2024", LocalMultiplier = "1.05", BaseCost = 120m, Datum = "NAVD88" });
+            new DefaultValueService().SaveDefaultValues(new DefaultViewModel { InspectedBy = "Dora", CauseOfDamage = "21", DateOfInspection = "10/01/2024", LocalMultiplier = "1.05", DurationOfFlood = (1.5m).ToString(), BaseCost = 120m, Datum = "NAVD88" });
             var property = Screens.NewProperty("Clark", 2);
 
             Guid id = new PropertyService().CreateNewInspection(property.PropertyID, true);
@@ -126,6 +128,7 @@ namespace garvoBex.Tests
             Assert.Equal(21, assessment.Inspection.CauseofDamageID);
             Assert.Equal(new DateTime(2024, 10, 1), assessment.Inspection.DateofInspection);
             Assert.Equal(1.05m, assessment.Inspection.GeographicAdjustment);
+            Assert.Equal(1.5m, assessment.Inspection.DurationOfFlood);
             Assert.Equal(390, assessment.Inspection.ValueOfBuildingID);
             Assert.Equal("NAVD88", assessment.Structure.Datum);
             Assert.Equal(new[] { 67, 68 }, new AssessmentService().GetCostAdjustments(0, 2, id.ToString()).Select(x => x.CostAdjustmentLookupID));
@@ -167,6 +170,8 @@ namespace garvoBex.Tests
             Assert.Equal(first.Inspection.AssessmentID, byDamage.Single().InspectionID);
             Assert.Equal("#236132", byDamage.Single().Color);
             Assert.Equal(second.Inspection.AssessmentID, byCustom.Single().InspectionID);
+            Assert.Equal(2, search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "0", SortValue = "0", CustomField = tag.CustomFieldID.ToString(), SearchFor = null }).Count);
+            Assert.Equal("#236132", new PropertyCardService().GetCards().Single(x => x.InspectionID == second.Inspection.AssessmentID).Color);
             foreach (string sort in new[] { "134", "135", "136", "138", "139", "140", "141" })
             {
                 Assert.Equal(2, search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "0", SelectField = "143", SearchFor = "Ann Da", SortValue = sort, SortOrder = "ASC" }).Count);
@@ -225,6 +230,11 @@ namespace garvoBex.Tests
             assessment.Inspection.FactorAdjustment = 1.5m;
             new AssessmentService().SaveOutputSummaryTab(assessment);
             Assert.Equal(150000d.ToString("C2"), reports.GetCommunityReports(criteria).Tables[0].Rows[0]["ValueOfBuilding"]);
+            // a market appraisal chosen as the basis but not entered
+            assessment.Inspection.ValueOfBuildingID = 391;
+            new AssessmentService().SaveOutputSummaryTab(assessment);
+            Assert.Equal("Not Provided", reports.GetCommunityReports(criteria).Tables[0].Rows[0]["ValueOfBuilding"]);
+            Assert.NotNull(reports.GetCommunityReports(new ReportsSearchCriteriaViewModel { StructureType = "0", SelectField = "148", SearchFor = null }));
 
             // the inspection date filter, typed as the British write 4 July 2024
             CultureInfo culture = CultureInfo.CurrentCulture;
@@ -560,6 +570,9 @@ namespace garvoBex.Tests
             Assert.Equal("Make Selection...", LookupViewService.GetLookup(17, true).First().LookupFieldName);
             Assert.Equal("Alaska", LookupViewService.GetAllStates().Single(x => x.StateID == 2).State);
             Assert.All(LookupViewService.GetAllCounties(10), x => Assert.Equal(10, x.StateID));
+            Assert.DoesNotContain(",", LookupViewService.GetAllCounties(10).First().County);
+            Assert.EndsWith(", FL", LookupViewService.GetAllCountiesWithStates(10).First().County);
+            Assert.DoesNotContain(",", LookupViewService.GetAllCounties(10).First().County);
             Assert.Equal(51, LookupViewService.GetStreetSuffix("Avenue"));
             Assert.Equal(51, LookupViewService.GetStreetSuffix("ave"));
             Assert.Equal(19, LookupViewService.GetSingleLookupByOldID(19, 2).OldID);

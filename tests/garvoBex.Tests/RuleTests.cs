@@ -57,7 +57,7 @@ namespace garvoBex.Tests
         public void FloodAndOtherCausesNeedTheirDetails()
         {
             Assert.Equal(new[] { "DurationOfFlood/Structure/Damage", "DepthOfFlood/Structure/Damage", "DepthOfFloodAboveFFE/Structure/Damage" }, Failed(Assessment((s, i) => i.CauseofDamageID = 20)));
-            Assert.Equal(new[] { "DepthOfFlood/Structure/Damage" }, Failed(Assessment((s, i) => { i.CauseofDamageID = 21; i.DurationOfFlood = 2; i.DurationOfFloodUnitsID = 59; i.DepthOfFlood = 1; i.DepthOfFloodAboveFFE = 3; })));
+            Assert.Equal(new[] { "DepthOfFlood/Structure/Damage", "DepthOfFloodAboveFFE/Structure/Damage" }, Failed(Assessment((s, i) => { i.CauseofDamageID = 21; i.DurationOfFlood = 2; i.DurationOfFloodUnitsID = 59; i.DepthOfFlood = 1; i.DepthOfFloodAboveFFE = 3; })));
             Assert.Equal(new[] { "CauseOfDamageDescription/Structure/Damage" }, Failed(Assessment((s, i) => i.CauseofDamageID = 24)));
             Assert.Empty(Failed(Assessment((s, i) => { i.CauseofDamageID = 24; i.CauseOfDamageDescription = "Mudslide"; })));
         }
@@ -88,6 +88,13 @@ namespace garvoBex.Tests
 
             Assert.Contains(search.PropertyCardSearch(new SearchCriteriaViewModel { ProprtiesOnly = true }), x => x.PropertyID == bare.PropertyID && x.InspectionID == Guid.Empty);
             Assert.DoesNotContain(search.PropertyCardSearch(new SearchCriteriaViewModel { ProprtiesOnly = true }), x => x.PropertyID == assessed.Structure.PropertyID);
+            // an assessment deleted beside an active one, and two deleted ones
+            var cards = new PropertyCardService();
+            cards.DeleteAssessment(new PropertyService().CreateNewInspection(assessed.Structure.PropertyID, false).ToString());
+            cards.DeleteAssessment(new PropertyService().CreateNewInspection(bare.PropertyID, false).ToString());
+            cards.DeleteAssessment(new PropertyService().CreateNewInspection(bare.PropertyID, false).ToString());
+            Assert.DoesNotContain(search.PropertyCardSearch(new SearchCriteriaViewModel { ProprtiesOnly = true }), x => x.PropertyID == assessed.Structure.PropertyID);
+            Assert.Single(search.PropertyCardSearch(new SearchCriteriaViewModel { ProprtiesOnly = true }), x => x.PropertyID == bare.PropertyID && x.InspectionID == Guid.Empty);
             Assert.Single(search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "0", SortValue = "0", SelectField = "144", SearchFor = "12 Price", ToDate = "02/02/2022" }));
             Assert.Empty(search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "0", SortValue = "0", SelectField = "144", SearchFor = "12 Price", FromDate = "02/03/2022" }));
             Assert.Empty(search.PropertyCardSearch(new SearchCriteriaViewModel { StructureType = "2", SortValue = "0", SelectField = "143", SearchFor = "Price" }));
@@ -152,6 +159,7 @@ namespace garvoBex.Tests
         [InlineData("431", "434", "439", "Stone, Ada", "7 Pine", "Court", "Ada", "Stone", "7 ", " Pine", 55)]
         [InlineData("", "432", "440", "Ada Stone", "7 Pine", "x Blvd", "Ada Stone", "Ada Stone", "7 Pine ", null, 56)]
         [InlineData("", "", "441", "Ada", "", "x y Lane", "Ada", "Ada", null, null, 54)]
+        [InlineData("430", "433", "440", "Ada", "7 Pine", "x Blvd", "Ada", null, "7 ", " Pine", 56)]
         public void EnterpriseImportParsesNamesAndAddressesAsTheMappingSays(string ownerParsing, string addressParsing, string suffixParsing, string owner, string address, string suffix,
             string first, string last, string number, string street, int? suffixId)
         {

@@ -878,9 +878,13 @@ namespace BLL.Service
 
         public void SetDefault(int AttachmentID, string InspectionID)
         {
+            var attach = _attachmentService.GetAttachment(AttachmentID);
+            if (attach == null)
+            {
+                return;
+            }
             _attachmentService.ClearDefault(InspectionID);
 
-            var attach = _attachmentService.GetAttachment(AttachmentID);
             attach.DefaultImage = true;
             
             _attachmentService.UpdateAttachment(attach, attach.AttachmentID);

@@ -127,7 +127,7 @@ namespace BLL.Service
                             {
                                 hasFailed = true;
                             }
-                            else if (Convert.ToDecimal(value) < model.Inspection.DepthOfFloodAboveFFE)
+                            else if (Convert.ToDecimal(value) > model.Inspection.DepthOfFlood)
                             {
                                 hasFailed = true;
                             }
@@ -149,14 +149,14 @@ namespace BLL.Service
                         break;
 
                     case 12: // Square Feet Of The Structure Residential
-                        if (model.Structure.StructureTypeID == 2)
+                        if (model.Structure.StructureTypeID == 1)
                         {
                             hasFailed = checkGreaterThanZero(value);
                         }
                         break;
 
                     case 13: // Square Feet Of the Structure NonResidential
-                        if (model.Structure.StructureTypeID == 1)
+                        if (model.Structure.StructureTypeID == 2)
                         {
                             hasFailed = checkGreaterThanZero(value);
                         }

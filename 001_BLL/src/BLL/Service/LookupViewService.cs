@@ -11,6 +11,7 @@ namespace BLL.Service
     {
         private static List<LookupViewModel> _Lookups = null;
         private static List<CountyViewModel> _Counties = null;
+        private static List<CountyViewModel> _CountiesWithStates = null;
 
         public LookupViewService()
         {
@@ -121,7 +122,7 @@ namespace BLL.Service
         {
             if (_Lookups == null)
             {
-                _Lookups = new List<LookupViewModel>();
+                List<LookupViewModel> lookups = new List<LookupViewModel>();
                 foreach (DAL.Models.LookupModel lm in LookupService.GetAllLookup().OrderBy(x => x.zOrder))
                 {
                     LookupViewModel lvm = new LookupViewModel();
@@ -131,8 +132,9 @@ namespace BLL.Service
                     lvm.LookupValue1 = lm.LookupValue1;
                     lvm.LookupValue2 = lm.LookupValue2;
                     lvm.OldID = lm.OldID;
-                    _Lookups.Add(lvm);
+                    lookups.Add(lvm);
                 }
+                _Lookups = lookups;
             }
             List<LookupViewModel> lvml = new List<LookupViewModel>();
             if (LookupTypeID == 0)
@@ -230,17 +232,17 @@ namespace BLL.Service
             List<CountyViewModel> lst = new List<CountyViewModel>();
 
             List<StateViewModel> states = GetAllStates();
-            if (_Counties == null)
+            if (_CountiesWithStates == null)
             {
-                _Counties = LookupService.GetAllCounties().ToList().Select(c => new CountyViewModel { County = c.County + ", " + states.Where(x => x.StateID == c.StateID).FirstOrDefault().StateAbb, CountyID = c.CountyID, StateID = (int)c.StateID }).ToList();
+                _CountiesWithStates = LookupService.GetAllCounties().ToList().Select(c => new CountyViewModel { County = c.County + ", " + states.Where(x => x.StateID == c.StateID).FirstOrDefault().StateAbb, CountyID = c.CountyID, StateID = (int)c.StateID }).ToList();
             }
             if (StateID > 0)
             {
-                lst = _Counties.Where(x => x.StateID == StateID).ToList();
+                lst = _CountiesWithStates.Where(x => x.StateID == StateID).ToList();
             }
             else
             {
-                lst = _Counties;
+                lst = _CountiesWithStates;
             }
 
             return lst;
@@ -248,6 +250,10 @@ namespace BLL.Service
 
         public static int? VerifyCountyID(int CountyID)
         {
+            if (_Counties == null)
+            {
+                GetAllCounties(0);
+            }
             CountyViewModel cvm = _Counties.FirstOrDefault(x => x.CountyID == CountyID);
             if(cvm != null)
             {

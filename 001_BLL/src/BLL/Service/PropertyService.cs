@@ -38,6 +38,7 @@ namespace BLL.Service
                 ZipCode = property.ZipCode,
                 ParcelNumber = property.ParcelNumber,
                 LotNumber = property.LotNumber,
+                Subdivision = property.Subdivision,
                 YearOfConstruction = property.YearOfConstruction,
                 Latitude = property.Latitude,
                 Longitude = property.Longitude,
@@ -136,7 +137,7 @@ namespace BLL.Service
             propertyM.City = property.City;
             propertyM.StateID = property.StateID;
             propertyM.CountyID = property.CountyID;
-            propertyM.City = property.City;
+            propertyM.Subdivision = property.Subdivision;
             propertyM.ZipCode = property.ZipCode;
             propertyM.ParcelNumber = property.ParcelNumber;
             propertyM.LotNumber = property.LotNumber;
@@ -187,7 +188,7 @@ namespace BLL.Service
 
                     inspection.DateDamageOccurred = !string.IsNullOrEmpty(defaultValue.DateDamagedOccurred) ? Convert.ToDateTime(defaultValue.DateDamagedOccurred) : (DateTime?)null;
                     inspection.CauseofDamageID = !string.IsNullOrEmpty(defaultValue.CauseOfDamage) ? Convert.ToInt32(defaultValue.CauseOfDamage) : (int?)null;
-                    inspection.DurationOfFlood = !string.IsNullOrEmpty(defaultValue.DurationOfFlood) ? Convert.ToInt32(defaultValue.DurationOfFlood) : (decimal?)null;
+                    inspection.DurationOfFlood = !string.IsNullOrEmpty(defaultValue.DurationOfFlood) ? Convert.ToDecimal(defaultValue.DurationOfFlood) : (decimal?)null;
                     inspection.DurationOfFloodUnitsID = !string.IsNullOrEmpty(defaultValue.DurationOfFloodUnit) ? Convert.ToInt32(defaultValue.DurationOfFloodUnit) : (int?)null;
                     inspection.GeographicAdjustment = !string.IsNullOrEmpty(defaultValue.LocalMultiplier) ? Convert.ToDecimal(defaultValue.LocalMultiplier) : (decimal?)null;
                     inspection.CostDataDate = !string.IsNullOrEmpty(defaultValue.CostDataDate) ? Convert.ToDateTime(defaultValue.CostDataDate) : (DateTime?)null;

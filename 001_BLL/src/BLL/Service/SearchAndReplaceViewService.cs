@@ -48,7 +48,7 @@ namespace BLL.Service
                 }
                 catch (Exception e)
                 {
-
+                    throw new Exception("The record " + Row[KeyField] + " was not updated: " + e.Message, e);
                 }
 
             }

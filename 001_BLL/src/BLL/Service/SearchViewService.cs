@@ -41,8 +41,8 @@ namespace BLL.Service
                 PropertyOnly += "Property.PropertyID, Assessment.AssessmentID, Assessment.DateofInspection, Property.StreetNumber, Property.StreetName, Property.StructureTypeID, ";
                 PropertyOnly += "Property.OwnerFirstName, Property.OwnerLastName, Property.NFIPCID, Property.NFIPCommunityName, Assessment.InspectorName ";
                 PropertyOnly += "FROM ";
-                PropertyOnly += "Assessment RIGHT JOIN Property ON Assessment.PropertyID = Property.PropertyID ";
-                PropertyOnly += "WHERE (Property.Active =True) AND ((Assessment.AssessmentID Is Null) OR (Assessment.Active =False));";
+                PropertyOnly += "(SELECT * FROM Assessment WHERE Assessment.Active = True) AS Assessment RIGHT JOIN Property ON Assessment.PropertyID = Property.PropertyID ";
+                PropertyOnly += "WHERE (Property.Active =True) AND (Assessment.AssessmentID Is Null);";
                 cards = _PropertyCardService.GetCardsByQuery(PropertyOnly);
                 return cards;
             }
@@ -105,7 +105,7 @@ namespace BLL.Service
                         selectField += "(Property.ZipCode LIKE '%" + searchFor + "%') AND ";
                         break;
                     case "148":///County
-                        CountyViewModel county = LookupViewService.GetAllCounties().Where(x => x.County.ToLower().Contains(criteria.SearchFor.ToLower())).FirstOrDefault();
+                        CountyViewModel county = LookupViewService.GetAllCounties().Where(x => x.County.ToLower().Contains((criteria.SearchFor ?? "").ToLower())).FirstOrDefault();
                         if (county == null) break;
                         selectField += "(Property.CountyID = " + county.CountyID + ") AND ";
                         break;
@@ -182,7 +182,7 @@ namespace BLL.Service
             if (Guid.TryParse(criteria.CustomField, out cusomFieldCheck) && new Guid(criteria.CustomField) != Guid.Empty)
             {
                 List<PropertyCardViewModel> customCards = new List<PropertyCardViewModel>();
-                List<CustomFieldResultModel> customFields = _CustomFieldResultService.GetAllCustomFieldResults().Where(x => (x.Result ?? "").ToLower().Contains(criteria.SearchFor.ToLower()) && x.CustomFieldID.ToString() == criteria.CustomField).ToList()
+                List<CustomFieldResultModel> customFields = _CustomFieldResultService.GetAllCustomFieldResults().Where(x => (x.Result ?? "").ToLower().Contains((criteria.SearchFor ?? "").ToLower()) && x.CustomFieldID.ToString() == criteria.CustomField).ToList()
                     .GroupBy(x => x.ObjectIdentifier).Select(x => x.First()).ToList();
                 foreach (CustomFieldResultModel item in customFields)
                 {

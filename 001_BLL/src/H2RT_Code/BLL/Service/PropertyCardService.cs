@@ -47,6 +47,7 @@ namespace BLL.Service
                 card.Community = structure.NFIPCommunityName;
                 card.Inspector = assessment.InspectorName;
                 card.FontColor = "Black";
+                card.PercentDamaged = assessment.PercentDamage != null ? assessment.PercentDamage.ToString() : "";
                 if (!string.IsNullOrEmpty(card.PercentDamaged))
                 {
                     card.FontColor = "White";

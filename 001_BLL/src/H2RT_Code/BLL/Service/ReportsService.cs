@@ -418,6 +418,10 @@ namespace BLL.Service
         }
         private string FormatStringCurrency(string stringValue)
         {
+            if (string.IsNullOrEmpty(stringValue))
+            {
+                return "Not Provided";
+            }
             decimal decimalValue = Convert.ToDecimal(stringValue);
             return string.Format("{0:c}", decimalValue);
         }
@@ -486,7 +490,7 @@ namespace BLL.Service
                         strSearch = strSearch + "(Property.ZipCode LIKE '%" + searchFor + "%') AND ";
                         break;
                     case "148":
-                        var county = LookupViewService.GetAllCounties(0).FirstOrDefault(x => x.County.ToLower().Contains(criteria.SearchFor.ToLower()));
+                        var county = LookupViewService.GetAllCounties(0).FirstOrDefault(x => x.County.ToLower().Contains((criteria.SearchFor ?? "").ToLower()));
                         if (county != null)
                         {
                             strSearch = strSearch + "(Property.CountyID = " + county.CountyID + ") AND ";

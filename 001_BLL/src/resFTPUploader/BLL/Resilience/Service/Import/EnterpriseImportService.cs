@@ -50,12 +50,12 @@ namespace BLL.Service
 
                     if (!string.IsNullOrWhiteSpace(settings.PostGeoDir))
                     {
-                        streetName = ((dataView.Columns.Where(c => c.Name == settings.PostGeoDir)).First()).GetValue(row).ToString() ?? "";
+                        streetName = (((dataView.Columns.Where(c => c.Name == settings.PostGeoDir)).First()).GetValue(row) ?? "").ToString();
                     }
 
                     if (!string.IsNullOrWhiteSpace(settings.ApartmentUnit))
                     {
-                        streetNumber = ((dataView.Columns.Where(c => c.Name == settings.ApartmentUnit)).First()).GetValue(row).ToString() ?? "";
+                        streetNumber = (((dataView.Columns.Where(c => c.Name == settings.ApartmentUnit)).First()).GetValue(row) ?? "").ToString();
                     }
 
                     if (!string.IsNullOrWhiteSpace(settings.AddressLine1))
@@ -68,14 +68,14 @@ namespace BLL.Service
                         else if (settings.AddressLine1Parsing == "433")
                         {
                             newStructure.StreetNumber = strAddyLine.Split(' ')[0] + " " + streetNumber;
-                            newStructure.StreetName = streetName + " " + strAddyLine.Split(' ')[1];
-                            string suffix = (strAddyLine.Split(' ')[2]).ToLower();
+                            newStructure.StreetName = streetName + " " + Word(strAddyLine, " ", 1);
+                            string suffix = (Word(strAddyLine, " ", 2)).ToLower();
                             newStructure.StreetSuffixID = LookupViewService.GetStreetSuffix(suffix.ToLower());
                         }
                         else if (settings.AddressLine1Parsing == "434")
                         {
                             newStructure.StreetNumber = strAddyLine.Split(' ')[0] + " " + streetNumber;
-                            newStructure.StreetName = streetName + " " + strAddyLine.Split(' ')[1];
+                            newStructure.StreetName = streetName + " " + Word(strAddyLine, " ", 1);
                         }
                     }
 
@@ -85,7 +85,7 @@ namespace BLL.Service
                         if (settings.AddressLine2Parsing == "435")
                         {
                             newStructure.StreetName = streetName + " " + strAddyLine.Split(' ')[0];
-                            string suffix = (strAddyLine.Split(' ')[1]).ToLower();
+                            string suffix = (Word(strAddyLine, " ", 1)).ToLower();
                             newStructure.StreetSuffixID = LookupViewService.GetStreetSuffix(suffix.ToLower());
                         }
                         else if (settings.AddressLine2Parsing == "436")
@@ -95,14 +95,14 @@ namespace BLL.Service
                         else if (settings.AddressLine2Parsing == "437")
                         {
                             newStructure.StreetNumber = strAddyLine.Split(' ')[0];
-                            newStructure.StreetName = streetName + " " + strAddyLine.Split(' ')[1];
-                            string suffix = (strAddyLine.Split(' ')[2]).ToLower();
+                            newStructure.StreetName = streetName + " " + Word(strAddyLine, " ", 1);
+                            string suffix = (Word(strAddyLine, " ", 2)).ToLower();
                             newStructure.StreetSuffixID = LookupViewService.GetStreetSuffix(suffix.ToLower());
                         }
                         else if (settings.AddressLine2Parsing == "438")
                         {
                             newStructure.StreetNumber = strAddyLine.Split(' ')[0];
-                            newStructure.StreetName = strAddyLine.Split(' ')[1];
+                            newStructure.StreetName = Word(strAddyLine, " ", 1);
                         }
                     }
 
@@ -115,11 +115,11 @@ namespace BLL.Service
                         }
                         else if (settings.StreetSuffixParsing == "440")
                         {
-                            strAddyLine = strAddyLine.Split(' ')[1].ToLower();
+                            strAddyLine = Word(strAddyLine, " ", 1).ToLower();
                         }
                         else if (settings.StreetSuffixParsing == "441")
                         {
-                            strAddyLine = strAddyLine.Split(' ')[2].ToLower();
+                            strAddyLine = Word(strAddyLine, " ", 2).ToLower();
                         }
                         newStructure.StreetSuffixID = LookupViewService.GetStreetSuffix(strAddyLine.ToLower());
                     }
@@ -255,7 +255,7 @@ namespace BLL.Service
                         }
                         else if(settings.OwnersFirstNameParsing == "431")
                         {
-                            newStructure.OwnerFirstName = firstName.Split(new[] { ", " }, StringSplitOptions.None)[1];
+                            newStructure.OwnerFirstName = Word(firstName, ", ", 1);
                         }
                         else
                         {
@@ -268,7 +268,7 @@ namespace BLL.Service
                         string lastName = ((dataView.Columns.Where(c => c.Name == settings.OwnersLastName)).First()).GetValue(row).ToString();
                         if (settings.OwnersLastNameParsing == "430")
                         {
-                            newStructure.OwnerLastName = lastName.Split(' ')[1];
+                            newStructure.OwnerLastName = Word(lastName, " ", 1);
                         }
                         else if (settings.OwnersLastNameParsing == "431")
                         {
@@ -356,13 +356,19 @@ namespace BLL.Service
 
                     structures.Add(newStructure);
                 }
-                catch(Exception)
+                catch(Exception ex)
                 {
-                    Console.Write("");
+                    throw new Exception("Record " + (x + 1) + ": " + ex.Message, ex);
                 }
             }
 
             return _propertyService.InsertManyStructures(structures);
+        }
+
+        private static string Word(string text, string separator, int index)
+        {
+            string[] words = text.Split(new[] { separator }, StringSplitOptions.None);
+            return index < words.Length ? words[index] : "";
         }
 
         private static string GetNumbers(string input)
