@@ -33,16 +33,16 @@ namespace CalculationEngine
             {
                 using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON/Commercial.json"))
                 {
-                    _CommercialElementLookup = JsonConvert.DeserializeObject<List<CommercialElementLookup>>(file.ReadToEnd());
-                    _CommercialElementLookup = _CommercialElementLookup.Where(x => x.Element != "").ToList();
+                    List<CommercialElementLookup> commercial = JsonConvert.DeserializeObject<List<CommercialElementLookup>>(file.ReadToEnd());
+                    _CommercialElementLookup = commercial.Where(x => x.Element != "").ToList();
                 }
             }
             if (_ResedentialElementLookup == null)
             {
                 using (StreamReader file = new StreamReader(AppDomain.CurrentDomain.BaseDirectory + @"JSON/REsidential.json"))
                 {
-                    _ResedentialElementLookup = JsonConvert.DeserializeObject<List<ResedentialElementLookup>>(file.ReadToEnd());
-                    _ResedentialElementLookup = _ResedentialElementLookup.Where(x => x.Element != "").ToList();
+                    List<ResedentialElementLookup> residential = JsonConvert.DeserializeObject<List<ResedentialElementLookup>>(file.ReadToEnd());
+                    _ResedentialElementLookup = residential.Where(x => x.Element != "").ToList();
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace CalculationEngine
 
             var _ParentLookup = _Lookups.FirstOrDefault(x => x.LookupTypeID == LoookupTypeID && x.LookupID == id);
 
-            return _ParentLookup.OldID ?? 0;
+            return _ParentLookup?.OldID ?? 0;
         }
     }
 }

@@ -89,6 +89,11 @@ namespace garvoBex.Tests
             Assert.DoesNotContain(result.ElementPercentages, x => x.ElementName == "Foundation");
             Assert.Equal(100m, result.ElementPercentages.Sum(x => x.Percentage));
             Assert.Equal(0m, result.ComputedDamages);
+
+            // a lookup id that the tables do not know finds no element list
+            data.ResidentialData.FoundationID = 999;
+            data.ElementPercentages = new List<ElementPercentage>();
+            Assert.Empty(new Calculations().RunCalulations(data).ElementPercentages);
         }
 
         [Theory]
