@@ -309,6 +309,8 @@ namespace DevExpress.Xpf.SpellChecker.Native {
 			Rect charRect = firstCharacterPosition.GetCharacterRect(LogicalDirection.Forward);
 			while(charRect.Top < Editor.Padding.Top) {
 				firstCharacterPosition = firstCharacterPosition.GetLineStartPosition(1);
+				if(firstCharacterPosition == null)
+					return null;
 				charRect = firstCharacterPosition.GetCharacterRect(LogicalDirection.Forward);
 			}
 			int firstCharacterOffset = Helper.GetOffset(Editor.Document.ContentStart, firstCharacterPosition);
@@ -366,7 +368,7 @@ namespace DevExpress.Xpf.SpellChecker.Native {
 		}
 		public override Point GetLineFinishPositionFromCharacterIndex(int index) {
 			TextPointer characterPosition = GetPointerFromCharacterIndex(Editor.Document.ContentStart, index);
-			return characterPosition.GetLineStartPosition(1).GetCharacterRect(LogicalDirection.Backward).BottomRight;
+			return (characterPosition.GetLineStartPosition(1) ?? Editor.Document.ContentEnd).GetCharacterRect(LogicalDirection.Backward).BottomRight;
 		}
 		public override bool IsCharactersInSameLine(int firstCharIndex, int secondCharIndex) {
 			TextPointer firstCharacterPosition = GetPointerFromCharacterIndex(Editor.Document.ContentStart, firstCharIndex);
