@@ -135,7 +135,7 @@ namespace DevExpress.Xpf.Grid
                         sheet.Cell(r + 2, c + 1).Value = asText ? Convert.ToString(value, CultureInfo.CurrentCulture) : XLCellValue.FromObject(value);
                     }
                 }
-                // written whatever the name ends in (the program offers .xls)
+                // written as the workbook the program names (.xlsx)
                 using (var stream = System.IO.File.Create(filePath)) book.SaveAs(stream);
             }
         }

@@ -45,7 +45,7 @@ namespace garvoBex
             {
                 int rowHandle = gridControl1.GetRowHandleByVisibleIndex(i);
                 gridControl1.SetCellValue(rowHandle, Col1, true);
-                GridControl detailGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(i);
+                GridControl detailGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(rowHandle);
                 if (detailGrid == null)
                 {
                     continue;

@@ -69,6 +69,10 @@ namespace garvoBex.Assessment
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                return;
+            }
             this._reportViewer.RefreshReport();
             _isReportViewerLoaded = true;
         }
@@ -162,6 +166,11 @@ namespace garvoBex.Assessment
 
         private void SetReportViewer(DataSet dataSet, string name, string reportPath)
         {
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(() => SetReportViewer(dataSet, name, reportPath));
+                return;
+            }
             var reportDataSource = new ReportDataSource();
 
             dataSet.BeginInit();

@@ -72,6 +72,7 @@ namespace garvoBex.VisualTools
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

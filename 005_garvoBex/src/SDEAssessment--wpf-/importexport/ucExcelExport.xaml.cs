@@ -31,6 +31,10 @@ namespace garvoBex.ImportExport {
                     System.Threading.Thread.Sleep(10);
                 }
             }).ContinueWith((Task) => {
+                if (Task.IsFaulted) {
+                    MessageBox.Show("There was an error while trying to load the data. Error: " + Task.Exception.InnerException.Message
+                            , "Excel Export", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
                 gGrid.ItemsSource = tbl;
                 BusyIndicator.IsBusy = false;
             }, TaskScheduler.FromCurrentSynchronizationContext());
@@ -43,7 +47,7 @@ namespace garvoBex.ImportExport {
                 saveFileDialog.DefaultExt = "xlsx";
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.Title = "Excel Export";
-                saveFileDialog.Filter = "Excel 2010 or newer|*.xlsx|Old versions of Excel|*.xls";
+                saveFileDialog.Filter = "Excel 2010 or newer|*.xlsx";
 
                 if (saveFileDialog.ShowDialog() == true) {
                     BusyIndicator.IsBusy = true;

@@ -30,6 +30,12 @@ namespace garvoBex.BulkEditor
                 _Model = new BulkDataViewModel();
             }).ContinueWith((System.Threading.Tasks.Task Task) =>
             {
+                if (Task.IsFaulted)
+                {
+                    this.BusyIndicator.IsBusy = false;
+                    MessageBox.Show("There was an error while trying to load the data. Error: " + Task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
+                    return;
+                }
                 this.DataContext = this._Model;
                 this.labelTotalRecords.Content = "Total Records Displayed: " + _Model.DataList.Count;
                 this.BusyIndicator.IsBusy = false;
@@ -50,7 +56,7 @@ namespace garvoBex.BulkEditor
 
         private void GridColumn_Validate(object sender, GridCellValidationEventArgs e)
         {
-            var value = e.Value.ToString();
+            var value = Convert.ToString(e.Value);
             if (value.Contains("-"))
             {
                 e.IsValid = false;
@@ -60,6 +66,7 @@ namespace garvoBex.BulkEditor
 
         private void AssessmentDate_Validate(object sender, GridCellValidationEventArgs e)
         {
+            if (e.Value == null) return;
             var value = e.Value.ToString();
             DateTime assessmentDate = Convert.ToDateTime(value);
             if (assessmentDate.Date > DateTime.Now.Date) {
@@ -79,8 +86,8 @@ namespace garvoBex.BulkEditor
 
         private void CommID_Validate(object sender, GridCellValidationEventArgs e)
         {
-            var value = e.Value.ToString();
-            if (value == "0")
+            var value = Convert.ToString(e.Value);
+            if (value == "0" || value == "")
             {
                 e.IsValid = false;
                 e.ErrorContent = "ID cannot be null.";
@@ -109,10 +116,10 @@ namespace garvoBex.BulkEditor
             try
             {
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
-                saveFileDialog.DefaultExt = "xls";
+                saveFileDialog.DefaultExt = "xlsx";
                 saveFileDialog.AddExtension = true;
                 saveFileDialog.Title = "Bulk Editor Export";
-                saveFileDialog.Filter = "Excel | *.xls | Excel 2010 | *.xlsx";
+                saveFileDialog.Filter = "Excel 2010 | *.xlsx";
                 if (saveFileDialog.ShowDialog() == true)
                 {
                     this.BusyIndicator.IsBusy = true;
@@ -129,7 +136,11 @@ namespace garvoBex.BulkEditor
                         (gridControl1.View as TableView).ExportToXlsx(saveFileDialog.FileName, options);
                         this.BusyIndicator.IsBusy = false;
                         MessageBox.Show("The data has been saved here: '" + saveFileDialog.FileName + "'", "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
-                    }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
+                    }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith((System.Threading.Tasks.Task Task) =>
+                    {
+                        this.BusyIndicator.IsBusy = false;
+                        MessageBox.Show("There was an error while trying to create this export. Error: " + Task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }, System.Threading.CancellationToken.None, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
                 }
             }
             catch (Exception ex) {
@@ -146,9 +157,9 @@ namespace garvoBex.BulkEditor
             var column = (DevExpress.Xpf.Grid.GridColumn)sender;
             if (rows.StateID != null && rows.CountyID != null)
             {
-                CountyViewModel county = Counties.Where(x => x.CountyID == (int)e.Value).FirstOrDefault();
+                CountyViewModel county = Counties.Where(x => x.CountyID == (int?)e.Value).FirstOrDefault();
                 StateViewModel state = States.Where(x => x.StateID == rows.StateID).FirstOrDefault();
-                if (rows.StateID != county.StateID) {
+                if (county != null && rows.StateID != county.StateID) {
                     e.IsValid = false;
                     e.ErrorContent = "County must be in " + state.State + ".";
                 }

@@ -51,22 +51,26 @@ namespace garvoBex.ImportExport
                 if (_Model.Notes.Count == 0)
                 {
                     checkBoxNotes.IsEnabled = false;
+                    checkBoxNotes.IsChecked = false;
                 }
             }
             else
             {
                 checkBoxNotes.IsEnabled = false;
+                checkBoxNotes.IsChecked = false;
             }
             if (_Model.EnterpriseSettings != null)
             {
                 if (_Model.EnterpriseSettings.Count == 0)
                 {
                     checkBoxEnterprise.IsEnabled = false;
+                    checkBoxEnterprise.IsChecked = false;
                 }
             }
             else
             {
                 checkBoxEnterprise.IsEnabled = false;
+                checkBoxEnterprise.IsChecked = false;
             }
             if (_Model.DefaultValues != null)
             {
@@ -75,6 +79,7 @@ namespace garvoBex.ImportExport
             else
             {
                 checkBoxDefault.IsEnabled = false;
+                checkBoxDefault.IsChecked = false;
             }
         }
 

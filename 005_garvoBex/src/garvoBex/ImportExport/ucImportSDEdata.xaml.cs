@@ -102,6 +102,7 @@ namespace garvoBex.ImportExport
         {
             if (File.Exists(_FilePath + "\\Export.json"))
             {
+                _StandardImport = true;
                 using (StreamReader sr = new StreamReader(_FilePath + "\\Export.json")) //Load the Version 4 json file.
                 {
                     string json1 = sr.ReadToEnd();
@@ -391,7 +392,7 @@ namespace garvoBex.ImportExport
                 {
                     _ImportList.Add(p);
                 }
-                var assGrid = (GridControl)gridControl1.GetDetail(rh);
+                var assGrid = (GridControl)gridControl1.GetDetail(rowHandle1);
                 for (int re = 0; re < assGrid.VisibleRowCount; re++)
                 {
                     int rowHandle = assGrid.GetRowHandleByVisibleIndex(re);
@@ -529,8 +530,8 @@ namespace garvoBex.ImportExport
                 PanelSuffix = p.tblNFIPInfo.Suffix,
                 RegulatoryFloodway = LookupViewService.GetSingleLookupByOldID(Convert.ToInt32(p.tblNFIPInfo.FloodWayID), 6).LookupID,//Lookup Table
                 BFE = String.IsNullOrEmpty(p.tblNFIPInfo.BaseFloodElevation) ? 0 : Convert.ToDecimal(p.tblNFIPInfo.BaseFloodElevation),
-                BaseCostPerSqFt = _Assessments.Count == 0 ? "" : _Assessments.Where(x => x.tblAssessment.PropertyID == p.tblProperty.PropertyID).Select(x => x.tblAssessment.BaseCostPerSqFt).FirstOrDefault().ToString(),
-                CommunityInformation = _Assessments.Count == 0 ? "" : _Assessments.Where(x => x.tblAssessment.PropertyID == p.tblProperty.PropertyID).Select(x => x.tblAssessment.CommunityUse).FirstOrDefault().ToString()
+                BaseCostPerSqFt = _Assessments.Count == 0 ? "" : _Assessments.Where(x => x.tblAssessment.PropertyID == p.tblProperty.PropertyID).Select(x => x.tblAssessment.BaseCostPerSqFt).FirstOrDefault() ?? "",
+                CommunityInformation = _Assessments.Count == 0 ? "" : _Assessments.Where(x => x.tblAssessment.PropertyID == p.tblProperty.PropertyID).Select(x => x.tblAssessment.CommunityUse).FirstOrDefault() ?? ""
 
             }).ToList();
 
@@ -571,7 +572,7 @@ namespace garvoBex.ImportExport
                 ReplacementCost = a.tblOutputSummary.ReplacementCost,
                 ComputedDamages = a.tblOutputSummary.ComputedDamages,
                 ComputedActualCashValue = a.tblOutputSummary.ComputedActualCashValue,
-                RepairReconstructPercent = !String.IsNullOrEmpty(a.tblAssessment.RepairRecon.Replace("$", "")) ? Convert.ToDecimal(a.tblAssessment.RepairRecon.Replace("%", "")) : (decimal?)null,
+                RepairReconstructPercent = !String.IsNullOrEmpty(a.tblAssessment.RepairRecon.Replace("$", "").Replace("%", "")) ? Convert.ToDecimal(a.tblAssessment.RepairRecon.Replace("$", "").Replace("%", "")) : (decimal?)null,
                 TotalReplacementCost = a.tblOutputSummary.ReplacementCost,
                 TotalEstimatedDamages = a.tblOutputSummary.ComputedDamages,
                 UndeterminedDamageTypeID = LookupViewService.GetUndeterminedDamageType(a.tblDepreciation.DepreciationValue.ToString()).LookupID,
@@ -857,7 +858,7 @@ namespace garvoBex.ImportExport
             {
                 int rowHandle1 = gridControl1.GetRowHandleByVisibleIndex(rh);
                 gridControl1.SetCellValue(rowHandle1, column1, selectAll);
-                var assGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(rh);
+                var assGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(rowHandle1);
                 DevExpress.Xpf.Grid.GridColumn column2 = assGrid.Columns.Where(c => c.FieldName == "SelectAssessment").FirstOrDefault() ?? new DevExpress.Xpf.Grid.GridColumn();
                 for (int re = 0; re < assGrid.VisibleRowCount; re++)
                 {
@@ -873,7 +874,7 @@ namespace garvoBex.ImportExport
             {
                 int rowHandle1 = gridControl1.GetRowHandleByVisibleIndex(rh);
                 gridControl1.SetCellValue(rowHandle1, column1, selectAll);
-                var assGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(rh);
+                var assGrid = (DevExpress.Xpf.Grid.GridControl)gridControl1.GetDetail(rowHandle1);
                 DevExpress.Xpf.Grid.GridColumn column2 = assGrid.Columns.Where(c => c.FieldName == "OverwriteAssessment").FirstOrDefault() ?? new DevExpress.Xpf.Grid.GridColumn();
                 for (int re = 0; re < assGrid.VisibleRowCount; re++)
                 {
@@ -980,7 +981,7 @@ namespace garvoBex.ImportExport
                 {
                     TotalPropertiesSelected++;
                 }
-                var assGrid = (GridControl)gridControl1.GetDetail(rh);
+                var assGrid = (GridControl)gridControl1.GetDetail(rowHandle1);
                 for (int re = 0; re < assGrid.VisibleRowCount; re++)
                 {
                     int rowHandle = assGrid.GetRowHandleByVisibleIndex(re);

@@ -50,6 +50,8 @@ namespace garvoBex.Property
 
             SpellCheckerOpenOfficeDictionary myDictionary = new SpellCheckerOpenOfficeDictionary();
             myDictionary.LoadFromStream(dicStream, affStream, null);
+            dicStream?.Dispose();
+            affStream?.Dispose();
 
             System.Globalization.CultureInfo cul = new System.Globalization.CultureInfo("en-US");
             myDictionary.Culture = cul;
@@ -142,7 +144,7 @@ namespace garvoBex.Property
             }
             else
             {
-                this.comboBoxDateOfFirmPanel.DateTime = DateTime.Now;
+                this.comboBoxDateOfFirmPanel.EditValue = null;
             }
         }
 
@@ -366,7 +368,7 @@ namespace garvoBex.Property
                     op.FIRMZone = Convert.ToInt32(comboBoxFIRMZone.EditValue);
                 }
 
-                op.FIRMPanelDate = this.comboBoxDateOfFirmPanel.DateTime;
+                op.FIRMPanelDate = this.comboBoxDateOfFirmPanel.EditValue == null ? (DateTime?)null : this.comboBoxDateOfFirmPanel.DateTime;
                 op.PanelSuffix = comboBoxFIRMSuffix.SelectedIndex > 0 ? ((BLL.ViewModel.LookupViewModel)comboBoxFIRMSuffix.SelectedItem).LookupFieldName : "";
                 op.BFE = !String.IsNullOrEmpty(textBoxBaseFloodElevation.Text) ? Convert.ToDecimal(textBoxBaseFloodElevation.Text) : (decimal?)null;
                 op.RegulatoryFloodway = comboBoxRegulatoryFloodway.SelectedIndex <= 0 ? (int?)null : Convert.ToInt32(comboBoxRegulatoryFloodway.EditValue);
@@ -520,7 +522,7 @@ namespace garvoBex.Property
                 ErrorFlag = true;
             }
 
-            if (comboBoxDateOfFirmPanel.SelectedText == null)
+            if (comboBoxDateOfFirmPanel.EditValue == null)
             {
                 imageDateOfFirmPanel.Visibility = System.Windows.Visibility.Visible;
                 ErrorFlag = true;

@@ -326,6 +326,10 @@ namespace garvoBex.Assessment
             decimal? tm4 = string.IsNullOrEmpty(tmeasure4.Text) ? null : (decimal?)Convert.ToDecimal(tmeasure4.EditValue);
             decimal? tm6 = string.IsNullOrEmpty(tmeasure6.Text) ? null : (decimal?)Convert.ToDecimal(tmeasure6.EditValue);
 
+            if (tm5 == null || (tm6 + tm5) == tm3)
+            {
+                return;
+            }
             if (tm6 > 0)
             {
                 this.tmeasure3.EditValue = Math.Round(Convert.ToDecimal(tm6 + tm5));

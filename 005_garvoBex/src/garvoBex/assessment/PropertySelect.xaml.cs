@@ -47,6 +47,7 @@ namespace garvoBex.Assessment
             if(_DefaultValueService.GetDefaultValues() == null)
             {
                 cbDefault.IsEnabled = false;
+                cbDefault.IsChecked = false;
             }
 
         }
@@ -112,7 +113,11 @@ namespace garvoBex.Assessment
              BusyIndicator.IsBusy = false;
              this.Close();
 
-        }, TaskScheduler.FromCurrentSynchronizationContext());
+        }, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(Task =>
+        {
+            MessageBox.Show("There was an error while trying to create this property. Error: " + Task.Exception.InnerException.Message, "Create Property", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            BusyIndicator.IsBusy = false;
+        }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void bUse_Click(object sender, RoutedEventArgs e)
@@ -161,6 +166,8 @@ namespace garvoBex.Assessment
                 catch (Exception ex)
                 {
                     MessageBox.Show("There was an error while trying to create this assessment. Error: " + ex.Message, "Create Assessment", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    BusyIndicator.IsBusy = false;
+                    return;
                 }
                 BusyIndicator.IsBusy = false;
                 this.Close();

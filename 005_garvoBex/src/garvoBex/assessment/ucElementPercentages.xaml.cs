@@ -523,7 +523,7 @@ namespace garvoBex.Assessment
 
         private void textBox_Validate(object sender, DevExpress.Xpf.Editors.ValidationEventArgs e)
         {
-            if (Convert.ToDecimal(e.Value) > 100)
+            if (PercentToDecimal(e.Value) > 100)
             {
                 e.ErrorContent = "Value cannot be greater than 100%";
                 e.IsValid = false;

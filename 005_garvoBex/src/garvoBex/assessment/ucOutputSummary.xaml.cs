@@ -120,7 +120,7 @@ namespace garvoBex.Assessment
 
             _Assessment.Inspection.ExistingImprovementPercent = (string.IsNullOrEmpty(tPercentExisting.Text)) ? new decimal?() : Convert.ToDecimal(tPercentExisting.EditValue);
 
-            _Assessment.Inspection.ComputedActualCashValue = (string.IsNullOrEmpty(tComputedActual.Text)) ? new decimal?() : Convert.ToDecimal(tComputedActual.Text.Replace("$", "").Trim());
+            _Assessment.Inspection.ComputedActualCashValue = (string.IsNullOrEmpty(tComputedActual.Text)) ? new decimal?() : decimal.Parse(tComputedActual.Text, System.Globalization.NumberStyles.Currency);
 
             _Assessment.Inspection.PercentDamage = PercentToDecimal(labelPercentDamaged.Text);
             _Assessment.Inspection.DamageMessage = labelFinalAssessment.Text;

@@ -54,6 +54,7 @@ namespace garvoBex.Assessment
             }
 
             labelFileName.Content = _Attachment.FileName;
+            checkBoxDefault.Checked -= checkBoxDefault_Checked;
             checkBoxDefault.IsChecked = _Attachment.DefaultImage;
             checkBoxDefault.Checked += checkBoxDefault_Checked;           
         }

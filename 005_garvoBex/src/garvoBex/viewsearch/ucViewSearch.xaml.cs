@@ -55,6 +55,12 @@ namespace garvoBex.ViewSearch
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                BusyIndicator.IsBusy = false;
+                MessageBox.Show("There was an error while trying to search. Error: " + e.Error.Message, "View/Search", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             Search();
             BusyIndicator.IsBusy = false;
         }

@@ -103,7 +103,7 @@ namespace garvoBex.Reports
         #region private methods
         public void LoadData()
         {
-            if (_ReportsSearchCriteria != null)
+            if (_ReportsSearchCriteria != null || _type == "detail")
             {
                 SaveSearchCriteria();
                 if (worker.IsBusy)
@@ -345,6 +345,11 @@ namespace garvoBex.Reports
 
         private void SetReportViewer(DataSet dataSet, string name, string reportPath)
         {
+            if (!Dispatcher.CheckAccess())
+            {
+                Dispatcher.Invoke(() => SetReportViewer(dataSet, name, reportPath));
+                return;
+            }
             Microsoft.Reporting.WinForms.ReportDataSource reportDataSource = new Microsoft.Reporting.WinForms.ReportDataSource();
             dataSet.BeginInit();
             reportDataSource.Name = name;

@@ -20,6 +20,7 @@ namespace garvoBex.Tools.LatLong
         DataTable importDataTable = new DataTable();
         private IList selectedItems;
         private int count;
+        private string failures;
         private LatLonViewService _LatLonViewService = new LatLonViewService();
 
         private readonly BackgroundWorker worker = new BackgroundWorker();
@@ -36,6 +37,7 @@ namespace garvoBex.Tools.LatLong
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             count = 0;
+            failures = "";
             foreach (DataRowView item in selectedItems)
             {
                 try
@@ -43,8 +45,9 @@ namespace garvoBex.Tools.LatLong
                     _LatLonViewService.UpdateLatLong(new Guid(item[0].ToString()),Convert.ToDecimal(item[2]),Convert.ToDecimal(item[3]));
                     count++;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    failures += item[0] + ": " + ex.Message + Environment.NewLine;
                 }
             }
 
@@ -57,7 +60,7 @@ namespace garvoBex.Tools.LatLong
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             BusyIndicator.IsBusy = false;
-            MessageBox.Show(count + " Properties were successfully updated.", Title, MessageBoxButton.OK,MessageBoxImage.Information);
+            MessageBox.Show(count + " Properties were successfully updated." + (failures == "" ? "" : Environment.NewLine + "Not updated:" + Environment.NewLine + failures), Title, MessageBoxButton.OK,MessageBoxImage.Information);
             Close();
         }
 
@@ -94,15 +97,13 @@ namespace garvoBex.Tools.LatLong
             dynamic table = ds.Tables[0];
             importDataTable = table;
 
-            //Rename Columns
-            importDataTable.Columns[0].ColumnName = "PropertyID";
-            importDataTable.Columns[1].ColumnName = "Address";
-            
-
-
             //now do a quick check.
             if (ValidateData(importDataTable))
             {
+                //Rename Columns
+                importDataTable.Columns[0].ColumnName = "PropertyID";
+                importDataTable.Columns[1].ColumnName = "Address";
+
                 //woo hoo success
                 ExportGrid.ItemsSource = importDataTable;
             }

@@ -74,6 +74,11 @@ namespace garvoBex.ImportExport
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             BusyIndicator.IsBusy = false;
+            if (e.Error != null)
+            {
+                System.Windows.MessageBox.Show("There was an error while trying to " + (_FunctionCallID == 1 ? "load the data" : "create this export") + ". Error: " + e.Error.Message, "SDE Export", MessageBoxButton.OK, MessageBoxImage.Information);
+                return;
+            }
 
             if (_FunctionCallID == 1)
             {
@@ -141,6 +146,7 @@ namespace garvoBex.ImportExport
         {
             ImportExportViewService importService = new ImportExportViewService();
             _Data = importService.GetExportViewV2();
+            _Exports = importService.GetExports();
 
             List<ImportExportViewModel> filteredTas = _Data;
             if (_StructureTypeID > 0)
@@ -160,31 +166,31 @@ namespace garvoBex.ImportExport
                         filteredTas = (filteredTas.Where(x => x.Address.ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "145": //CITY
-                        filteredTas = (filteredTas.Where(x => x.City.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.City ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "149": //MUNICIPAL ID
-                        filteredTas = (filteredTas.Where(x => x.CommunintyID.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.CommunintyID ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "147": //ZIP
-                        filteredTas = (filteredTas.Where(x => x.Zip.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.Zip ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "148": //COUNTY
-                        filteredTas = (filteredTas.Where(x => x.County.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.County ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "146": //MUNICIPALITY
-                        filteredTas = (filteredTas.Where(x => x.CommunintyName.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.CommunintyName ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "150": //FIRM PANEL
-                        filteredTas = (filteredTas.Where(x => x.FirmPanel.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.FirmPanel ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "355": //INSPECTED BY
-                        filteredTas = (filteredTas.Where(x => x.ExportAssessments.Select(y => y.InspectorName.ToLower()).Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => x.ExportAssessments != null && x.ExportAssessments.Any(y => (y.InspectorName ?? "").ToLower().Contains(_SearchText.ToLower())))).ToList();
                         break;
                     case "356": //PARCEL NUMBER
-                        filteredTas = (filteredTas.Where(x => x.ParcelNumber.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.ParcelNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "357": //BLOCK and LOT
-                        filteredTas = (filteredTas.Where(x => x.LotNumber.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filteredTas = (filteredTas.Where(x => (x.LotNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                 }
             }
@@ -238,7 +244,7 @@ namespace garvoBex.ImportExport
             comboMax.SelectedIndex = 0;
             _StructureTypeID = 0;
             _SearchText = "";
-            _SearchID = null;
+            _SearchID = comboField.EditValue.ToString();
             _UseDate = false;
             _DateFrom = null;
             _DateTo = null;
@@ -313,7 +319,7 @@ namespace garvoBex.ImportExport
                 {
                     _PropertyList += gridControl1.GetCellValue(rowHandle, propertyIDColumn).ToString() + ", ";
                 }
-                var detailGrid = (GridControl)gridControl1.GetDetail(i, null);
+                var detailGrid = (GridControl)gridControl1.GetDetail(rowHandle, null);
                 var assessmentColumn = detailGrid.Columns.Where(c => c.FieldName == "SelectAssessment").FirstOrDefault() ?? new GridColumn();
                 var assessmentColumn1 = detailGrid.Columns.Where(c => c.FieldName == "AssessmentID").FirstOrDefault() ?? new GridColumn();
 
@@ -350,7 +356,7 @@ namespace garvoBex.ImportExport
             {
                 int rowHandle = gridControl1.GetRowHandleByVisibleIndex(i);
                 gridControl1.SetCellValue(rowHandle, propertyColumn, selectAll);
-                var detailGrid = (GridControl)gridControl1.GetDetail(i, null);
+                var detailGrid = (GridControl)gridControl1.GetDetail(rowHandle, null);
 
                 var assessmentColumn = detailGrid.Columns.Where(c => c.FieldName == "SelectAssessment").FirstOrDefault() ?? new GridColumn();
 
@@ -388,6 +394,7 @@ namespace garvoBex.ImportExport
                     _UseFilter = true;
                     worker.RunWorkerAsync();
                 }
+                FolderBrowserDialog1.Dispose();
             }
             catch (Exception ex)
             {
@@ -439,6 +446,7 @@ namespace garvoBex.ImportExport
                     _UseFilter = false;
                     worker.RunWorkerAsync();
                 }
+                FolderBrowserDialog1.Dispose();
             }
             catch (Exception ex)
             {
@@ -522,7 +530,7 @@ namespace garvoBex.ImportExport
                     TotalPropertiesSelected++;
                 }
 
-                var detailGrid = (GridControl)gridControl1.GetDetail(i, null);
+                var detailGrid = (GridControl)gridControl1.GetDetail(rowHandle, null);
                 for (var j = 0; j < detailGrid.VisibleRowCount; j++)
                 {
                     int subrowHandle = detailGrid.GetRowHandleByVisibleIndex(j);

@@ -41,12 +41,14 @@ namespace garvoBex.Tools.DefaultValues
             var affix = Assembly.GetExecutingAssembly().GetManifestResourceStream("garvoBex.Dictionaries.en_US.en_US.aff");
             var dictionary = new DevExpress.XtraSpellChecker.SpellCheckerOpenOfficeDictionary();
             dictionary.LoadFromStream(ascii, affix, null);
+            ascii?.Dispose();
+            affix?.Dispose();
 
             CultureInfo culture = new CultureInfo("en-US");
 
             dictionary.Culture = culture;
             this.checker.Dictionaries.Add(dictionary);
-            this.checker.AfterCheck += this.AfterCheck;
+            this.checker.AfterCheck += (sender, e) => this.AfterCheck?.Invoke(sender, e);
             checker.SpellCheckMode = DevExpress.XtraSpellChecker.SpellCheckMode.OnDemand;
             checker.SpellingFormType = DevExpress.XtraSpellChecker.SpellingFormType.Outlook;
             checker.ParentContainer = this;
@@ -422,6 +424,8 @@ namespace garvoBex.Tools.DefaultValues
             {
                 textDuration.EditValue = string.Empty;
                 comboBoxFloodDuration.SelectedIndex = 0;
+                textDuration.IsEnabled = false;
+                comboBoxFloodDuration.IsEnabled = false;
             }
         }
 
