@@ -112,7 +112,7 @@ namespace BLL.Service
             var attachments = _attachmentService.GetAllAttachments();
             var costAdjustments = _CostAdjustmentResultService.GetAllCostAdjustments();
             var additionalAdjustments = _AdditionalAdjustmentService.GetAllAdditionalAdjustments();
-            var ElementPercentages = _ElementPercentageService.GetAllElementPercentages();
+            var elementPercentages = _ElementPercentageService.GetAllElementPercentages();
             var inspections = _inspectionService.GetAllInspections();
 
             foreach (DataRow row in dtAssessments.Rows)
@@ -229,7 +229,7 @@ namespace BLL.Service
 
                 //element percentages
 
-                var assessmentElementPercentages = ElementPercentages.Where(x => x.AssessmentID.ToString() == row["AssessmentID"].ToString()).ToList();
+                var assessmentElementPercentages = elementPercentages.Where(x => x.AssessmentID.ToString() == row["AssessmentID"].ToString()).ToList();
                 i = 1;
                 foreach (ElementPercentageModel assessmentElementPercentage in assessmentElementPercentages)
                 {
@@ -384,14 +384,11 @@ namespace BLL.Service
                 assessmentVM.Attachments.Add(attachmentVM);
             }
 
-            assessmentVM.CostAdjustments = new List<BLL.ViewModel.CostAdjustmentViewModel>();
             assessmentVM.CostAdjustments = GetCostAdjustments(Convert.ToInt16(assessmentVM.Structure.ResidenceTypeID), Convert.ToInt16(assessmentVM.Structure.StructureTypeID), assessmentVM.Inspection.AssessmentID.ToString());
 
-            assessmentVM.AdditionalAdjustments = new List<BLL.ViewModel.AdditionalAdjustmentViewModel>();
             assessmentVM.AdditionalAdjustments = GetAditionalAdjustments(assessmentVM.Inspection.AssessmentID.ToString());
 
 
-            assessmentVM.ElementPercentages = new List<ElementPercentageViewModel>();
             assessmentVM.ElementPercentages = GetElementPercentages(assessmentVM.Inspection.AssessmentID.ToString());
 
 
@@ -512,17 +509,17 @@ namespace BLL.Service
 
             var returnElementPercentages = new List<ElementPercentageViewModel>();
 
-            foreach (var ElementPercentage in elementPercentages)
+            foreach (var elementPercentage in elementPercentages)
             {
                 var returnElementPercentage = new ElementPercentageViewModel();
-                returnElementPercentage.AssessmentID = ElementPercentage.AssessmentID;
-                returnElementPercentage.CalcID = ElementPercentage.CalcID;
-                returnElementPercentage.DamageValues = ElementPercentage.DamageValues;
-                returnElementPercentage.ElementID = ElementPercentage.ElementID;
-                returnElementPercentage.ElementName = ElementPercentage.ElementName;
-                returnElementPercentage.ElementPercentage = ElementPercentage.ElementPercentage;
-                returnElementPercentage.ItemCost = ElementPercentage.ItemCost;
-                returnElementPercentage.UserDamage = ElementPercentage.UserDamage;
+                returnElementPercentage.AssessmentID = elementPercentage.AssessmentID;
+                returnElementPercentage.CalcID = elementPercentage.CalcID;
+                returnElementPercentage.DamageValues = elementPercentage.DamageValues;
+                returnElementPercentage.ElementID = elementPercentage.ElementID;
+                returnElementPercentage.ElementName = elementPercentage.ElementName;
+                returnElementPercentage.ElementPercentage = elementPercentage.ElementPercentage;
+                returnElementPercentage.ItemCost = elementPercentage.ItemCost;
+                returnElementPercentage.UserDamage = elementPercentage.UserDamage;
 
 
                 returnElementPercentages.Add(returnElementPercentage);
@@ -538,20 +535,20 @@ namespace BLL.Service
 
         public List<AdditionalAdjustmentViewModel> GetAditionalAdjustments(string inspectionID)
         {
-            var elementPercentages = _AdditionalAdjustmentService.GetAllAdditionalAdjustments(inspectionID);
+            var additionalAdjustments = _AdditionalAdjustmentService.GetAllAdditionalAdjustments(inspectionID);
 
             var returnAdditionalAdjustments = new List<AdditionalAdjustmentViewModel>();
 
-            foreach (var AdditionalAdjustment in elementPercentages)
+            foreach (var additionalAdjustment in additionalAdjustments)
             {
                 var returnAdditionalAdjustment = new AdditionalAdjustmentViewModel();
-                returnAdditionalAdjustment.AdditionalAdjustmentID = AdditionalAdjustment.AdditionalAdjustmentID;
-                returnAdditionalAdjustment.InspectionID = AdditionalAdjustment.AssessmentID;
-                returnAdditionalAdjustment.AdjustmentName = AdditionalAdjustment.AdjustmentName;
-                returnAdditionalAdjustment.Quantity = AdditionalAdjustment.Quantity;
-                returnAdditionalAdjustment.UnitCost = AdditionalAdjustment.UnitCost;
-                returnAdditionalAdjustment.TotalCost = AdditionalAdjustment.TotalCost;
-                returnAdditionalAdjustment.zOrder = AdditionalAdjustment.zOrder;
+                returnAdditionalAdjustment.AdditionalAdjustmentID = additionalAdjustment.AdditionalAdjustmentID;
+                returnAdditionalAdjustment.InspectionID = additionalAdjustment.AssessmentID;
+                returnAdditionalAdjustment.AdjustmentName = additionalAdjustment.AdjustmentName;
+                returnAdditionalAdjustment.Quantity = additionalAdjustment.Quantity;
+                returnAdditionalAdjustment.UnitCost = additionalAdjustment.UnitCost;
+                returnAdditionalAdjustment.TotalCost = additionalAdjustment.TotalCost;
+                returnAdditionalAdjustment.zOrder = additionalAdjustment.zOrder;
 
                 returnAdditionalAdjustments.Add(returnAdditionalAdjustment);
 
@@ -727,16 +724,16 @@ namespace BLL.Service
 
             foreach (ElementPercentageViewModel elementPercentage in assessment.ElementPercentages)
             {
-                var ElementPercentageModel = new ElementPercentageModel();
-                ElementPercentageModel.AssessmentID = assessment.Inspection.AssessmentID;
-                ElementPercentageModel.CalcID = elementPercentage.CalcID;
-                ElementPercentageModel.ElementName = elementPercentage.ElementName;
-                ElementPercentageModel.UserDamage = elementPercentage.UserDamage;
-                ElementPercentageModel.ElementPercentage = elementPercentage.ElementPercentage;
-                ElementPercentageModel.ItemCost = elementPercentage.ItemCost;
-                ElementPercentageModel.DamageValues = elementPercentage.DamageValues;
+                var elementPercentageModel = new ElementPercentageModel();
+                elementPercentageModel.AssessmentID = assessment.Inspection.AssessmentID;
+                elementPercentageModel.CalcID = elementPercentage.CalcID;
+                elementPercentageModel.ElementName = elementPercentage.ElementName;
+                elementPercentageModel.UserDamage = elementPercentage.UserDamage;
+                elementPercentageModel.ElementPercentage = elementPercentage.ElementPercentage;
+                elementPercentageModel.ItemCost = elementPercentage.ItemCost;
+                elementPercentageModel.DamageValues = elementPercentage.DamageValues;
 
-                _ElementPercentageService.InsertElementPercentage(ElementPercentageModel);
+                _ElementPercentageService.InsertElementPercentage(elementPercentageModel);
 
             }
         }
@@ -778,17 +775,17 @@ namespace BLL.Service
 
             foreach (ElementPercentageViewModel elementPercentage in assessment.ElementPercentages)
             {
-                var ElementPercentageModel = new ElementPercentageModel();
-                ElementPercentageModel.AssessmentID = elementPercentage.AssessmentID;
-                ElementPercentageModel.CalcID = elementPercentage.CalcID;
-                ElementPercentageModel.DamageValues = elementPercentage.DamageValues;
-                ElementPercentageModel.ElementID = elementPercentage.ElementID;
-                ElementPercentageModel.ElementName = elementPercentage.ElementName;
-                ElementPercentageModel.ElementPercentage = elementPercentage.ElementPercentage;
-                ElementPercentageModel.ItemCost = elementPercentage.ItemCost;
-                ElementPercentageModel.UserDamage = elementPercentage.UserDamage;
+                var elementPercentageModel = new ElementPercentageModel();
+                elementPercentageModel.AssessmentID = elementPercentage.AssessmentID;
+                elementPercentageModel.CalcID = elementPercentage.CalcID;
+                elementPercentageModel.DamageValues = elementPercentage.DamageValues;
+                elementPercentageModel.ElementID = elementPercentage.ElementID;
+                elementPercentageModel.ElementName = elementPercentage.ElementName;
+                elementPercentageModel.ElementPercentage = elementPercentage.ElementPercentage;
+                elementPercentageModel.ItemCost = elementPercentage.ItemCost;
+                elementPercentageModel.UserDamage = elementPercentage.UserDamage;
 
-                _ElementPercentageService.InsertElementPercentage(ElementPercentageModel);
+                _ElementPercentageService.InsertElementPercentage(elementPercentageModel);
 
             }
         }

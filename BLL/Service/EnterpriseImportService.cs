@@ -1,3 +1,4 @@
+using BLL.Util;
 using BLL.ViewModel;
 using DAL.Models;
 using DAL.Services;
@@ -147,16 +148,14 @@ namespace BLL.Service
                     if (!string.IsNullOrWhiteSpace(settings.State))
                     {
                         string stateVal = ((dataView.Columns.Where(c => c.Name == settings.State)).First()).GetValue(row).ToString();
-                        StateModel state = new StateModel();
-                        state = states.Where(s => s.State == stateVal || s.StateAbb == stateVal).FirstOrDefault();
+                        StateModel state = states.Where(s => s.State == stateVal || s.StateAbb == stateVal).FirstOrDefault();
                         if (state != null)
                         {
                             newStructure.StateID = state.StateID;
                             if (!string.IsNullOrWhiteSpace(settings.County))
                             {
                                 string countyVal = ((dataView.Columns.Where(c => c.Name == settings.County)).First()).GetValue(row).ToString();
-                                CountyModel county = new CountyModel();
-                                county = counties.Where(c => c.County == countyVal && c.StateID == state.StateID).FirstOrDefault();
+                                CountyModel county = counties.Where(c => c.County == countyVal && c.StateID == state.StateID).FirstOrDefault();
                                 if (county != null)
                                 {
                                     newStructure.CountyID = county.CountyID;
@@ -197,7 +196,7 @@ namespace BLL.Service
 
                     if (!string.IsNullOrWhiteSpace(settings.FirmZone))
                     {
-                        int firmZoneId = (LookupViewService.GetSingleLookupByName(((dataView.Columns.Where(c => c.Name == settings.FirmZone)).First()).GetValue(row).ToString(), 5) ?? new LookupViewModel()).LookupID;
+                        int firmZoneId = (LookupViewService.GetSingleLookupByName(((dataView.Columns.Where(c => c.Name == settings.FirmZone)).First()).GetValue(row).ToString(), (int)LookupType.FirmPanelZone) ?? new LookupViewModel()).LookupID;
                         if (firmZoneId > 0)
                         {
                             newStructure.FIRMZone = firmZoneId;
@@ -300,7 +299,7 @@ namespace BLL.Service
 
                     if (!string.IsNullOrWhiteSpace(settings.RegFloodway))
                     {
-                        int floodwayId = (LookupViewService.GetSingleLookupByName(((dataView.Columns.Where(c => c.Name == settings.RegFloodway)).First()).GetValue(row).ToString(), 6) ?? new LookupViewModel()).LookupID;
+                        int floodwayId = (LookupViewService.GetSingleLookupByName(((dataView.Columns.Where(c => c.Name == settings.RegFloodway)).First()).GetValue(row).ToString(), (int)LookupType.Floodway) ?? new LookupViewModel()).LookupID;
                         if (floodwayId > 0)
                         {
                             newStructure.RegulatoryFloodway = floodwayId;

@@ -71,7 +71,7 @@ namespace BLL.Service
         {
             int suffixId = 0;
 
-            LookupViewModel lvm = GetSingleLookupByName(name, 20);
+            LookupViewModel lvm = GetSingleLookupByName(name, (int)LookupViewModel.Lkp.StreetSuffix);
             if(lvm.LookupID == 0)
             {
                 StreetSuffixAbbModel ssa = LookupService.GetAllStreetSuffixes().Where(x => x.StreetSuffixAbbreviation.ToLower() == name.ToLower()).FirstOrDefault();
@@ -192,17 +192,17 @@ namespace BLL.Service
 
         public static List<StateViewModel> GetAllStates()
         {
-            List<StateViewModel> _States = new List<StateViewModel>();
+            List<StateViewModel> states = new List<StateViewModel>();
             foreach(StateModel sm in LookupService.GetAllStates())
             {
                 StateViewModel svm = new StateViewModel();
                 svm.StateID = sm.StateID;
                 svm.State = sm.State;
                 svm.StateAbb = sm.StateAbb;
-                _States.Add(svm);
+                states.Add(svm);
             }
 
-            return _States;
+            return states;
         }
 
         public static List<CountyViewModel> GetAllCounties(int StateID = 0)
@@ -316,7 +316,7 @@ namespace BLL.Service
         public static List<LookupViewModel> GetCostAdjustments(int ResidenceTypeID, int StructureTypeID)
         {
             IEnumerable<LookupModel> lm = LookupService.GetAllCostAdjustments(ResidenceTypeID, StructureTypeID);
-            List<LookupViewModel> _Lookups = new List<LookupViewModel>();
+            List<LookupViewModel> lookups = new List<LookupViewModel>();
             foreach (DAL.Models.LookupModel l in lm)
             {
                 LookupViewModel lvm = new LookupViewModel();
@@ -326,16 +326,16 @@ namespace BLL.Service
                 lvm.LookupValue1 = l.LookupValue1;
                 lvm.LookupValue2 = l.LookupValue2;
 
-                _Lookups.Add(lvm);
+                lookups.Add(lvm);
             }
 
-            return _Lookups;
+            return lookups;
         }
 
         public static List<LookupViewModel> GetAllDepreciationValues(int StoryID, int StructureUseID, int StructureTypeID)
         {
             IEnumerable<LookupModel> lm = LookupService.GetAllDepreciationValues(StoryID, StructureUseID, StructureTypeID);
-            List<LookupViewModel> _Lookups = new List<LookupViewModel>();
+            List<LookupViewModel> lookups = new List<LookupViewModel>();
             foreach (DAL.Models.LookupModel l in lm)
             {
                 LookupViewModel lvm = new LookupViewModel();
@@ -345,14 +345,14 @@ namespace BLL.Service
                 lvm.LookupValue1 = l.LookupValue1;
                 lvm.LookupValue2 = l.LookupValue2;
 
-                _Lookups.Add(lvm);
+                lookups.Add(lvm);
             }
             LookupViewModel lvm1 = new LookupViewModel();
             lvm1.LookupID = 0;
             lvm1.LookupFieldName = "Make Selection...";
-            _Lookups.Insert(0, lvm1);
+            lookups.Insert(0, lvm1);
 
-            return _Lookups;
+            return lookups;
         }
 
         public static decimal GetDepreciationValue(int StoryID, int StructureUseID, int StructureTypeID, int LookupID)

@@ -86,16 +86,15 @@ namespace BLL.Service
                     var image = attachments.FirstOrDefault(x => x.AssessmentID == card.InspectionID && x.DefaultImage == true) ?? new DAL.Models.AttachmentModel();
                     card.MainFileName = image.FileName;
 
-                    var fi1 = new FileInfo(UtilityViewService.GetPhotoPath() + card.MainFileName);
-                    if (!File.Exists(Convert.ToString(fi1)))
+                    if (!File.Exists(UtilityViewService.GetPhotoPath() + card.MainFileName))
                     {
                         if (card.StructureTypeID == 1)
                         {
-                            card.MainFileName = Convert.ToString(new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "images\\ImageNotAvailableRes.jpg"));
+                            card.MainFileName = AppDomain.CurrentDomain.BaseDirectory + "images\\ImageNotAvailableRes.jpg";
                         }
                         else
                         {
-                            card.MainFileName = Convert.ToString(new FileInfo(AppDomain.CurrentDomain.BaseDirectory + "images\\ImageNotAvailableNonRes.jpg"));
+                            card.MainFileName = AppDomain.CurrentDomain.BaseDirectory + "images\\ImageNotAvailableNonRes.jpg";
                         }
                     }
                 }

@@ -191,12 +191,12 @@ namespace BLL.Service
 
         public void AddCostAdjustmentsToDataSet(DataSet ds, string assessmentId)
         {
-            var dsPercentages = _reportsService.GetCostAdjustments(assessmentId);
+            var dsAdjustments = _reportsService.GetCostAdjustments(assessmentId);
             var dtMain = ds.Tables[0];
             var dcMain = dtMain.Columns;
             var rMain = dtMain.Rows[0];
             int i = 1;
-            foreach (DataRow r in dsPercentages.Tables[0].Rows)
+            foreach (DataRow r in dsAdjustments.Tables[0].Rows)
             {
                 dcMain.Add("Adjustment" + i + "Name", typeof(string));
                 dcMain.Add("Adjustment" + i + "Qty", typeof(string));
@@ -213,12 +213,12 @@ namespace BLL.Service
         }
         public void AddAdditionalAdjustmentsToDataSet(DataSet ds, string assessmentId)
         {
-            var dsPercentages = _reportsService.GetAdditionalAdjustments(assessmentId);
+            var dsAdditionalAdjustments = _reportsService.GetAdditionalAdjustments(assessmentId);
             var dtMain = ds.Tables[0];
             var dcMain = dtMain.Columns;
             var rMain = dtMain.Rows[0];
             int i = 1;
-            foreach (DataRow r in dsPercentages.Tables[0].Rows)
+            foreach (DataRow r in dsAdditionalAdjustments.Tables[0].Rows)
             {
                 dcMain.Add("AddAdj" + i + "Name", typeof(string));
                 dcMain.Add("AddAdj" + i + "Qty", typeof(string));
@@ -234,7 +234,7 @@ namespace BLL.Service
 
         public void AddCustomFieldsToDataSet(DataSet ds, string assessmentId)
         {
-            var dsPercentages = _reportsService.GetCustomFields(assessmentId);
+            var dsCustomFields = _reportsService.GetCustomFields(assessmentId);
             var dtMain = ds.Tables[0];
             var dcMain = dtMain.Columns;
             var rMain = dtMain.Rows[0];
@@ -245,7 +245,7 @@ namespace BLL.Service
             dcMain.Add("CF2Value", typeof(string));
             dcMain.Add("CF3Value", typeof(string));
             int i = 1;
-            foreach (DataRow r in dsPercentages.Tables[0].Rows)
+            foreach (DataRow r in dsCustomFields.Tables[0].Rows)
             {
                 rMain["CF" + i + "Name"] = r["Name"];
                 rMain["CF" + i + "Value"] = r["Result"];

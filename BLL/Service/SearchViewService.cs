@@ -178,8 +178,8 @@ namespace BLL.Service
             }
 
             cards = _PropertyCardService.GetCardsByQuery(SQL);
-            Guid cusomFieldCheck;
-            if (Guid.TryParse(criteria.CustomField, out cusomFieldCheck) && new Guid(criteria.CustomField) != Guid.Empty)
+            Guid customFieldID;
+            if (Guid.TryParse(criteria.CustomField, out customFieldID) && customFieldID != Guid.Empty)
             {
                 List<PropertyCardViewModel> customCards = new List<PropertyCardViewModel>();
                 List<CustomFieldResultModel> customFields = _CustomFieldResultService.GetAllCustomFieldResults().Where(x => (x.Result ?? "").ToLower().Contains((criteria.SearchFor ?? "").ToLower()) && x.CustomFieldID.ToString() == criteria.CustomField).ToList()

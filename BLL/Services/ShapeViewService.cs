@@ -77,9 +77,9 @@ namespace BLL.Services
         }
         public void DeleteShape(string shapeID)
         {
-            _ShapeService.DeleteShape((shapeID.ToString()));
+            _ShapeService.DeleteShape(shapeID);
         }
-        public void DeleteAllShapesShape(string propertyId)
+        public void DeleteAllShapes(string propertyId)
         {
             _ShapeService.DeleteAllShapes(propertyId);
         }

@@ -401,7 +401,7 @@ namespace garvoBex.Tests
             Assert.Equal(600d, shapes.getTotalSquareFootage(id));
             Assert.Equal(1, shapes.GetAllShapes(id).Single().StoriesA);
             Assert.Equal(600m, new DAL.Services.PropertyService().GetStructure(property.PropertyID).SquareFootage);
-            shapes.DeleteAllShapesShape(id);
+            shapes.DeleteAllShapes(id);
             Assert.Empty(shapes.GetAllShapes(id));
             // a T whose middle width is the total width less the side widths: 10 x 20 + 30 x (20 + 10) + 10 x 20
             Assert.Equal(1300d, new DAL.SFCalculator.TShapeModel(10, 20, 0, 50, 10, 0, 0, 10, 1, 1, 1, "", "", "").CalcArea());

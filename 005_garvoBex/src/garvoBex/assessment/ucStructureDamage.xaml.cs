@@ -779,7 +779,7 @@ namespace garvoBex.Assessment
                         ucA.ucCost.textBoxDepreciation.EditValue = 0;
 
                         BLL.Services.ShapeViewService srv = new BLL.Services.ShapeViewService();
-                        srv.DeleteAllShapesShape(_Assessment.Structure.PropertyID.ToString());
+                        srv.DeleteAllShapes(_Assessment.Structure.PropertyID.ToString());
 
                         ucA.ucCost.LoadSquareFootage();
 
