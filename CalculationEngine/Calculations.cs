@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using System.Security.Cryptography;
 
 namespace CalculationEngine
 {
@@ -97,9 +96,7 @@ namespace CalculationEngine
 
         private void ComputedActualCashValue()
         {
-            int baseValue = 1;
-            int percentageValue = 100;
-            _DataInputOutputModel.ComputedActualCashValue = _DataInputOutputModel.TotalReplacementCost * (Convert.ToDecimal(baseValue) - _DataInputOutputModel.DepreciationPercentage / Convert.ToDecimal(percentageValue));
+            _DataInputOutputModel.ComputedActualCashValue = _DataInputOutputModel.TotalReplacementCost * (1 - _DataInputOutputModel.DepreciationPercentage / 100);
         }
 
         private void AdjustedTaxAssessedValue()
@@ -117,10 +114,6 @@ namespace CalculationEngine
 
         private void PercentDamaged()
         {
-            int hundoPercent = 100;
-            int fiftyPercent = 50;
-            int square = 1;
-
             decimal? vod = 0;
             decimal? cod = 0;
 
@@ -173,19 +166,19 @@ namespace CalculationEngine
 
             if (_DataInputOutputModel.PercentDamaged != null)
             {
-                if (hundoPercent * _DataInputOutputModel.PercentDamaged >= fiftyPercent)
+                if (100 * _DataInputOutputModel.PercentDamaged >= 50)
                 {
                     _DataInputOutputModel.FinalAssessment = "Substantially Damaged";
                 }
 
-                if (hundoPercent * _DataInputOutputModel.PercentDamaged < fiftyPercent)
+                if (100 * _DataInputOutputModel.PercentDamaged < 50)
                 {
                     _DataInputOutputModel.FinalAssessment = "Not Substantially Damaged";
                 }
             }
-            if (_DataInputOutputModel.PercentDamaged > square)
+            if (_DataInputOutputModel.PercentDamaged > 1)
             {
-                _DataInputOutputModel.PercentDamaged = square;
+                _DataInputOutputModel.PercentDamaged = 1;
             }
 
             if (!String.IsNullOrEmpty(_DataInputOutputModel.DamageUndeterminedMessage))
@@ -197,8 +190,6 @@ namespace CalculationEngine
 
         private void RunElementPercentCalcs()
         {
-            List<ElementPercentage> baseElements = new List<ElementPercentage>();
-
             List<ElementPercentage> newList = GetElementList();
 
             if (_DataInputOutputModel.ElementPercentages.Count() == 0)
@@ -226,9 +217,9 @@ namespace CalculationEngine
             {
                 foreach (ElementPercentage item in _DataInputOutputModel.ElementPercentages)
                 {
-                    ElementPercentage _ElementPercentage = newList.FirstOrDefault(x => x.ElementName.ToLower() == item.ElementName.ToLower()) ?? new ElementPercentage();
-                    item.ElementName = _ElementPercentage.ElementName ?? "";
-                    item.Percentage = _ElementPercentage.Percentage;
+                    ElementPercentage lookupElement = newList.FirstOrDefault(x => x.ElementName.ToLower() == item.ElementName.ToLower()) ?? new ElementPercentage();
+                    item.ElementName = lookupElement.ElementName ?? "";
+                    item.Percentage = lookupElement.Percentage;
                     item.ItemCost = CalculateElementItemCost(Convert.ToDecimal(item.Percentage));
                     item.DamagedValue = CalculateElemenDamageValue(Convert.ToDecimal(item.ItemCost), Convert.ToDecimal(item.PercentDamaged));
                 }
@@ -256,7 +247,7 @@ namespace CalculationEngine
             decimal result = 0;
             try
             {
-                result = (itemCost * (Convert.ToDecimal(percentDamage) / 100));
+                result = (itemCost * (percentDamage / 100));
             }
             catch (Exception ex)
             { }
@@ -306,9 +297,9 @@ namespace CalculationEngine
                 return 0;
             }
 
-            var _ParentLookup = _Lookups.FirstOrDefault(x => x.LookupTypeID == LoookupTypeID && x.LookupID == id);
+            var parentLookup = _Lookups.FirstOrDefault(x => x.LookupTypeID == LoookupTypeID && x.LookupID == id);
 
-            return _ParentLookup?.OldID ?? 0;
+            return parentLookup?.OldID ?? 0;
         }
     }
 }
