@@ -6,12 +6,12 @@ namespace DAL.Models
     public class TestModel
     {
         public Guid PropertyID { get; set; }
-        public List<TestAssessment> TestASsessment { get; set; }
+        public List<TestAssessment> TestAssessments { get; set; }
     }
 
     public class TestAssessment
     {
-        public Guid ASsessmentID { get; set; }
+        public Guid AssessmentID { get; set; }
         public DateTime? DateofInspection { get; set; }
     }
 }

@@ -46,8 +46,7 @@ namespace DAL.Services
 			{
 				connection.Open();
 				string sql = @"DELETE * from AdditionalAdjustment;";
-				var ModelList = connection.Query<AttachmentModel>(sql, new { });
-				var Model = ModelList.FirstOrDefault();
+				connection.Execute(sql, new { });
 			}//end using
 		}
 
@@ -57,8 +56,7 @@ namespace DAL.Services
 			{
 				connection.Open();
 				string sql = "DELETE * from AdditionalAdjustment Where AssessmentID = {" + Guid.Parse(inspectionID) + "}";
-				var ModelList = connection.Query<AttachmentModel>(sql, new { });
-				var Model = ModelList.FirstOrDefault();
+				connection.Execute(sql, new { });
 			}//end using
 		}
 

@@ -71,8 +71,7 @@ namespace DAL.Services
 			{
 				connection.Open();
 				string sql = @"DELETE * from Attachment;";
-				var ModelList = connection.Query<AttachmentModel>(sql, new { });
-				var Model = ModelList.FirstOrDefault();
+				connection.Execute(sql, new { });
 			}//end using
 		}
 
@@ -92,9 +91,7 @@ namespace DAL.Services
 			using (OleDbConnection connection = new OleDbConnection(_ConnectionString))
 			{
 				connection.Open();
-				string sql = SQLFactory.BuildSQLInsertQuery(Model, "Attachment");
-
-				sql = "INSERT INTO Attachment(FileName, AssessmentID, Active)  ";
+				string sql = "INSERT INTO Attachment(FileName, AssessmentID, Active)  ";
 				sql += "VALUES(@FileName, {" + Model.AssessmentID + "}, true " + ") ;";
 
 				String sqlLookUp = "Select @@Identity";

@@ -50,7 +50,7 @@ namespace DAL.Services
 
                 Connection.Open();
                 string sqlString = "DELETE * from ElementPercentage;";
-                Connection.Query<AttachmentModel>(sqlString).FirstOrDefault();
+                Connection.Execute(sqlString);
 
             }
         }
@@ -62,7 +62,7 @@ namespace DAL.Services
 
                 Connection.Open();
                 string sqlString = "DELETE * from ElementPercentage Where AssessmentID = {" + Guid.Parse(inspectionID) + "}";
-                Connection.Query<AttachmentModel>(sqlString).FirstOrDefault();
+                Connection.Execute(sqlString);
 
             }
         }

@@ -42,18 +42,18 @@ namespace DAL.Services
         public PropertyModel DeleteStructureData(Guid StructureID)
         {
             //get all assessments for the structure
-            InspectionService IS = new InspectionService();
-            List<AssessmentModel> assessmentsForDelete = IS.GetAllInspections().Where(x => x.PropertyID == StructureID).ToList();
-            UtilityService US = new UtilityService();
-            var LocalPath = US.GetPhotoPath();
-            AttachmentService AS = new AttachmentService();
+            InspectionService inspectionService = new InspectionService();
+            List<AssessmentModel> assessmentsForDelete = inspectionService.GetAllInspections().Where(x => x.PropertyID == StructureID).ToList();
+            UtilityService utilityService = new UtilityService();
+            var photoPath = utilityService.GetPhotoPath();
+            AttachmentService attachmentService = new AttachmentService();
             var assessmentList = assessmentsForDelete.Select(x => x.AssessmentID).ToList();
-            var attachments = AS.GetAllAttachments().Where(x => assessmentList.Contains(x.AssessmentID)).ToList();
-            foreach (AttachmentModel GF in attachments)
+            var attachments = attachmentService.GetAllAttachments().Where(x => assessmentList.Contains(x.AssessmentID)).ToList();
+            foreach (AttachmentModel attachment in attachments)
             {
                 try
                 {
-                    System.IO.File.Delete(LocalPath + GF.FileName);
+                    System.IO.File.Delete(photoPath + attachment.FileName);
                 }
                 catch (System.IO.IOException e)
                 {
@@ -66,29 +66,28 @@ namespace DAL.Services
                 string sql = "";
                 cnn.Open();
                 //loop through and delete all assesments, related children records and its attachments
-                foreach (AssessmentModel ToKill in assessmentsForDelete)
+                foreach (AssessmentModel assessment in assessmentsForDelete)
                 {
-                    sql = "DELETE FROM Attachment WHERE (((Attachment.AssessmentID)={"+ ToKill.AssessmentID + "}));";
-                    var result = cnn.Execute(sql);
-                    sql = "DELETE FROM CostAdjustmentResult WHERE (((CostAdjustmentResult.AssessmentID)={" + ToKill.AssessmentID + "}));";
-                    result = cnn.Execute(sql);
-                    sql = "DELETE FROM ElementPercentage WHERE (((ElementPercentage.AssessmentID)={" + ToKill.AssessmentID + "}));";
-                    result = cnn.Execute(sql);
-                    sql = "DELETE FROM AdditionalAdjustment WHERE (((AdditionalAdjustment.AssessmentID)={" + ToKill.AssessmentID + "}));";
-                    result = cnn.Execute(sql);
-                    sql = "DELETE FROM CustomField_Results WHERE (((CustomField_Results.ObjectIdentifier)={" + ToKill.AssessmentID + "}));";
-                    result = cnn.Execute(sql);
+                    sql = "DELETE FROM Attachment WHERE (((Attachment.AssessmentID)={"+ assessment.AssessmentID + "}));";
+                    cnn.Execute(sql);
+                    sql = "DELETE FROM CostAdjustmentResult WHERE (((CostAdjustmentResult.AssessmentID)={" + assessment.AssessmentID + "}));";
+                    cnn.Execute(sql);
+                    sql = "DELETE FROM ElementPercentage WHERE (((ElementPercentage.AssessmentID)={" + assessment.AssessmentID + "}));";
+                    cnn.Execute(sql);
+                    sql = "DELETE FROM AdditionalAdjustment WHERE (((AdditionalAdjustment.AssessmentID)={" + assessment.AssessmentID + "}));";
+                    cnn.Execute(sql);
+                    sql = "DELETE FROM CustomField_Results WHERE (((CustomField_Results.ObjectIdentifier)={" + assessment.AssessmentID + "}));";
+                    cnn.Execute(sql);
                     sql = "DELETE FROM Assessment WHERE (((Assessment.PropertyID)={" + StructureID + "}));";
-                    result = cnn.Execute(sql);
+                    cnn.Execute(sql);
                 }
                 //delete property level custom fields
                 sql = "DELETE FROM CustomField_Results WHERE (((CustomField_Results.ObjectIdentifier)={" + StructureID + "}));";
-                var CFR = cnn.Execute(sql);
+                cnn.Execute(sql);
                 sql = "DELETE FROM Shapes WHERE (((Shapes.PropertyID)={"+ StructureID + "}));";
-                var result2 = cnn.Execute(sql);
+                cnn.Execute(sql);
                 sql = "DELETE FROM Property WHERE (((Property.PropertyID)={" + StructureID + "}));";
-                var result3 = cnn.Execute(sql);
-                var structure = cnn.Query<PropertyModel>(sql).FirstOrDefault();
+                cnn.Execute(sql);
               }
             return null;
         }
@@ -119,7 +118,7 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = SQLFactory.BuildSQLUpdateQuery(Model, "Property", StructureID.ToString());
-                var result = cnn.Execute(sql);
+                cnn.Execute(sql);
                 return GetStructure(StructureID);
             }
         }
@@ -131,7 +130,7 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = SQLFactory.BuildSQLInsertQuery(Model, "Property");
-                var structure = cnn.Execute(sql);
+                cnn.Execute(sql);
                 return Model;
             }
         }
@@ -147,14 +146,14 @@ namespace DAL.Services
                     
                     Model.PropertyID = Guid.NewGuid();
                     string sql = SQLFactory.BuildSQLInsertQuery(Model, "Property");
-                    var structure = cnn.Execute(sql);
+                    cnn.Execute(sql);
                     structureCount++;
                     //Do we have any square footage? if so create a shape for the property level square footage
                     if (Model.SquareFootage != null)
                     { 
-                        var CreateShape = "INSERT INTO Shapes ( PropertyID, ShapeType, TotalSqFt ) ";
-                        CreateShape += "VALUES ( {" + Model.PropertyID + "}, 'c', '"+Model.SquareFootage+"' )";
-                        var create = cnn.Execute(CreateShape);
+                        var shapeSql = "INSERT INTO Shapes ( PropertyID, ShapeType, TotalSqFt ) ";
+                        shapeSql += "VALUES ( {" + Model.PropertyID + "}, 'c', '"+Model.SquareFootage+"' )";
+                        cnn.Execute(shapeSql);
 
                     }
 
@@ -171,7 +170,7 @@ namespace DAL.Services
                 cnn.Open();
                 string sql = "UPDATE Property SET Property.Latitude = "+Latittude.ToString(CultureInfo.InvariantCulture)+", Property.Longitude =  "+Longitude.ToString(CultureInfo.InvariantCulture)+" ";
                 sql = sql + "WHERE (((Property.PropertyID)={"+PropertyID.ToString()+"}));";
-                var result = cnn.Execute(sql);
+                cnn.Execute(sql);
             }
         }
     }

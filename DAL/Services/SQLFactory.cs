@@ -27,12 +27,12 @@ namespace DAL.Services
                     {
                         if (!string.IsNullOrEmpty(prop.GetValue(entity, null).ToString()))
                         {
-                            if (prop.PropertyType.Name.ToString().ToLower().Contains("bool"))
+                            if (prop.PropertyType.Name.ToLower().Contains("bool"))
                             {
 
                                 propValues.Add(prop.GetValue(entity, null).ToString().Replace("'", "''") );
                             }
-                            else if (prop.PropertyType.Name.ToString().ToLower().Contains("guid") )
+                            else if (prop.PropertyType.Name.ToLower().Contains("guid") )
                             {
 
                                 propValues.Add("{"+prop.GetValue(entity, null).ToString().Replace("'", "''") + "}");
@@ -79,14 +79,12 @@ namespace DAL.Services
         public static string BuildSQLUpdateQuery<T>(T entity, string tableName, string primaryKey) where T : class
         {
 
-            PropertyInfo[] fieldNames = entity.GetType().GetProperties();
-            List<string> propNames = new List<string>();
-            List<string> propValues = new List<string>();
+            PropertyInfo[] props = entity.GetType().GetProperties();
 
             string pKey = "";
             string valueString = "";
 
-            foreach (PropertyInfo prop in fieldNames)
+            foreach (PropertyInfo prop in props)
             {
                 foreach (object attr in prop.GetCustomAttributes(true))
                 {
@@ -97,10 +95,6 @@ namespace DAL.Services
                 }
                 if (prop.Name != pKey)
                 {
-
-                    //add prop name
-                    propNames.Add(prop.Name);
-
                     //add property Values
                     //if its null just let it thru
                     valueString += prop.Name + " = ";
@@ -108,12 +102,12 @@ namespace DAL.Services
                     { 
                         if (!string.IsNullOrEmpty(prop.GetValue(entity, null).ToString()))
                         {
-                            string val = prop.GetValue(entity, null).ToString().Replace("'", "''").ToUpper();
-                            if (prop.PropertyType.Name.ToString().ToLower().Contains("bool"))
+                            string val;
+                            if (prop.PropertyType.Name.ToLower().Contains("bool"))
                             {
                                 val = prop.GetValue(entity, null).ToString().Replace("'", "''");
                             }
-                            else if (prop.PropertyType.Name.ToString().ToLower().Contains("guid"))
+                            else if (prop.PropertyType.Name.ToLower().Contains("guid"))
                             {
 
                                 val = "{" + prop.GetValue(entity, null).ToString().Replace("'", "''") + "}";
@@ -166,7 +160,6 @@ namespace DAL.Services
 
             PropertyInfo[] props = entity.GetType().GetProperties();
             List<string> propNames = new List<string>();
-            List<string> propValues = new List<string>();
 
             //build the query
             foreach (PropertyInfo prop in props)

@@ -33,7 +33,7 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = SQLFactory.BuildSQLInsertQuery(shape, "Shapes", "ShapeID");
-                var structure = cnn.Query<ShapeModel>(sql).FirstOrDefault();
+                cnn.Execute(sql);
             }
         }
 
@@ -43,7 +43,7 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = "Delete from Shapes WHERE ShapeID = @ShapeID;";
-                var Shapes = cnn.Query<ShapeModel>(sql, new { ShapeID = Convert.ToInt32(ShapeID) }).FirstOrDefault();
+                cnn.Execute(sql, new { ShapeID = Convert.ToInt32(ShapeID) });
             }
         }
 
@@ -53,9 +53,9 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = "Delete from Shapes;";
-                var structure = cnn.Execute(sql);
+                cnn.Execute(sql);
                 sql = "Delete from StructureShape;";
-                var structures = cnn.Execute(sql);
+                cnn.Execute(sql);
             }
         }
 
@@ -65,7 +65,7 @@ namespace DAL.Services
             {
                 cnn.Open();
                 string sql = "Delete from Shapes Where PropertyID = @PropertyID;";
-                var structure = cnn.Execute(sql, new { PropertyID = Guid.Parse(propertyId) });
+                cnn.Execute(sql, new { PropertyID = Guid.Parse(propertyId) });
             }
         }
 

@@ -32,7 +32,7 @@ namespace DAL.Services
                 string sql = "UPDATE UserDefault SET UserDefault.AutoSpellCheck = "+Active.ToString()+" WHERE(((UserDefault.UserDefaultID) = 1));";
 
 
-                var result = cnn.Execute(sql);
+                cnn.Execute(sql);
 
 
             }
@@ -46,7 +46,7 @@ namespace DAL.Services
                 string sql = "UPDATE UserDefault SET UserDefault.LatLong = " + Active.ToString() + " WHERE(((UserDefault.UserDefaultID) = 1));";
 
 
-                var result = cnn.Execute(sql);
+                cnn.Execute(sql);
 
 
             }
@@ -61,7 +61,7 @@ namespace DAL.Services
                 string sql = "UPDATE UserDefault SET UserDefault.UseDefaults = " + Active.ToString() + " WHERE(((UserDefault.UserDefaultID) = 1));";
 
 
-                var result = cnn.Execute(sql);
+                cnn.Execute(sql);
 
 
             }

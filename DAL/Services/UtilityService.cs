@@ -44,9 +44,8 @@ namespace DAL.Services
 
         public DataTable GetDataTable(string sql)
         {
-            string connectionString = _ConnectionString;
             DataTable dt = new DataTable();
-            using (OleDbConnection conn = new OleDbConnection(connectionString))
+            using (OleDbConnection conn = new OleDbConnection(_ConnectionString))
             {
 
                 OleDbCommand cmd = new OleDbCommand(sql, conn);
@@ -113,10 +112,10 @@ namespace DAL.Services
             {
                 conn.Open();
                 var property = conn.Query<PropertyAssessmentModel, AssessmentModel, PropertyAssessmentModel>(sql,
-                   (PropertyAssessmentModel, assessment) =>
+                   (propertyAssessment, assessment) =>
                    {
-                       PropertyAssessmentModel.Assessments = assessment;
-                       return PropertyAssessmentModel;
+                       propertyAssessment.Assessments = assessment;
+                       return propertyAssessment;
 
                    }, splitOn: "PropertyID, Assessment.PropertyID").ToList();
                 return property;
@@ -173,14 +172,14 @@ namespace DAL.Services
                 foreach (var property in properties)
                 {
                     var propertySql = SQLFactory.BuildSQLInsertQuery(property, "Property");
-                    var propertycmd = conn.Execute(propertySql.ToString());
+                    conn.Execute(propertySql);
                 }
 
                 var assessments = model.Assessments.OrEmptyIfNull();
                 foreach (var assessment in assessments)
                 {
                     var assessmentSql = SQLFactory.BuildSQLInsertQuery(assessment, "Assessment");
-                    var assessmentcmd = conn.Execute(assessmentSql.ToString());
+                    conn.Execute(assessmentSql);
                 }
 
                 var attachments = model.Attachments.OrEmptyIfNull();
@@ -190,40 +189,40 @@ namespace DAL.Services
                     attachmentSql += "( AssessmentID, AttachmentType, FileName, Description, DefaultImage, Active )";
                     attachmentSql += " VALUES ({" + attachment.AssessmentID + "}, '" + EscapeSqlText(attachment.AttachmentType) + "', '" + EscapeSqlText(attachment.FileName) + "', '" + EscapeSqlText(attachment.Description) + "', " + attachment.DefaultImage.ToString() + ",  True)";
                     attachmentSql += ";";
-                    var cmdattachment = conn.Execute(attachmentSql.ToString());
+                    conn.Execute(attachmentSql);
                 }
 
                 var assessmentCalculations = model.CostAdjustments.OrEmptyIfNull();
                 foreach (var assessmentCalculation in assessmentCalculations)
                 {
                     var costCalculationSql = SQLFactory.BuildSQLInsertQuery(assessmentCalculation, "CostAdjustmentResult");
-                    var cmdCostCalculation = conn.Execute(costCalculationSql.ToString());
+                    conn.Execute(costCalculationSql);
                 }
 
-                int addDcount = 1;
+                int zOrder = 1;
                 var additionalCalculations = model.AdditionalAdjustments.OrEmptyIfNull();
                 foreach (var additional in additionalCalculations)
                 {
                     string AdditionalSql = "INSERT INTO AdditionalAdjustment ";
                     AdditionalSql += " ( AssessmentID, AdjustmentName, Quantity, UnitCost, TotalCost, zOrder )";
-                    AdditionalSql += " VALUES ({" + additional.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + addDcount + " )";
+                    AdditionalSql += " VALUES ({" + additional.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + zOrder + " )";
                     AdditionalSql += ";";
-                    var cmdAdditional = conn.Execute(AdditionalSql.ToString());
-                    addDcount++;
+                    conn.Execute(AdditionalSql);
+                    zOrder++;
                 }
 
                 var percentCalculations = model.ElementPercentages.OrEmptyIfNull();
                 foreach (var percentageCalculation in percentCalculations)
                 {
                     var percentageCalculationSql = SQLFactory.BuildSQLInsertQuery(percentageCalculation, "ElementPercentage");
-                    var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString());
+                    conn.Execute(percentageCalculationSql);
                 }
 
                 var customFieldsResults = model.CustomFieldsResults.OrEmptyIfNull();
                 foreach (var customFieldsResult in customFieldsResults)
                 {
                     var customFieldsResultSql = SQLFactory.BuildSQLInsertQuery(customFieldsResult, "CustomField_Results");
-                    var cmdcustomFieldsResult = conn.Execute(customFieldsResultSql.ToString());
+                    conn.Execute(customFieldsResultSql);
                 }
 
                 var shapes = model.Shapes.OrEmptyIfNull();
@@ -231,7 +230,7 @@ namespace DAL.Services
                 {
                     string shapeSql = "INSERT INTO Shapes(ShapeType, PropertyID, DescriptionA, DescriptionB, DescriptionC, LengthA, LengthB, LengthC, LengthD, StoriesA, StoriesB, StoriesC, TotalSqFt, WidthA, WidthB, WidthC, WidthD) ";
                     shapeSql += "VALUES ('" + EscapeSqlText(shape.ShapeType) + "', {" + shape.PropertyID + "}, '" + EscapeSqlText(shape.DescriptionA) + "', '" + EscapeSqlText(shape.DescriptionB) + "', '" + EscapeSqlText(shape.DescriptionC) + "', " + CheckIFNUll(shape.LengthA) + ", " + CheckIFNUll(shape.LengthB) + ", " + CheckIFNUll(shape.LengthC) + ", " + CheckIFNUll(shape.LengthD) + ", " + CheckIFNUll(shape.StoriesA) + ", " + CheckIFNUll(shape.StoriesB) + ", " + CheckIFNUll(shape.StoriesC) + ", " + CheckIFNUll(shape.TotalSqFt) + ", " + CheckIFNUll(shape.WidthA) + ", " + CheckIFNUll(shape.WidthB) + ", " + CheckIFNUll(shape.WidthC) + ", " + CheckIFNUll(shape.WidthD) + ") ;";
-                    var cmdshape = conn.Execute(shapeSql.ToString());
+                    conn.Execute(shapeSql);
                 }
             }
         }
@@ -247,21 +246,21 @@ namespace DAL.Services
                 {
 
                     var propertySql = SQLFactory.BuildSQLUpdateQuery(property, "Property", property.PropertyID.ToString());
-                    var propertycmd = conn.Execute(propertySql.ToString(), transaction: transaction);
-                    var deleteShapes = conn.Execute("Delete * From Shapes Where PropertyID = {" + property.PropertyID.ToString() + "}", transaction: transaction);
-                    var deletePropertyCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + property.PropertyID.ToString() + "}", transaction: transaction);
+                    conn.Execute(propertySql, transaction: transaction);
+                    conn.Execute("Delete * From Shapes Where PropertyID = {" + property.PropertyID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + property.PropertyID.ToString() + "}", transaction: transaction);
                 }
 
                 foreach (var assessment in model.Assessments.OrEmptyIfNull())
                 {
                     var assessmentSql = SQLFactory.BuildSQLUpdateQuery(assessment, "Assessment", assessment.AssessmentID.ToString());
-                    var assessmentcmd = conn.Execute(assessmentSql.ToString(), transaction: transaction);
+                    conn.Execute(assessmentSql, transaction: transaction);
 
-                    var deleteattachments = conn.Execute("Delete * From Attachment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deleteAssessmentCustomfields = conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From Attachment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From CustomField_Results Where ObjectIdentifier = {" + assessment.AssessmentID.ToString() + "}", transaction: transaction);
 
                 }
 
@@ -272,40 +271,40 @@ namespace DAL.Services
                     attachmentSql += "( AssessmentID, AttachmentType, FileName, Description, DefaultImage, Active )";
                     attachmentSql += " VALUES ({" + attachment.AssessmentID + "}, '" + EscapeSqlText(attachment.AttachmentType) + "', '" + EscapeSqlText(attachment.FileName) + "', '" + EscapeSqlText(attachment.Description) + "', " + attachment.DefaultImage.ToString() + ",  True)";
                     attachmentSql += ";";
-                    var cmdattachment = conn.Execute(attachmentSql.ToString(), transaction: transaction);
+                    conn.Execute(attachmentSql, transaction: transaction);
                 }
 
                 var assessmentCalculations = model.CostAdjustments.OrEmptyIfNull();
                 foreach (var assessmentCalculation in assessmentCalculations)
                 {
                     var costCalculationSql = SQLFactory.BuildSQLInsertQuery(assessmentCalculation, "CostAdjustmentResult");
-                    var cmdCostCalculation = conn.Execute(costCalculationSql.ToString(), transaction: transaction);
+                    conn.Execute(costCalculationSql, transaction: transaction);
                 }
 
-                int addDcount = 1;
+                int zOrder = 1;
                 var additionalCalculations = model.AdditionalAdjustments.OrEmptyIfNull();
                 foreach (var additional in additionalCalculations)
                 {
                     string AdditionalSql = "INSERT INTO AdditionalAdjustment ";
                     AdditionalSql += " ( AssessmentID, AdjustmentName, Quantity, UnitCost, TotalCost, zOrder )";
-                    AdditionalSql += " VALUES ({" + additional.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + addDcount + " )";
+                    AdditionalSql += " VALUES ({" + additional.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + zOrder + " )";
                     AdditionalSql += ";";
-                    var cmdAdditional = conn.Execute(AdditionalSql.ToString(), transaction: transaction);
-                    addDcount++;
+                    conn.Execute(AdditionalSql, transaction: transaction);
+                    zOrder++;
                 }
 
                 var percentCalculations = model.ElementPercentages.OrEmptyIfNull();
                 foreach (var percentageCalculation in percentCalculations)
                 {
                     var percentageCalculationSql = SQLFactory.BuildSQLInsertQuery(percentageCalculation, "ElementPercentage");
-                    var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString(), transaction: transaction);
+                    conn.Execute(percentageCalculationSql, transaction: transaction);
                 }
 
                 var customFieldsResults = model.CustomFieldsResults.OrEmptyIfNull();
                 foreach (var customFieldsResult in customFieldsResults)
                 {
                     var customFieldsResultSql = SQLFactory.BuildSQLInsertQuery(customFieldsResult, "CustomField_Results");
-                    var cmdcustomFieldsResult = conn.Execute(customFieldsResultSql.ToString(), transaction: transaction);
+                    conn.Execute(customFieldsResultSql, transaction: transaction);
                 }
 
                 var shapes = model.Shapes.OrEmptyIfNull();
@@ -313,7 +312,7 @@ namespace DAL.Services
                 {
                     string shapeSql = "INSERT INTO Shapes(ShapeType, PropertyID, DescriptionA, DescriptionB, DescriptionC, LengthA, LengthB, LengthC, LengthD, StoriesA, StoriesB, StoriesC, TotalSqFt, WidthA, WidthB, WidthC, WidthD) ";
                     shapeSql += "VALUES ('" + EscapeSqlText(shape.ShapeType) + "', {" + shape.PropertyID + "}, '" + EscapeSqlText(shape.DescriptionA) + "', '" + EscapeSqlText(shape.DescriptionB) + "', '" + EscapeSqlText(shape.DescriptionC) + "', " + CheckIFNUll(shape.LengthA) + ", " + CheckIFNUll(shape.LengthB) + ", " + CheckIFNUll(shape.LengthC) + ", " + CheckIFNUll(shape.LengthD) + ", " + CheckIFNUll(shape.StoriesA) + ", " + CheckIFNUll(shape.StoriesB) + ", " + CheckIFNUll(shape.StoriesC) + ", " + CheckIFNUll(shape.TotalSqFt) + ", " + CheckIFNUll(shape.WidthA) + ", " + CheckIFNUll(shape.WidthB) + ", " + CheckIFNUll(shape.WidthC) + ", " + CheckIFNUll(shape.WidthD) + ") ;";
-                    var cmdshape = conn.Execute(shapeSql.ToString(), transaction: transaction);
+                    conn.Execute(shapeSql, transaction: transaction);
                 }
 
 
@@ -339,31 +338,31 @@ namespace DAL.Services
                     assessmentSql += ", Assessment.TaxAssessedValue =  " + CheckIFNUll(calc.TaxAssessedValue) + ", Assessment.RepairReconstructPercent =  " + CheckIFNUll(calc.RepairReconPercentage);
                     assessmentSql += ", Assessment.DamageMessage = '" + EscapeSqlText(calc.FinalAssessment) + "', Assessment.DepreciationValue = " + CheckIFNUll(calc.DepreciationPercentage);
                     assessmentSql += " WHERE(Assessment.AssessmentID ={" + calc.AssessmentID.ToString() + "})";
-                    var assessmentcmd = conn.Execute(assessmentSql.ToString(), transaction: transaction);
+                    conn.Execute(assessmentSql, transaction: transaction);
 
 
-                    var deleteAssessmentCalculations = conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deleteAdditional = conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
-                    var deletepercentCalculations = conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From CostAdjustmentResult Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From AdditionalAdjustment Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
+                    conn.Execute("Delete * From ElementPercentage Where AssessmentID = {" + calc.AssessmentID.ToString() + "}", transaction: transaction);
 
                     var assessmentCalculations = calc.CostAdjustments.OrEmptyIfNull();
                     foreach (var assessmentCalculation in assessmentCalculations)
                     {
                         var costCalculationSql = "INSERT INTO CostAdjustmentResult ( CostAdjustmentLookupID, AssessmentID, Quantity, UnitCost, TotalCost ) ";
                         costCalculationSql += "VALUES( " + assessmentCalculation.CostAdjustmentLookupID + ", {" + calc.AssessmentID + "}, " + CheckIFNUll(assessmentCalculation.Quantity) + ", " + CheckIFNUll(assessmentCalculation.UnitCost) + "," + CheckIFNUll(assessmentCalculation.TotalCost) + ") ";
-                        var cmdCostCalculation = conn.Execute(costCalculationSql.ToString(), transaction: transaction);
+                        conn.Execute(costCalculationSql, transaction: transaction);
                     }
 
-                    int addDcount = 1;
+                    int zOrder = 1;
                     var additionalCalculations = calc.AdditionalAdjustments.OrEmptyIfNull();
                     foreach (var additional in additionalCalculations)
                     {
                         string AdditionalSql = "INSERT INTO AdditionalAdjustment ";
                         AdditionalSql += " ( AssessmentID, AdjustmentName, Quantity, UnitCost, TotalCost, zOrder )";
-                        AdditionalSql += " VALUES ({" + calc.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + addDcount + " )";
+                        AdditionalSql += " VALUES ({" + calc.AssessmentID + "}, '" + EscapeSqlText(additional.AdjustmentName) + "', " + CheckIFNUll(additional.Quantity) + ", " + CheckIFNUll(additional.UnitCost) + ", " + CheckIFNUll(additional.TotalCost) + ", " + zOrder + " )";
                         AdditionalSql += ";";
-                        var cmdAdditional = conn.Execute(AdditionalSql.ToString(), transaction: transaction);
-                        addDcount++;
+                        conn.Execute(AdditionalSql, transaction: transaction);
+                        zOrder++;
                     }
 
                     var percentCalculations = calc.ElementPercentages.OrEmptyIfNull();
@@ -374,7 +373,7 @@ namespace DAL.Services
                         percentageCalculationSql += " (ElementID, AssessmentID, CalcID, ElementName, UserDamage, ElementPercentage, ItemCost, DamageValues )";
                         percentageCalculationSql += " VALUES ( {" + Guid.NewGuid().ToString() + "}, {" +  calc.AssessmentID + "}, " + CheckIFNUll(percentageCalculation.CalcID) + ", '" + EscapeSqlText(percentageCalculation.ElementName) + "', " + CheckIFNUll(percentageCalculation.PercentDamaged) + ", " + CheckIFNUll(percentageCalculation.Percentage) + ", " + CheckIFNUll(percentageCalculation.ItemCost) + ", " + CheckIFNUll(percentageCalculation.DamagedValue) + " )";
                         percentageCalculationSql += ";";
-                        var cmdpercentageCalculation = conn.Execute(percentageCalculationSql.ToString(), transaction: transaction);
+                        conn.Execute(percentageCalculationSql, transaction: transaction);
                     }
                 }
 

@@ -7,7 +7,7 @@ using DAL.Models;
 
 namespace DAL.Services
 {
-    public static class extensions
+    public static class Extensions
     {
         // expose an extension method to IEnumerable<T> which returns empty enumerable when
         // the source is null.
