@@ -1,4 +1,4 @@
-// Stand-in for the parts of the DevExpress spell checker that the text-control adapters of part 004
+// Stand-in for the parts of the DevExpress spell checker that the text-control adapters in DevExpress.Xpf.SpellChecker/Native
 // (EditControlAdapters.cs) build on: the adapter interface, the layout and coordinate helpers, and the RichTextBox helper.
 using System;
 using System.Windows;

@@ -1,6 +1,6 @@
 // Stand-in for the DevExpress spell checker (DevExpress.XtraSpellChecker and DevExpress.Xpf.SpellChecker): an
 // OpenOffice (Hunspell) dictionary loaded through WeCantSpell.Hunspell, and a SpellChecker that reads the text controls
-// of its container through the text-control adapters of part 004 and shows the words it does not know with suggestions.
+// of its container through the text-control adapters in DevExpress.Xpf.SpellChecker/Native and shows the words it does not know with suggestions.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
