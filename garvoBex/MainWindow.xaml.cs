@@ -1,5 +1,6 @@
 using BLL;
 using BLL.Service;
+using BLL.Util;
 using BLL.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -45,7 +46,7 @@ namespace garvoBex
             LoadDatabaseAccessed();
 
             LookupViewService.GetAllCounties();
-            LookupViewService.GetLookup(20, false);
+            LookupViewService.GetLookup((int)LookupType.Suffix, false);
 
             CalculationEngine.Calculations calculations = new CalculationEngine.Calculations();
 

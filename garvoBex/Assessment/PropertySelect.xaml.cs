@@ -40,8 +40,8 @@ namespace garvoBex.Assessment
             }            
 
 
-            List<PropertyViewModel> Properties = _PropertyService.GetAllProperties(_StructureTypeID);
-            gGrid.ItemsSource = Properties;
+            List<PropertyViewModel> properties = _PropertyService.GetAllProperties(_StructureTypeID);
+            gGrid.ItemsSource = properties;
 
             // Check to see if there are default values
             if(_DefaultValueService.GetDefaultValues() == null)
@@ -72,18 +72,18 @@ namespace garvoBex.Assessment
                     Thread.Sleep(100);
                 }
 
-        }).ContinueWith(Task =>
+        }).ContinueWith(task =>
         {
             // save new blank property with default values
             PropertyViewModel _Property = new PropertyViewModel();
             _Property.StructureTypeID = _StructureTypeID;
             _Property.Active = true;
             _Property.LastUpdate = DateTime.Now;
-            bool UsedDefaid = false;
+            bool usedDefaults = false;
 
             if (cbDefault.IsChecked == true)
             {
-                UsedDefaid = true;
+                usedDefaults = true;
                 DefaultViewModel _DefaultViewModel = new DefaultValueService().GetDefaultValues();
                 _Property.City = _DefaultViewModel.City;
                 _Property.ZipCode = String.IsNullOrEmpty(_DefaultViewModel.Zip) ? "" : _DefaultViewModel.Zip.Replace(".","");
@@ -106,16 +106,16 @@ namespace garvoBex.Assessment
             }
             _PropertyService.SaveProperty(_Property);
 
-            System.Guid InspectID = _PropertyService.CreateNewInspection(_Property.PropertyID, UsedDefaid);
+            System.Guid InspectID = _PropertyService.CreateNewInspection(_Property.PropertyID, usedDefaults);
             MainWindow main = (MainWindow)System.Windows.Window.GetWindow(Owner);
             main.LoadControl("assessment", InspectID.ToString(), "", "");
 
              BusyIndicator.IsBusy = false;
              this.Close();
 
-        }, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(Task =>
+        }, TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith(task =>
         {
-            MessageBox.Show("There was an error while trying to create this property. Error: " + Task.Exception.InnerException.Message, "Create Property", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            MessageBox.Show("There was an error while trying to create this property. Error: " + task.Exception.InnerException.Message, "Create Property", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             BusyIndicator.IsBusy = false;
         }, CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
         }
@@ -131,7 +131,7 @@ namespace garvoBex.Assessment
                     Thread.Sleep(100);
                 }
 
-            }).ContinueWith(Task =>
+            }).ContinueWith(task =>
             {
                 try
                 {
@@ -142,17 +142,17 @@ namespace garvoBex.Assessment
                     {
                         // Convert Object to Property                  
                         var _SelectProperty = (PropertyViewModel)SelectedProperty;
-                        bool UsedDefaid = false;
+                        bool usedDefaults = false;
 
                     //  Determine if Default values have been used
                     if (cbDefault.IsChecked == true)
                         {
-                            UsedDefaid = true;
+                            usedDefaults = true;
 
                         }
 
                         // Attempt to load new Inspection
-                        System.Guid InspectID = _PropertyService.CreateNewInspection(_SelectProperty.PropertyID, UsedDefaid);
+                        System.Guid InspectID = _PropertyService.CreateNewInspection(_SelectProperty.PropertyID, usedDefaults);
                         MainWindow main = (MainWindow)System.Windows.Window.GetWindow(Owner);
                         main.LoadControl("assessment", InspectID.ToString(), "", "");
                         this.Close();

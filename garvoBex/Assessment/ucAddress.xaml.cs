@@ -1,3 +1,4 @@
+using BLL.Util;
 using BLL.ViewModel;
 using DevExpress.Xpf.Grid;
 using System;
@@ -112,7 +113,7 @@ namespace garvoBex.Assessment
 
         private void LoadStreetSuffix()
         {
-            List<LookupViewModel> DS = BLL.Service.LookupViewService.GetLookup(20, false).OrderBy(x => x.LookupFieldName).ToList();
+            List<LookupViewModel> DS = BLL.Service.LookupViewService.GetLookup((int)LookupType.Suffix, false).OrderBy(x => x.LookupFieldName).ToList();
 
             LookupViewModel LV = new LookupViewModel();
             LV.LookupID = 0;

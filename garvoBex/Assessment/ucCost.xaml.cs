@@ -492,11 +492,11 @@ namespace garvoBex.Assessment
             }
 
             int storyTypeID = this._Assessment.Structure.StoryTypeID ?? 0;
-            int grandParent = this._Assessment.Structure.StructureUseID ?? 0;
-            int serviceLife = this._Assessment.Structure.StructureTypeID ?? 0;
-            int deppRating = this._Assessment.Inspection.DepreciationRatingID ?? 0;
+            int structureUseID = this._Assessment.Structure.StructureUseID ?? 0;
+            int structureTypeID = this._Assessment.Structure.StructureTypeID ?? 0;
+            int depreciationRatingID = this._Assessment.Inspection.DepreciationRatingID ?? 0;
 
-            decimal val = LookupViewService.GetDepreciationValue(storyTypeID, grandParent, serviceLife, deppRating);
+            decimal val = LookupViewService.GetDepreciationValue(storyTypeID, structureUseID, structureTypeID, depreciationRatingID);
 
             if (val == 0)
             {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using DevExpress.Xpf.Editors;
+using BLL.Util;
 using BLL.ViewModel;
 using BLL.Service;
 using System.Collections.Generic;
@@ -301,77 +302,77 @@ namespace garvoBex.Assessment
         } // ResidenceType();
         private void LoadFoundation()
         {
-            var lResidenceType = LookupViewService.GetLookup(7);
+            var lookups = LookupViewService.GetLookup(7);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxFoundation.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxFoundation.ItemsSource = lookups;
             comboBoxFoundation.DisplayMember = "LookupFieldName";
             comboBoxFoundation.ValueMember = "LookupID";
 
             comboBoxFoundation.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.FoundationTypeID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.FoundationTypeID);
             if (index > 0) { comboBoxFoundation.SelectedIndex = index; }
         } // LoadFoundation();
         private void LoadSuperStructure()
         {
-            var lResidenceType = LookupViewService.GetLookup(16);
+            var lookups = LookupViewService.GetLookup(16);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxSuperstructure.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxSuperstructure.ItemsSource = lookups;
             comboBoxSuperstructure.DisplayMember = "LookupFieldName";
             comboBoxSuperstructure.ValueMember = "LookupID";
 
             comboBoxSuperstructure.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.SuperStructureTypeID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.SuperStructureTypeID);
             if (index > 0) { comboBoxSuperstructure.SelectedIndex = index; }
         } // LoadSuperStructure();
         private void LoadRoofCovering()
         {
-            var lResidenceType = LookupViewService.GetLookup(12);
+            var lookups = LookupViewService.GetLookup(12);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxRoof.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxRoof.ItemsSource = lookups;
             comboBoxRoof.DisplayMember = "LookupFieldName";
             comboBoxRoof.ValueMember = "LookupID";
 
             comboBoxRoof.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.RoofCoveringTypeID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.RoofCoveringTypeID);
             if (index > 0) { comboBoxRoof.SelectedIndex = index; }
         } // LoadRoofCovering();
         private void LoadExteriorFinish()
         {
-            var lResidenceType = LookupViewService.GetLookup(4);
+            var lookups = LookupViewService.GetLookup(4);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxExterior.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxExterior.ItemsSource = lookups;
             comboBoxExterior.DisplayMember = "LookupFieldName";
             comboBoxExterior.ValueMember = "LookupID";
 
             comboBoxExterior.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.ExteriorFinishTypeID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.ExteriorFinishTypeID);
             if (index > 0) { comboBoxExterior.SelectedIndex = index; }
         } // LoadExteriorFinish();
         private void LoadHVAC()
         {
-            var lResidenceType = LookupViewService.GetLookup(8);
+            var lookups = LookupViewService.GetLookup(8);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxHVAC.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxHVAC.ItemsSource = lookups;
             comboBoxHVAC.DisplayMember = "LookupFieldName";
             comboBoxHVAC.ValueMember = "LookupID";
 
             comboBoxHVAC.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.HVACTypeID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.HVACTypeID);
             if (index > 0) { comboBoxHVAC.SelectedIndex = index; }
         } // LoadHVAC();
         private void LoadStory()
@@ -402,65 +403,65 @@ namespace garvoBex.Assessment
         } // LoadStory();
         private void LoadQuality()
         {
-            var lResidenceType = LookupViewService.GetLookup(9);
+            var lookups = LookupViewService.GetLookup(9);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxQuality.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxQuality.ItemsSource = lookups;
             comboBoxQuality.DisplayMember = "LookupFieldName";
             comboBoxQuality.ValueMember = "LookupID";
 
             comboBoxQuality.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.StructureQualityID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.StructureQualityID);
             if (index > 0) { comboBoxQuality.SelectedIndex = index; }
         } // LoadQuality();
         private void LoadCauseOfDamage()
         {
-            var lResidenceType = LookupViewService.GetLookup(3);
+            var lookups = LookupViewService.GetLookup(3);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxDamageCause.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxDamageCause.ItemsSource = lookups;
             comboBoxDamageCause.DisplayMember = "LookupFieldName";
             comboBoxDamageCause.ValueMember = "LookupID";
 
             comboBoxDamageCause.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Inspection.CauseofDamageID);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Inspection.CauseofDamageID);
             if (index > 0) { comboBoxDamageCause.SelectedIndex = index; }
         } // LoadCauseOfDamage();
         private void LoadFIRMZone()
         {
-            var lResidenceType = LookupViewService.GetLookup(5);
+            var lookups = LookupViewService.GetLookup((int)LookupType.FirmPanelZone);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxFIRMzone.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxFIRMzone.ItemsSource = lookups;
             comboBoxFIRMzone.DisplayMember = "LookupFieldName";
             comboBoxFIRMzone.ValueMember = "LookupID";
 
             comboBoxFIRMzone.SelectedIndex = 0;
             if (_Assessment.Structure.FIRMZone > 0)
             {
-                var index = lResidenceType.FindIndex(x => x.LookupID.ToString() == _Assessment.Structure.FIRMZone.ToString());
+                var index = lookups.FindIndex(x => x.LookupID.ToString() == _Assessment.Structure.FIRMZone.ToString());
                 if (index > 0) { comboBoxFIRMzone.SelectedIndex = index; }
             }
         } // LoadFIRMZone();
         private void LoadFloodway()
         {
-            var lResidenceType = LookupViewService.GetLookup(6);
+            var lookups = LookupViewService.GetLookup((int)LookupType.Floodway);
             LookupViewModel vm = new LookupViewModel();
             vm.LookupID = 0;
             vm.LookupFieldName = "Make Selection...";
-            lResidenceType.Insert(0, vm);
-            comboBoxRegFloodway.ItemsSource = lResidenceType;
+            lookups.Insert(0, vm);
+            comboBoxRegFloodway.ItemsSource = lookups;
             comboBoxRegFloodway.DisplayMember = "LookupFieldName";
             comboBoxRegFloodway.ValueMember = "LookupID";
 
             comboBoxRegFloodway.SelectedIndex = 0;
-            var index = lResidenceType.FindIndex(x => x.LookupID == _Assessment.Structure.RegulatoryFloodway);
+            var index = lookups.FindIndex(x => x.LookupID == _Assessment.Structure.RegulatoryFloodway);
             if (index > 0) { comboBoxRegFloodway.SelectedIndex = index; }
 
         } // LoadFloodway();

@@ -1,4 +1,5 @@
 using BLL.Service;
+using BLL.Util;
 using BLL.ViewModel;
 using DAL.Models;
 using DevExpress.Xpf.Editors;
@@ -28,12 +29,12 @@ namespace garvoBex.BulkEditor
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
                 _Model = new BulkDataViewModel();
-            }).ContinueWith((System.Threading.Tasks.Task Task) =>
+            }).ContinueWith((System.Threading.Tasks.Task task) =>
             {
-                if (Task.IsFaulted)
+                if (task.IsFaulted)
                 {
                     this.BusyIndicator.IsBusy = false;
-                    MessageBox.Show("There was an error while trying to load the data. Error: " + Task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MessageBox.Show("There was an error while trying to load the data. Error: " + task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
                 this.DataContext = this._Model;
@@ -129,17 +130,17 @@ namespace garvoBex.BulkEditor
                         {
                             System.Threading.Thread.Sleep(100);
                         }
-                    }).ContinueWith((System.Threading.Tasks.Task Task) =>
+                    }).ContinueWith((System.Threading.Tasks.Task task) =>
                     {
                         DevExpress.XtraPrinting.XlsxExportOptions options = new DevExpress.XtraPrinting.XlsxExportOptions();
                         options.TextExportMode = DevExpress.XtraPrinting.TextExportMode.Text;
                         (gridControl1.View as TableView).ExportToXlsx(saveFileDialog.FileName, options);
                         this.BusyIndicator.IsBusy = false;
                         MessageBox.Show("The data has been saved here: '" + saveFileDialog.FileName + "'", "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
-                    }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith((System.Threading.Tasks.Task Task) =>
+                    }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext()).ContinueWith((System.Threading.Tasks.Task task) =>
                     {
                         this.BusyIndicator.IsBusy = false;
-                        MessageBox.Show("There was an error while trying to create this export. Error: " + Task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
+                        MessageBox.Show("There was an error while trying to create this export. Error: " + task.Exception.InnerException.Message, "Bulk Editor", MessageBoxButton.OK, MessageBoxImage.Information);
                     }, System.Threading.CancellationToken.None, System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
                 }
             }
@@ -195,7 +196,7 @@ namespace garvoBex.BulkEditor
 
         private void LoadStreeSuffix()
         {
-            List<LookupViewModel> Model = LookupViewService.GetLookup(20, true);
+            List<LookupViewModel> Model = LookupViewService.GetLookup((int)LookupType.Suffix, true);
             StreetSuffixList = new ObservableCollection<LookupViewModel>(Model);
         }
 

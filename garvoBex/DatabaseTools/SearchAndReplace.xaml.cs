@@ -4,7 +4,6 @@ using BLL.Service;
 using BLL.ViewModel;
 using garvoBex.VisualTools;
 using BLL.Util;
-using LookUp = BLL.Util.LookupType;
 
 namespace garvoBex.DatabaseTools
 {
@@ -23,7 +22,7 @@ namespace garvoBex.DatabaseTools
 
         private void LoadLookups()
         {
-            var source = LookupViewService.GetLookup((int)LookUp.AdminDataElement);
+            var source = LookupViewService.GetLookup((int)LookupType.AdminDataElement);
 
             LookupViewModel ss = new LookupViewModel();
             ss.LookupID = 0;

@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace garvoBex.ImportExport
 {
-    public static class extensions
+    public static class Extensions
     {
         //USE THIS LIKE foreach (var u in users.OrEmptyIfNull())
         public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> source)

@@ -30,9 +30,9 @@ namespace garvoBex.ImportExport {
                 for (int i = 0; i < 100; i++) {
                     System.Threading.Thread.Sleep(10);
                 }
-            }).ContinueWith((Task) => {
-                if (Task.IsFaulted) {
-                    MessageBox.Show("There was an error while trying to load the data. Error: " + Task.Exception.InnerException.Message
+            }).ContinueWith((task) => {
+                if (task.IsFaulted) {
+                    MessageBox.Show("There was an error while trying to load the data. Error: " + task.Exception.InnerException.Message
                             , "Excel Export", MessageBoxButton.OK, MessageBoxImage.Information);
                 }
                 gGrid.ItemsSource = tbl;
@@ -57,7 +57,7 @@ namespace garvoBex.ImportExport {
                             System.Threading.Thread.Sleep(10);
                         }
 
-                    }).ContinueWith((Task) => {
+                    }).ContinueWith((task) => {
                         try {
                             XlsxExportOptions xlsxExportOptions = new XlsxExportOptions() { TextExportMode = TextExportMode.Text };
                             (gGrid.View as DevExpress.Xpf.Grid.TableView).ExportToXlsx(saveFileDialog.FileName, xlsxExportOptions);

@@ -1,4 +1,5 @@
 using BLL.Service;
+using BLL.Util;
 using BLL.ViewModel;
 using DAL.Models;
 using DevExpress.Xpf.Editors;
@@ -83,11 +84,11 @@ namespace garvoBex.ImportExport
             if (_FunctionCallID == 1)
             {
                 gridControl1.ItemsSource = _Data;
-                Int32 instrumentCount;
+                Int32 rowCount;
                 //Expand all the rows
                 {
-                    instrumentCount = gridControl1.VisibleRowCount;
-                    for (var i = 0; i < instrumentCount; i++)
+                    rowCount = gridControl1.VisibleRowCount;
+                    for (var i = 0; i < rowCount; i++)
                     {
                         gridControl1.ExpandMasterRow(i, null);
                     }
@@ -126,7 +127,7 @@ namespace garvoBex.ImportExport
         private void LoadSelectFieldList()
         {
             List<LookupViewModel> data =
-                LookupViewService.GetLookup(18, false).OrderBy(x => x.zOrder).ToList();
+                LookupViewService.GetLookup((int)LookupType.SelectField, false).OrderBy(x => x.zOrder).ToList();
             comboField.ItemsSource = data;
             comboField.DisplayMember = "LookupFieldName";
             comboField.ValueMember = "LookupID";
@@ -148,10 +149,10 @@ namespace garvoBex.ImportExport
             _Data = importService.GetExportViewV2();
             _Exports = importService.GetExports();
 
-            List<ImportExportViewModel> filteredTas = _Data;
+            List<ImportExportViewModel> filtered = _Data;
             if (_StructureTypeID > 0)
             {
-                filteredTas = (filteredTas.Where(x => x.StructureTypeID == _StructureTypeID)).ToList();
+                filtered = (filtered.Where(x => x.StructureTypeID == _StructureTypeID)).ToList();
             }
 
             //Search Criteria
@@ -160,37 +161,37 @@ namespace garvoBex.ImportExport
                 switch (_SearchID)
                 {
                     case "143": //OWNER
-                        filteredTas = (filteredTas.Where(x => x.OwnersName.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => x.OwnersName.ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "144": //ADDRESS
-                        filteredTas = (filteredTas.Where(x => x.Address.ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => x.Address.ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "145": //CITY
-                        filteredTas = (filteredTas.Where(x => (x.City ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.City ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "149": //MUNICIPAL ID
-                        filteredTas = (filteredTas.Where(x => (x.CommunintyID ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.CommunintyID ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "147": //ZIP
-                        filteredTas = (filteredTas.Where(x => (x.Zip ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.Zip ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "148": //COUNTY
-                        filteredTas = (filteredTas.Where(x => (x.County ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.County ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "146": //MUNICIPALITY
-                        filteredTas = (filteredTas.Where(x => (x.CommunintyName ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.CommunintyName ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "150": //FIRM PANEL
-                        filteredTas = (filteredTas.Where(x => (x.FirmPanel ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.FirmPanel ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "355": //INSPECTED BY
-                        filteredTas = (filteredTas.Where(x => x.ExportAssessments != null && x.ExportAssessments.Any(y => (y.InspectorName ?? "").ToLower().Contains(_SearchText.ToLower())))).ToList();
+                        filtered = (filtered.Where(x => x.ExportAssessments != null && x.ExportAssessments.Any(y => (y.InspectorName ?? "").ToLower().Contains(_SearchText.ToLower())))).ToList();
                         break;
                     case "356": //PARCEL NUMBER
-                        filteredTas = (filteredTas.Where(x => (x.ParcelNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.ParcelNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                     case "357": //BLOCK and LOT
-                        filteredTas = (filteredTas.Where(x => (x.LotNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
+                        filtered = (filtered.Where(x => (x.LotNumber ?? "").ToLower().Contains(_SearchText.ToLower()))).ToList();
                         break;
                 }
             }
@@ -199,37 +200,37 @@ namespace garvoBex.ImportExport
             {
                 if (_DateFrom != null && _DateTo != null)
                 {
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y != null && y.DateofInspection >= _DateFrom && y.DateofInspection <= _DateTo)).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments.Any(y => y != null && y.DateofInspection >= _DateFrom && y.DateofInspection <= _DateTo)).ToList();
                 }
                 if (_DateFrom != null && _DateTo == null)
                 {
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y.DateofInspection >= _DateFrom)).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments.Any(y => y.DateofInspection >= _DateFrom)).ToList();
                 }
                 if (_DateFrom == null && _DateTo != null)
                 {
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                    filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y != null && y.DateofInspection <= _DateTo)).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                    filtered = filtered.Where(x => x.ExportAssessments.Any(y => y != null && y.DateofInspection <= _DateTo)).ToList();
                 }
             }
             if (_Min != null && _Max != null)
             {
-                filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged >= _Min && y.PercentDamaged <= _Max)).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged >= _Min && y.PercentDamaged <= _Max)).ToList();
             }
             if (_Min != null && _Max == null)
             {
-                filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged >= _Min)).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged >= _Min)).ToList();
             }
             if (_Min == null && _Max != null)
             {
-                filteredTas = filteredTas.Where(x => x.ExportAssessments != null).ToList();
-                filteredTas = filteredTas.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged <= _Max)).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments != null).ToList();
+                filtered = filtered.Where(x => x.ExportAssessments.Any(y => y.PercentDamaged <= _Max)).ToList();
             }
 
-            _Data = filteredTas;
+            _Data = filtered;
         }
 
         private void ClearSearchCriteria()
@@ -587,8 +588,8 @@ namespace garvoBex.ImportExport
         {
             //Expand all the rows
             {
-                var instrumentCount = gridControl1.VisibleRowCount;
-                for (var i = 0; i < instrumentCount; i++)
+                var rowCount = gridControl1.VisibleRowCount;
+                for (var i = 0; i < rowCount; i++)
                 {
                     gridControl1.ExpandMasterRow(i, null);
                 }

@@ -291,12 +291,12 @@ namespace garvoBex.ImportExport
                         {
                             continue;
                         }
-                        string DeleteMe = NewPhotosPath + a.FileName;
-                        string TableFinder = OldPhotosPath + a.FileName;
-                        if (File.Exists(TableFinder))
+                        string newPhoto = NewPhotosPath + a.FileName;
+                        string oldPhoto = OldPhotosPath + a.FileName;
+                        if (File.Exists(oldPhoto))
                         {
-                            System.IO.File.Copy(TableFinder, DeleteMe, true);
-                            File.SetAttributes(DeleteMe, FileAttributes.Normal);
+                            System.IO.File.Copy(oldPhoto, newPhoto, true);
+                            File.SetAttributes(newPhoto, FileAttributes.Normal);
                         }
                     }
                     catch
@@ -316,12 +316,12 @@ namespace garvoBex.ImportExport
                 {
                     try
                     {
-                        string DeleteMe = NewPhotosPath + item.FileName;
-                        FileInfo TableFinder = files.Where(x => x.Name.ToLower() == item.FileName.ToLower()).FirstOrDefault();
-                        if (File.Exists(TableFinder.FullName))
+                        string newPhoto = NewPhotosPath + item.FileName;
+                        FileInfo oldPhoto = files.Where(x => x.Name.ToLower() == item.FileName.ToLower()).FirstOrDefault();
+                        if (File.Exists(oldPhoto.FullName))
                         {
-                            System.IO.File.Copy(TableFinder.FullName, DeleteMe, true);
-                            File.SetAttributes(DeleteMe, FileAttributes.Normal);
+                            System.IO.File.Copy(oldPhoto.FullName, newPhoto, true);
+                            File.SetAttributes(newPhoto, FileAttributes.Normal);
                         }
 
                     }
@@ -438,9 +438,9 @@ namespace garvoBex.ImportExport
             foreach (string aDir in Directory.GetDirectories(_FilePath))
             {
                 //pull properties
-                string someText = File.ReadAllText(aDir + "\\PropertyData.xml");
-                someText = someText.Replace(System.Environment.NewLine, "");
-                File.WriteAllText(aDir + "\\PropertyData.xml", someText);
+                string propertyXml = File.ReadAllText(aDir + "\\PropertyData.xml");
+                propertyXml = propertyXml.Replace(System.Environment.NewLine, "");
+                File.WriteAllText(aDir + "\\PropertyData.xml", propertyXml);
                 XMLPropertyData.NewDataSet _InputProperty = new XMLPropertyData.NewDataSet();
                 using (StreamReader sr = new StreamReader(aDir + "\\PropertyData.xml"))
                 {
@@ -684,7 +684,7 @@ namespace garvoBex.ImportExport
             List<PropertyModel> _InsertProperties = _Exports.Properties.Join(_ImportList, p => p.PropertyID, i => i.PropertyID, (p, i) => new { p, i })
           .Where(a => a.i.IsProperty == true && a.i.UpdateType == UpdateTypeID).Select(a => a.p).ToList();
             _InsertProperties = _InsertProperties.Distinct().ToList();
-            List<ShapesExportModel> _InsertlayerFeatures2 = _Exports.Shapes.Join(_ImportList, p => p.PropertyID, i => i.PropertyID, (p, i) => new { p, i })
+            List<ShapesExportModel> _InsertShapes = _Exports.Shapes.Join(_ImportList, p => p.PropertyID, i => i.PropertyID, (p, i) => new { p, i })
           .Where(a => a.i.IsProperty == true && a.i.UpdateType == UpdateTypeID).Select(a => a.p).ToList();
             List<CustomFieldResultModel> _InsertCustomResults = _Exports.CustomFieldsResults.Join(_ImportList, p => p.ObjectIdentifier, i => i.PropertyID, (p, i) => new { p, i })
           .Where(a => a.i.IsProperty == true && a.i.UpdateType == UpdateTypeID).Select(a => a.p).ToList();
@@ -695,7 +695,7 @@ namespace garvoBex.ImportExport
 
                     p.PropertyID = _ImportList.Where(x => x.IsProperty == true && x.PropertyID == p.PropertyID).Select(x => x.NewPropertyID).FirstOrDefault();
                 }
-                foreach (ShapesExportModel l in _InsertlayerFeatures2)
+                foreach (ShapesExportModel l in _InsertShapes)
                 {
                     l.PropertyID = _ImportList.Where(x => x.IsProperty == true && x.PropertyID == l.PropertyID).Select(x => x.NewPropertyID).FirstOrDefault();
                 }
@@ -708,7 +708,7 @@ namespace garvoBex.ImportExport
             p2i.Properties = new List<PropertyModel>();
             p2i.Properties = _InsertProperties;
             p2i.Shapes = new List<ShapesExportModel>();
-            p2i.Shapes = _InsertlayerFeatures2;
+            p2i.Shapes = _InsertShapes;
             p2i.CustomFieldsResults = new List<CustomFieldResultModel>();
             p2i.CustomFieldsResults = _InsertCustomResults;
             return p2i;
@@ -900,7 +900,7 @@ namespace garvoBex.ImportExport
                 {
                     System.Threading.Thread.Sleep(100);
                 }
-            }).ContinueWith((System.Threading.Tasks.Task Task) =>
+            }).ContinueWith((System.Threading.Tasks.Task task) =>
             {
 
                 try

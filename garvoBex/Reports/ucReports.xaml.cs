@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using garvoBex;
+using BLL.Util;
 using BLL.ViewModel;
 using BLL.Service;
 using System.Windows;
@@ -120,7 +121,7 @@ namespace garvoBex.Reports
 
         private void LoadSelectFieldList()
         {
-            List<LookupViewModel> lookupViewModelList = BLL.Service.LookupViewService.GetLookup(18, false).OrderBy(x => x.zOrder).ToList<LookupViewModel>();
+            List<LookupViewModel> lookupViewModelList = BLL.Service.LookupViewService.GetLookup((int)LookupType.SelectField, false).OrderBy(x => x.zOrder).ToList<LookupViewModel>();
             dropDownSelectField.ItemsSource = lookupViewModelList;
             dropDownSelectField.DisplayMember = "LookupFieldName";
             dropDownSelectField.ValueMember = "LookupID";

@@ -185,45 +185,45 @@ namespace garvoBex.ViewSearch
 
         private void LoadSortList()
         {
-            List<LookupViewModel> lisRemark = BLL.Service.LookupViewService.GetLookup(17, true);
-            DropDownSortByValue.ItemsSource = lisRemark;
+            List<LookupViewModel> sortList = BLL.Service.LookupViewService.GetLookup((int)LookupViewModel.Lkp.SearchSort, true);
+            DropDownSortByValue.ItemsSource = sortList;
             DropDownSortByValue.DisplayMember = "LookupFieldName";
             DropDownSortByValue.ValueMember = "LookupID";
             DropDownSortByValue.SelectedIndex = 0;
             if (_SearchCriteria != null)
             {
                 // ReSharper disable once PossibleNullReferenceException
-                int SortBy = lisRemark.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.SortValue);
+                int SortBy = sortList.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.SortValue);
                 DropDownSortByValue.SelectedIndex = SortBy;
             }
         }
 
         private void LoadSelectFieldList()
         {
-            List<LookupViewModel> lisRemark = BLL.Service.LookupViewService.GetLookup(18, false).OrderBy(x => x.zOrder).ToList();
-            DropDownSelectField.ItemsSource = lisRemark;
+            List<LookupViewModel> selectFieldList = BLL.Service.LookupViewService.GetLookup((int)LookupViewModel.Lkp.SearchSelect, false).OrderBy(x => x.zOrder).ToList();
+            DropDownSelectField.ItemsSource = selectFieldList;
             DropDownSelectField.DisplayMember = "LookupFieldName";
             DropDownSelectField.ValueMember = "LookupID";
             DropDownSelectField.SelectedIndex = 0;
             if (_SearchCriteria != null)
             {
                 // ReSharper disable once PossibleNullReferenceException
-                int SelectField = lisRemark.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.SelectField);
+                int SelectField = selectFieldList.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.SelectField);
                 DropDownSelectField.SelectedIndex = SelectField;
             }
         }
 
         private void LoadStructureTypeList()
         {
-            List<LookupViewModel> lisRemark = BLL.Service.LookupViewService.GetSearchStructureTypeList();
-            comboBoxStructureType.ItemsSource = lisRemark;
+            List<LookupViewModel> structureTypeList = BLL.Service.LookupViewService.GetSearchStructureTypeList();
+            comboBoxStructureType.ItemsSource = structureTypeList;
             comboBoxStructureType.DisplayMember = "LookupFieldName";
             comboBoxStructureType.ValueMember = "LookupID";
             comboBoxStructureType.SelectedIndex = 0;
             if (_SearchCriteria != null)
             {
                 // ReSharper disable once PossibleNullReferenceException
-                int StructureType = lisRemark.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.StructureType);
+                int StructureType = structureTypeList.FindIndex(x => x.LookupID.ToString() == _SearchCriteria.StructureType);
                 comboBoxStructureType.SelectedIndex = StructureType;
             }
         }

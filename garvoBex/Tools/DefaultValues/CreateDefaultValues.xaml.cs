@@ -1,4 +1,5 @@
 using BLL.Service;
+using BLL.Util;
 using BLL.ViewModel;
 using DevExpress.Xpf.SpellChecker;
 using DevExpress.XtraSpellChecker;
@@ -163,7 +164,7 @@ namespace garvoBex.Tools.DefaultValues
         /// </summary>
         private void LoadFIRMZone()
         {
-            List<LookupViewModel> lookups = LookupViewService.GetLookup(5);
+            List<LookupViewModel> lookups = LookupViewService.GetLookup((int)LookupType.FirmPanelZone);
             LookupViewModel l = new LookupViewModel();
             l.LookupID = 0;
             l.LookupFieldName = "Make Selection...";
@@ -188,7 +189,7 @@ namespace garvoBex.Tools.DefaultValues
         /// </summary>
         private void LoadFloodway()
         {
-            List<LookupViewModel> lookups = LookupViewService.GetLookup(6);
+            List<LookupViewModel> lookups = LookupViewService.GetLookup((int)LookupType.Floodway);
             LookupViewModel l = new LookupViewModel();
             l.LookupID = 0;
             l.LookupFieldName = "Make Selection...";

@@ -74,25 +74,25 @@ namespace garvoBex.Tools.LatLong
             //Create Bind with the Excel
 
             DataSet ds = new DataSet();
-            OleDbConnection MyConnection = null;
-            OleDbDataAdapter MyCommand = null;
+            OleDbConnection connection = null;
+            OleDbDataAdapter adapter = null;
 
             var connectionString = new OleDbConnectionStringBuilder { Provider = "Microsoft.ACE.OLEDB.12.0", DataSource = OriginalFileLocation };
             connectionString["Extended Properties"] = "Excel 12.0";
-            MyConnection = new OleDbConnection(connectionString.ConnectionString);
+            connection = new OleDbConnection(connectionString.ConnectionString);
 
-            using (MyConnection)
+            using (connection)
             {
                 //select Excel SheetName
-                MyConnection.Open();
-                var dt = MyConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                connection.Open();
+                var dt = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
                 var sheetName = dt.Rows[0].Field<string>("TABLE_NAME");
-                MyCommand = new OleDbDataAdapter("select * from [" + sheetName + "]", MyConnection);
-                MyCommand.TableMappings.Add("Table", "TestTable");
+                adapter = new OleDbDataAdapter("select * from [" + sheetName + "]", connection);
+                adapter.TableMappings.Add("Table", "TestTable");
 
                 //fill the dataset with Excel Data.
-                MyCommand.Fill(ds);
-                MyConnection.Close();
+                adapter.Fill(ds);
+                connection.Close();
             }
             dynamic table = ds.Tables[0];
             importDataTable = table;
